@@ -137,9 +137,9 @@ namespace CALRIBEX.LANVARO
 
         public ControlConfiguration Controls { get; private set; }
 
-        public Application Application
+        public CALRIBEX.ASF.Application Application
         {
-            get { return Application.Current; }
+            get { return CALRIBEX.ASF.Application.Current; }
         }
     }
 
@@ -383,6 +383,26 @@ namespace CALRIBEX.LANVARO
             return this.ControlType.Assembly.GetManifestResourceStream(resource);
         }
 
+    }
+
+    public class ResourceConfigurationItem
+    {
+        public ResourceConfigurationItem(Type type, String url)
+        {
+            this.Type = type;
+            this.Url = url;
+        }
+
+        public Type Type { get; private set; }
+        public String Url { get; private set; }
+
+        /// <summary>
+        /// The application-relative URL at which EmbeddedResourceHandler serves the script.
+        /// </summary>
+        public String GetResourceUrl()
+        {
+            return $"Resources/{this.Type.Assembly.GetQuickName()}/{this.Url}";
+        }
     }
 
     public class MiniViewConfigurationItem

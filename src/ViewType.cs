@@ -1,6 +1,6 @@
 using CALRIBEX.ASF;
 
-namespace CALRIBEX.LANVARO
+namespace CALRIBEX.LANVARO.UI.View
 {
     /// <summary>
     /// Whether a view shows a single record or a collection.

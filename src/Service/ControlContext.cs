@@ -5,7 +5,6 @@ using System.Reflection.Emit;
 using CALRIBEX.ASF.Mapping;
 using CALRIBEX.ASF.Utility;
 using CALRIBEX.LANVARO.UI.Control;
-using CALRIBEX.LANVARO.UI.Property;
 using CALRIBEX.LANVARO.UI.Control.Attribute;
 
 

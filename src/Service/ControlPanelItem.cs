@@ -1,4 +1,3 @@
-using CALRIBEX.ASF.Application;
 using CALRIBEX.ASF.Model;
 using CALRIBEX.ASF.Resources;
 using CALRIBEX.ASF.Utility;

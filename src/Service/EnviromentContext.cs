@@ -7,8 +7,6 @@ using CALRIBEX.ASF.Security;
 using CALRIBEX.ASF.Mapping;
 using CALRIBEX.ASF.Utility;
 using CALRIBEX.ASF.Resources;
-using CALRIBEX.ASF.Application.Resources;
-using CALRIBEX.ASF.Application;
 using System.Runtime.Serialization;
 
 namespace CALRIBEX.LANVARO.Service

@@ -14,7 +14,7 @@ using CALRIBEX.ASF.UI.View;
 using CALRIBEX.LANVARO.UI.Control;
 using CALRIBEX.LANVARO.UI.Component;
 using CALRIBEX.LANVARO.UI.Control.Attribute;
-using AttrDependentType = CALRIBEX.LANVARO.UI.Attribute.DependentType;
+using AttrDependentType = CALRIBEX.LANVARO.UI.Attribute.DependentTypeAttribute;
 
 
 namespace CALRIBEX.LANVARO.UI

@@ -6,22 +6,13 @@ using System.Web.UI;
 using CALRIBEX.ASF.Contract;
 using CALRIBEX.ASF.Contract.Data;
 using CALRIBEX.LANVARO.UI.Attribute;
-using CALRIBEX.LANVARO.UI.Base;
-using CALRIBEX.LANVARO.UI.Contract;
 using CALRIBEX.LANVARO.UI.Control.Attribute;
-using CALRIBEX.LANVARO.UI.Data;
 using CALRIBEX.LANVARO.UI.Framework;
 using CALRIBEX.ASF.Contract.State;
-using CALRIBEX.LANVARO.UI.Exception;
 using CALRIBEX.LANVARO.UI.Control;
 using CALRIBEX.ASF.Model;
-using CALRIBEX.LANVARO.UI.Collection;
 using CALRIBEX.ASF.Profile;
-using CALRIBEX.LANVARO.UI.Value;
 using CALRIBEX.ASF.Repository;
-using CALRIBEX.LANVARO.Model.FileManager;
-using CALRIBEX.LANVARO.Contract.Exception;
-using CALRIBEX.LANVARO.UI.Contract.UI;
 using CALRIBEX.LANVARO.UI.Control.Input;
 
 

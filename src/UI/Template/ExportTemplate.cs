@@ -1,4 +1,3 @@
-using CALRIBEX.LANVARO.Component;
 using CALRIBEX.LANVARO.UI.Control;
 using CALRIBEX.LANVARO.UI.Control.Attribute;
 using CALRIBEX.LANVARO.UI.Widget;

@@ -7,7 +7,6 @@ using CALRIBEX.LANVARO.UI.Attribute;
 using CALRIBEX.LANVARO.Config;
 using CALRIBEX.LANVARO.UI.Control.Attribute;
 using CALRIBEX.ASF.Model.Common;
-using CALRIBEX.LANVARO.Properties;
 using System.Web.UI;
 using CALRIBEX.LANVARO.UI.Control.Input;
 namespace CALRIBEX.LANVARO.UI.View

@@ -5,12 +5,9 @@ using CALRIBEX.ASF.Model;
 using CALRIBEX.ASF.Model.Attribute;
 using CALRIBEX.ASF.Resources;
 using CALRIBEX.ASF.Security;
-using CALRIBEX.LANVARO.Component;
-using CALRIBEX.LANVARO.Framework;
 using CALRIBEX.LANVARO.UI.Attribute;
 using CALRIBEX.LANVARO.UI.Control;
 using CALRIBEX.LANVARO.UI.Control.Attribute;
-using CALRIBEX.LANVARO.UI.Input;
 using CALRIBEX.LANVARO.UI.View.Customizer;
 using System.Collections.Generic;
 using System.Linq;
@@ -48,8 +45,8 @@ namespace CALRIBEX.LANVARO.UI.View
 
             // Without a profile, columns is null and the default columns are used. A profile that
             // returns an empty list yields a grid with no columns.
-            var columns = Application.HasProfile ?
-                Application.Profile.GetListInHierargy(pointer, "GridView.OutputColumns") : null;
+            var columns = CALRIBEX.ASF.Application.HasProfile ?
+                CALRIBEX.ASF.Application.Profile.GetListInHierargy(pointer, "GridView.OutputColumns") : null;
 
             if (columns != null)
             {

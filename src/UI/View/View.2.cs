@@ -3,7 +3,6 @@ using CALRIBEX.ASF.Utility;
 using CALRIBEX.LANVARO.UI.Control;
 using CALRIBEX.LANVARO.UI.Control.Attribute;
 using CALRIBEX.LANVARO.UI.MiniView;
-using CALRIBEX.LANVARO.UI.UI.Request;
 using System;
 
 namespace CALRIBEX.LANVARO.UI.View

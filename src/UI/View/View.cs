@@ -6,17 +6,17 @@ namespace CALRIBEX.LANVARO.UI.View
     /// <summary>
     /// Base class for every view. By default a view accepts every pointer and supplies no context.
     /// </summary>
-    public abstract class View : JavascriptControl, IView, IContextProvider
+    public abstract class View : View<ViewRequestData, ViewResponseData>
     {
         /// <summary>
         /// Override this to limit the pointers a view is offered for.
         /// </summary>
-        public virtual bool Validate(ContentPointer pointer)
+        public override bool Validate(ContentPointer pointer)
         {
             return true;
         }
         
-        public virtual object GetContext(ContentPointer pointer)
+        public override object GetContext(ContentPointer pointer)
         {
             return null;
         }

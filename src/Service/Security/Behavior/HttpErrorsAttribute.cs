@@ -24,7 +24,7 @@ namespace CALRIBEX.LANVARO.Service.Security.Behavior
         /// </summary>
         public bool HandleError(Exception error)
         {
-            ExceptionHandler.Handle(typeof(HttpErrorsAttribute), error);
+            CALRIBEX.ASF.Diagnostics.ExceptionHandler.Handle(typeof(HttpErrorsAttribute), error);
             // Returning true tells WCF the error has been dealt with, so the session and instance
             // context are not aborted.
             return true;

@@ -5,8 +5,6 @@ using CALRIBEX.LANVARO.UI.Component;
 using CALRIBEX.LANVARO.UI.Control;
 using CALRIBEX.LANVARO.UI.Attribute;
 using CALRIBEX.LANVARO.UI.Control.Attribute;
-using CALRIBEX.LANVARO.UI.Input;
-using Newtonsoft.Json;
 using CALRIBEX.ASF.Mapping;
 using CALRIBEX.ASF.Security;
 

@@ -2,7 +2,7 @@ using System.Web;
 
 namespace CALRIBEX.LANVARO.Config
 {
-    public class ApplicationThemeSettings
+    public class ApplicationSettings
     {
         public string BackgroundColor { get; set; }
         public string AccentBackgroundColor { get; set; }

@@ -1,0 +1,6 @@
+namespace CALRIBEX.LANVARO.UI.MiniView
+{
+    public interface IMiniView
+    {
+    }
+}

@@ -1,0 +1,128 @@
+// Stand-in for the CALRIBEX.ASF framework's AJAX service hosting (WCF hosting does not run under
+// Mono): "POST {path}/{Operation}" with a JSON object of the parameters, the reply as {"d": …}.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Json;
+using System.ServiceModel;
+using System.ServiceModel.Dispatcher;
+using System.Text;
+using System.Web;
+using System.Xml;
+using System.Xml.Linq;
+
+namespace CALRIBEX.ASF.Module
+{
+    internal class AjaxServiceHandler<T> : IHttpHandler
+    {
+        public bool IsReusable => true;
+
+        private static IEnumerable<Type> KnownTypes(MemberInfo member)
+        {
+            foreach (var attribute in member.GetCustomAttributes<ServiceKnownTypeAttribute>())
+            {
+                if (attribute.Type != null)
+                {
+                    yield return attribute.Type;
+                    continue;
+                }
+                var provider = (attribute.DeclaringType ?? typeof(T)).GetMethod(attribute.MethodName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
+                foreach (var type in (IEnumerable<Type>)provider.Invoke(null, new object[] { member }))
+                {
+                    yield return type;
+                }
+            }
+        }
+
+        public void ProcessRequest(HttpContext context)
+        {
+            var operation = context.Request.Path.Substring(context.Request.Path.LastIndexOf('/') + 1);
+            var method = typeof(T).GetMethods().FirstOrDefault(m => m.Name == operation && m.IsDefined(typeof(OperationContractAttribute), true));
+            if (method == null)
+            {
+                context.Response.StatusCode = 404;
+                return;
+            }
+            if (context.Request.HttpMethod != "POST")
+            {
+                context.Response.StatusCode = 405;
+                return;
+            }
+            var knownTypes = KnownTypes(method).Concat(KnownTypes(typeof(T))).ToList();
+            try
+            {
+                if (typeof(T).IsDefined(typeof(CALRIBEX.ASF.Security.Behavior.Attribute.PermissionContextAttribute), true)
+                    && CALRIBEX.ASF.Security.AuthenticationManager.CurrentAccount == null)
+                {
+                    throw new CALRIBEX.ASF.Security.NotAuthorizedException("Sign in first.");
+                }
+                XElement body = null;
+                if (context.Request.InputStream.Length > 0)
+                {
+                    using (var reader = JsonReaderWriterFactory.CreateJsonReader(context.Request.InputStream, XmlDictionaryReaderQuotas.Max))
+                    {
+                        body = XElement.Load(reader);
+                    }
+                }
+                var arguments = method.GetParameters().Select(p =>
+                {
+                    var element = body?.Elements().FirstOrDefault(e => e.Name.LocalName == p.Name || (string)e.Attribute("item") == p.Name);
+                    if (element == null || (string)element.Attribute("type") == "null") return p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null;
+                    var serializer = new DataContractJsonSerializer(p.ParameterType, knownTypes);
+                    return serializer.ReadObject(XmlDictionaryReader.CreateDictionaryReader(element.CreateReader()), false);
+                }).ToArray();
+
+                object result;
+                try
+                {
+                    result = method.Invoke(Activator.CreateInstance(typeof(T)), arguments);
+                }
+                catch (TargetInvocationException ex)
+                {
+                    throw ex.InnerException;
+                }
+
+                context.Response.ContentType = "application/json; charset=utf-8";
+                var output = new MemoryStream();
+                var writer = new StreamWriter(output, new UTF8Encoding(false));
+                writer.Write("{\"d\":");
+                writer.Flush();
+                if (method.ReturnType == typeof(void) || result == null)
+                {
+                    writer.Write("null");
+                }
+                else
+                {
+                    new DataContractJsonSerializer(method.ReturnType, knownTypes).WriteObject(output, result);
+                }
+                writer.Write("}");
+                writer.Flush();
+                context.Response.BinaryWrite(output.ToArray());
+            }
+            catch (Exception error)
+            {
+                foreach (var handler in typeof(T).GetCustomAttributes(true).OfType<IErrorHandler>())
+                {
+                    handler.HandleError(error);
+                }
+                context.Response.StatusCode = error is CALRIBEX.ASF.Security.NotAuthorizedException ? 403
+                    : error is CALRIBEX.ASF.Security.SecurityException ? 401
+                    : error is CALRIBEX.ASF.Model.ObjectNotFoundException ? 404 : 500;
+                context.Response.ContentType = "application/json; charset=utf-8";
+                context.Response.Write("{\"Message\":" + HttpUtility.JavaScriptStringEncode(error.Message, true) + "}");
+            }
+        }
+    }
+}
+
+namespace CALRIBEX.ASF.Security.Behavior.Attribute
+{
+    /// <summary>On a service: each call runs for the signed-in account; an anonymous call is refused.</summary>
+    [AttributeUsage(AttributeTargets.Class)]
+    public class PermissionContextAttribute : System.Attribute
+    {
+    }
+}

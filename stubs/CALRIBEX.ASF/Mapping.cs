@@ -1,0 +1,359 @@
+// Stand-in for the CALRIBEX.ASF framework's mapping: a reflection-based description of the entity
+// types of the loaded application model (the assemblies named by the appSetting "CALRIBEX.ASF.Model").
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using CALRIBEX.ASF.Model;
+
+namespace CALRIBEX.ASF.Mapping
+{
+    public enum MappingType
+    {
+        Value,
+        CompositionCollection,
+        AssociationItem,
+        RelatedCollection,
+        RelatedClass,
+    }
+
+    [DataContract]
+    [KnownType(typeof(NavigatableItem))]
+    [KnownType(typeof(Class))]
+    public class Mapping
+    {
+        [DataMember] public string Name { get; set; }
+        [DataMember] public string Label { get; set; }
+        [DataMember] public string CategoryName { get; set; }
+        [DataMember] public Icon Artwork { get; set; }
+        public Type ContentType { get; set; }
+        [DataMember(Name = "Type")] public string ContentTypeName { get { return ContentType?.FullName; } set { } }
+        internal Class Owner { get; set; }
+
+        public CALRIBEX.ASF.Path GetFullPath()
+        {
+            return Owner == null ? Name : Owner.GetFullPath().ToString() + "." + Name;
+        }
+    }
+
+    [DataContract]
+    public class NavigatableItem : Mapping
+    {
+    }
+
+    public class ModuleItemType
+    {
+        public string Type { get; set; }
+    }
+
+    public class ModuleItem
+    {
+        public IEnumerable<ModuleItemType> Types { get; set; }
+    }
+
+    /// <summary>The mapping of one entity type: its properties and relations.</summary>
+    [DataContract]
+    public class Class : NavigatableItem
+    {
+        private List<ValueItem> _items;
+
+        internal Class(Type type)
+        {
+            ContentType = type;
+            Name = type.Name;
+            Label = type.Name;
+            CategoryName = type.Namespace;
+        }
+
+        public Type Type => ContentType;
+        public CALRIBEX.ASF.Path Path => GetFullPath();
+        public bool HasInsertPath => !ContentType.IsAbstract;
+        public bool IsStatic => false;
+        public string DefaultMediaGroup => "Default";
+        public ModuleItem ModuleItem => null;
+        public Class BaseMapping => ContentType.BaseType != null && MappingStore.Types.Contains(ContentType.BaseType) ? MappingStore.GetMapping(ContentType.BaseType) : null;
+        public ValueItem Identifier => Items.FirstOrDefault(i => i.Name == "ID");
+        public bool HasUserDefinedProperties => Properties.Any(p => p.Name != "ID");
+        public IList<Property> Properties => Items.OfType<Property>().ToList();
+        public IEnumerable<Relation> Relations => Items.OfType<Relation>().ToList();
+        public IList<NavigatableItem> RootRelations => Relations.Where(r => r.MappingType == MappingType.CompositionCollection).Cast<NavigatableItem>().ToList();
+        public IList<object> AttachedMedia { get; } = new List<object>();
+        public IList<object> AttachedDocuments { get; } = new List<object>();
+
+        private List<ValueItem> Items
+        {
+            get
+            {
+                if (_items == null)
+                {
+                    _items = ContentType.GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                        .Where(p => p.GetIndexParameters().Length == 0)
+                        .Select(p => ValueItem.Create(this, p))
+                        .ToList();
+                }
+                return _items;
+            }
+        }
+
+        public IEnumerable<ValueItem> AllItems() => Items;
+
+        public ValueItem NavigateTo(CALRIBEX.ASF.Path path)
+        {
+            Class current = this;
+            ValueItem item = null;
+            foreach (var name in path.Segments)
+            {
+                if (current == null) throw new PathNotFoundException(path.ToString());
+                item = current.Items.FirstOrDefault(i => string.Equals(i.Name, name, StringComparison.OrdinalIgnoreCase));
+                if (item == null) throw new PathNotFoundException(path.ToString());
+                current = (item as Relation)?.Mapping;
+            }
+            return item;
+        }
+
+        public object GetValue(object instance, string name) => NavigateTo(name).GetValue(instance);
+
+        public void SetValue(object instance, string name, object value) => NavigateTo(name).SetValue(instance, value);
+
+        /// <summary>The object that the navigation path below the root entity leads to.</summary>
+        public object GetWorkingInstance(object root, CALRIBEX.ASF.Path path) => GetWorkingInstance(root, path, false);
+
+        public object GetWorkingInstance(object root, CALRIBEX.ASF.Path path, bool parent)
+        {
+            var segments = path == null ? new List<string>() : path.Segments.ToList();
+            if (parent && segments.Count > 0) segments.RemoveAt(segments.Count - 1);
+            object current = root;
+            Class mapping = this;
+            foreach (var name in segments)
+            {
+                Guid id;
+                if (Guid.TryParse(name, out id))
+                {
+                    current = ((IEnumerable)current).OfType<IEntity>().FirstOrDefault(e => e.ID == id);
+                    continue;
+                }
+                var item = mapping.NavigateTo(name);
+                current = item.GetValue(current);
+                mapping = (item as Relation)?.Mapping;
+            }
+            return current;
+        }
+
+        public object GetValue(object root, CALRIBEX.ASF.Path path) => GetValue(root, path, false);
+
+        public object GetValue(object root, CALRIBEX.ASF.Path path, bool create)
+        {
+            return GetWorkingInstance(root, path, false);
+        }
+
+        public void SetValue(object root, CALRIBEX.ASF.Path path, object value)
+        {
+            var owner = GetWorkingInstance(root, path, true);
+            var name = path.Segments.Last();
+            MappingStore.GetMapping(owner.GetType()).NavigateTo(name).SetValue(owner, value);
+        }
+    }
+
+    [DataContract]
+    public class ValueItem : NavigatableItem
+    {
+        public Class Parent => Owner;
+        public PropertyInfo PropertyInfo { get; internal set; }
+        public string ContextType { get; set; }
+        public bool IsRelated => this is Relation;
+        public ValueItem RelatedProperty => null;
+
+        internal static ValueItem Create(Class owner, PropertyInfo property)
+        {
+            var type = property.PropertyType;
+            var element = type.IsGenericType && typeof(IEnumerable).IsAssignableFrom(type) ? type.GetGenericArguments().Last() : null;
+            ValueItem item;
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>))
+                item = new RelatedDictionary { MappingType = MappingType.RelatedCollection, ContentType = element };
+            else if (element != null && typeof(IEntity).IsAssignableFrom(element))
+                item = new RelatedCollection { MappingType = MappingType.CompositionCollection, ContentType = element };
+            else if (typeof(IEntity).IsAssignableFrom(type))
+                item = new RelatedItem { MappingType = MappingType.RelatedClass, ContentType = type };
+            else if (type.IsEnum)
+                item = new EnumProperty { ContentType = type };
+            else
+                item = new Property { ContentType = type };
+            item.Owner = owner;
+            item.PropertyInfo = property;
+            item.Name = property.Name;
+            item.Label = property.Name;
+            item.CategoryName = owner.Name;
+            return item;
+        }
+
+        public virtual object GetValue(object instance) => PropertyInfo.GetValue(instance);
+
+        public virtual void SetValue(object instance, object value) => PropertyInfo.SetValue(instance, value);
+    }
+
+    [DataContract]
+    public class Property : ValueItem
+    {
+        public bool IsDefaultSortValue => false;
+    }
+
+    [DataContract]
+    public class EnumProperty : Property
+    {
+        public IDictionary<int, string> Values => Enum.GetValues(ContentType).Cast<object>().ToDictionary(v => (int)v, v => v.ToString());
+    }
+
+    public class DynamicEnumerator : ValueItem { }
+
+    public interface IRelatedMapping
+    {
+        Class Mapping { get; }
+    }
+
+    [DataContract]
+    public class Relation : ValueItem, IRelatedMapping
+    {
+        public MappingType MappingType { get; set; }
+        public Class Mapping => MappingStore.GetMapping(ContentType);
+        public bool HasInsertPath => Mapping.HasInsertPath;
+        public string InsertPath => Mapping.Path.ToString();
+        public Type Type => PropertyInfo.PropertyType;
+    }
+
+    public class RelatedItem : Relation { }
+
+    public class RelatedCollection : Relation
+    {
+        private IList List(object owner)
+        {
+            var list = (IList)GetValue(owner);
+            if (list == null)
+            {
+                list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(ContentType));
+                SetValue(owner, list);
+            }
+            return list;
+        }
+
+        public void AddValue(object owner, object value) => List(owner).Add(value);
+        public void InsertValue(object owner, object value, int index) => List(owner).Insert(index, value);
+        public void RemoveValue(object owner, object value) => List(owner).Remove(value);
+
+        public void MoveValue(object owner, object value, int position)
+        {
+            var list = List(owner);
+            list.Remove(value);
+            list.Insert(Math.Min(position, list.Count), value);
+        }
+
+        public int GetCount(object collection) => ((ICollection)collection)?.Count ?? 0;
+        public bool ContainsValue(object owner, IEntity value) => List(owner).Contains(value);
+        public IEnumerable GetValues(object owner) => List(owner);
+    }
+
+    public class PrimaryRelatedCollection : RelatedCollection { }
+
+    public class RelatedDictionary : Relation
+    {
+        public void AddValue(object owner, object key, object value) => ((IDictionary)GetValue(owner))[key] = value;
+    }
+
+    public class PathNotFoundException : Exception
+    {
+        public PathNotFoundException(string path) : base("Path not found: " + path) { }
+    }
+
+    [DataContract]
+    public class VirtualEnvironment
+    {
+        [DataMember] public string Label { get; set; }
+        [DataMember] public string PathText { get { return Path?.ToString(); } set { } }
+        public CALRIBEX.ASF.Path Path { get; set; }
+    }
+
+    /// <summary>The entity types of the loaded application model.</summary>
+    public static partial class MappingStore
+    {
+        private static List<Type> _types;
+        private static readonly Dictionary<Type, Class> _mappings = new Dictionary<Type, Class>();
+
+        internal static List<Type> Types
+        {
+            get
+            {
+                if (_types == null)
+                {
+                    var names = ConfigurationManager.AppSettings["CALRIBEX.ASF.Model"] ?? "";
+                    _types = names.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)
+                        .SelectMany(n => Assembly.Load(n.Trim()).GetTypes())
+                        .Where(t => t.IsClass && typeof(IEntity).IsAssignableFrom(t))
+                        .ToList();
+                }
+                return _types;
+            }
+        }
+
+        public static Class GetMapping(Type type)
+        {
+            lock (_mappings)
+            {
+                Class mapping;
+                if (!_mappings.TryGetValue(type, out mapping)) _mappings[type] = mapping = new Class(type);
+                return mapping;
+            }
+        }
+
+        /// <summary>The mapping of the class with that name (the first segment of a path).</summary>
+        public static Class GetMapping(string name)
+        {
+            var type = Types.FirstOrDefault(t => string.Equals(t.Name, name, StringComparison.OrdinalIgnoreCase));
+            if (type == null) throw new PathNotFoundException(name);
+            return GetMapping(type);
+        }
+
+        public static IEnumerable<Class> GetModel() => Types.Where(t => !t.IsAbstract).Select(GetMapping).ToList();
+
+        public static bool IsTypeLoaded(Type type) => type == typeof(object) || Types.Any(t => type.IsAssignableFrom(t));
+
+        public static bool IsTypeLoadedAndHasAccess(Type type) => IsTypeLoaded(type) && Security.AuthenticationManager.CurrentAccount != null;
+
+        /// <summary>Whether a property of a loaded type holds values of this type.</summary>
+        public static bool IsPrimaryTypeMapped(Type type)
+        {
+            return Types.SelectMany(t => t.GetProperties()).Any(p => (Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType) == type);
+        }
+
+        public static IEnumerable<Type> GetPackages()
+        {
+            return Types.Select(t => t.Assembly).Distinct().SelectMany(a => a.GetTypes())
+                .Where(t => t.IsClass && !t.IsAbstract && typeof(Workflow.IPackage).IsAssignableFrom(t)).ToList();
+        }
+
+        public static VirtualEnvironment GetVirtualEnvironment(CALRIBEX.ASF.Path path)
+        {
+            return new VirtualEnvironment { Label = path.ToString(), Path = path };
+        }
+    }
+}
+
+namespace CALRIBEX.ASF.Workflow
+{
+    public interface IPackage
+    {
+        void Apply();
+    }
+}
+
+namespace CALRIBEX.ASF.Resources
+{
+    using CALRIBEX.ASF.Mapping;
+
+    public static class ResourceTranslator
+    {
+        public static string GetTitle(CALRIBEX.ASF.Mapping.Mapping item) => item?.Label ?? item?.Name;
+        public static string GetDescription(CALRIBEX.ASF.Mapping.Mapping item) => item?.Label ?? item?.Name;
+    }
+}

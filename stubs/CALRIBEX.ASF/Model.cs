@@ -1,0 +1,268 @@
+// Stand-in for the CALRIBEX.ASF framework's entity model: the entity contract, an in-memory entity
+// store with flush and rollback, and the exceptions the product catches.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Serialization;
+
+namespace CALRIBEX.ASF.Model
+{
+    public interface IEntity
+    {
+        Guid ID { get; set; }
+    }
+
+    public class ObjectNotFoundException : Exception
+    {
+        public ObjectNotFoundException(string message) : base(message) { }
+    }
+
+    public class ModelException : Exception
+    {
+        public ModelException(string message) : base(message) { }
+    }
+
+    /// <summary>An image reference such as "library:Resources/x.png[24,24](0,0)".</summary>
+    [DataContract]
+    public class Icon
+    {
+        [DataMember]
+        public string Url { get; set; }
+
+        public static implicit operator Icon(string url)
+        {
+            return url == null ? null : new Icon { Url = url };
+        }
+
+        public override string ToString() => Url;
+    }
+
+    /// <summary>
+    /// Holds the entities in memory. Saves and deletes are pending until Flush; Rollback drops them.
+    /// </summary>
+    public static class EntityStore
+    {
+        private static readonly object _lock = new object();
+        private static readonly Dictionary<Guid, IEntity> _stored = new Dictionary<Guid, IEntity>();
+        [ThreadStatic] private static Dictionary<Guid, IEntity> _saved;
+        [ThreadStatic] private static HashSet<Guid> _deleted;
+
+        private static Dictionary<Guid, IEntity> Saved => _saved ?? (_saved = new Dictionary<Guid, IEntity>());
+        private static HashSet<Guid> Deleted => _deleted ?? (_deleted = new HashSet<Guid>());
+
+        internal static void Clear()
+        {
+            lock (_lock) _stored.Clear();
+            Rollback();
+        }
+
+        internal static void Save(IEntity entity)
+        {
+            if (entity.ID == Guid.Empty) entity.ID = Guid.NewGuid();
+            Deleted.Remove(entity.ID);
+            Saved[entity.ID] = entity;
+        }
+
+        internal static void Delete(IEntity entity)
+        {
+            Saved.Remove(entity.ID);
+            Deleted.Add(entity.ID);
+        }
+
+        private static IEnumerable<IEntity> All()
+        {
+            List<IEntity> stored;
+            lock (_lock) stored = _stored.Values.ToList();
+            return stored.Where(e => !Deleted.Contains(e.ID) && !Saved.ContainsKey(e.ID)).Concat(Saved.Values);
+        }
+
+        public static IEntity Load(Guid id)
+        {
+            IEntity entity;
+            if (Saved.TryGetValue(id, out entity)) return entity;
+            if (Deleted.Contains(id)) return null;
+            lock (_lock) return _stored.TryGetValue(id, out entity) ? entity : null;
+        }
+
+        public static IEntity Load(Guid? id)
+        {
+            return id.HasValue ? Load(id.Value) : null;
+        }
+
+        public static IEntity Load(object id)
+        {
+            return id is Guid guid ? Load(guid) : Load(new Guid(id.ToString()));
+        }
+
+        public static object Load(Guid id, Type type)
+        {
+            var entity = Load(id);
+            return entity != null && type.IsInstanceOfType(entity) ? entity : null;
+        }
+
+        public static T Load<T>(Guid id)
+        {
+            return (T)Load(id, typeof(T));
+        }
+
+        public static IQueryable Query(Type type)
+        {
+            var items = All().Where(type.IsInstanceOfType).OrderBy(e => e.ID).ToList();
+            var list = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(type));
+            foreach (var item in items) list.Add(item);
+            return Queryable.AsQueryable((System.Collections.IEnumerable)list);
+        }
+
+        public static IQueryable<T> Query<T>()
+        {
+            return (IQueryable<T>)Query(typeof(T));
+        }
+
+        /// <summary>The type the entity is stored as.</summary>
+        public static Type GetStoreType(Guid id)
+        {
+            return Load(id)?.GetType();
+        }
+
+        public static IEntity Next(IEntity entity, bool wrap)
+        {
+            var items = All().Where(e => e.GetType() == entity.GetType()).OrderBy(e => e.ID).ToList();
+            var index = items.FindIndex(e => e.ID == entity.ID);
+            return index + 1 < items.Count ? items[index + 1] : wrap ? items.FirstOrDefault() : null;
+        }
+
+        public static IEntity Previous(IEntity entity, bool wrap)
+        {
+            var items = All().Where(e => e.GetType() == entity.GetType()).OrderBy(e => e.ID).ToList();
+            var index = items.FindIndex(e => e.ID == entity.ID);
+            return index > 0 ? items[index - 1] : wrap ? items.LastOrDefault() : null;
+        }
+
+        public static void Flush()
+        {
+            Flush(true);
+        }
+
+        public static void Flush(bool clear)
+        {
+            lock (_lock)
+            {
+                foreach (var id in Deleted) _stored.Remove(id);
+                foreach (var entity in Saved.Values) _stored[entity.ID] = entity;
+            }
+            Rollback();
+        }
+
+        public static void Rollback()
+        {
+            Saved.Clear();
+            Deleted.Clear();
+        }
+    }
+
+    public static class EntityHelper
+    {
+        public static void Save(IEntity entity)
+        {
+            EntityStore.Save(entity);
+        }
+
+        public static void Delete(IEntity entity)
+        {
+            EntityStore.Delete(entity);
+        }
+    }
+}
+
+namespace CALRIBEX.ASF.Model
+{
+    /// <summary>An entity whose form is built at run time.</summary>
+    public interface IDynamicClass
+    {
+        string GetConformationText();
+    }
+}
+
+namespace CALRIBEX.ASF.Model
+{
+    /// <summary>An entity that can write its own QR code.</summary>
+    public interface IQRGenerator
+    {
+        void WriteQR(CALRIBEX.ASF.Serialization.QR.IQRWriter writer);
+    }
+
+    public interface ISummaryProvider
+    {
+        string GetSummary();
+        void WriteSummary(System.Web.UI.HtmlTextWriter writer);
+    }
+
+    /// <summary>Reads a value of an entity as text.</summary>
+    public static class ValueRetriever
+    {
+        public static string GetStringValue(object instance, string name)
+        {
+            var value = CALRIBEX.ASF.Mapping.MappingStore.GetMapping(instance.GetType()).GetValue(instance, name);
+            return value == null ? null : Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+        }
+    }
+
+    /// <summary>Turns a value into one that the JSON serializer can write.</summary>
+    public static class ValueConverter
+    {
+        public static object ToSerializationValue(object value)
+        {
+            if (value == null || value is string || value.GetType().IsPrimitive || value is decimal || value is DateTime || value is Guid) return value;
+            if (value is Enum) return Convert.ToInt32(value);
+            if (value is IEntity entity) return entity.ID;
+            return value.ToString();
+        }
+    }
+}
+
+namespace CALRIBEX.ASF.Model.Attribute
+{
+    /// <summary>On a related type: it is not offered as a view of its own.</summary>
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property)]
+    public class NonViewableAttribute : System.Attribute { }
+
+    /// <summary>On a property: shown as a column when no columns were chosen.</summary>
+    [AttributeUsage(AttributeTargets.Property)]
+    public class DefaultOutputAttribute : System.Attribute { }
+
+    /// <summary>On a model method: its byte[] result is a file with this name.</summary>
+    [AttributeUsage(AttributeTargets.Method)]
+    public class ModelMethodBinaryResponseAttribute : System.Attribute
+    {
+        public string FileName { get; set; }
+    }
+}
+
+namespace CALRIBEX.ASF.Serialization.QR
+{
+    public interface IQRWriter
+    {
+        void Write(string code);
+    }
+}
+
+namespace CALRIBEX.ASF.Resources
+{
+    /// <summary>Translated texts; the stand-in has none, so a key is its own text.</summary>
+    public class ResourceManager
+    {
+        public static ResourceManager Title { get; } = new ResourceManager();
+
+        public string GetResource(string key) => key;
+    }
+}
+
+namespace CALRIBEX.ASF.Mapping
+{
+    public static class MappingExtensions
+    {
+        public static Class GetMapping(this Type type) => MappingStore.GetMapping(type);
+
+        public static CALRIBEX.ASF.Path GetPath(this Type type) => MappingStore.GetMapping(type).Path;
+    }
+}
