@@ -35,7 +35,7 @@ http {
 }
 CONF
 
-export MONO_IOMAP=all
+export MONO_IOMAP=all MONO_URI_DOTNETRELATIVEORABSOLUTE=true
 fastcgi-mono-server4 /applications=/:"$SITE" /socket=tcp:127.0.0.1:$FASTCGI_PORT /loglevels=Error >"$SITE/logs/fastcgi.log" 2>&1 &
 FASTCGI_PID=$!
 nginx -c "$SITE/nginx.conf" -g 'daemon off;' &

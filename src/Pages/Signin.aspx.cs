@@ -241,10 +241,9 @@ namespace CALRIBEX.LANVARO.Pages
                 else
                 {
                     ShowLoginFailed();
+                    return;
                 }
 
-                // This check runs even after a failed authentication, so an expired account can be
-                // moved to the change-password view after the failure view was chosen.
                 if (AuthenticationManager.IsExpired(txtSigninUserName.Text))
                 {
                     ShowChangePassword();

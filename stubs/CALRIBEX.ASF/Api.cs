@@ -74,7 +74,7 @@ namespace CALRIBEX.ASF.API
         public void WriteBinary(byte[] data, string contentType)
         {
             HttpContext.Response.ContentType = contentType;
-            HttpContext.Response.OutputStream.Write(data, 0, data.Length);
+            if (data.Length > 0) HttpContext.Response.OutputStream.Write(data, 0, data.Length);
         }
     }
 }

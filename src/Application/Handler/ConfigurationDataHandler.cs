@@ -3,7 +3,8 @@ using CALRIBEX.ASF.Module.Endpoint;
 using CALRIBEX.LANVARO.Config;
 using CALRIBEX.LANVARO.Service;
 using System.Text;
-using System.Web.Script.Serialization;
+using System.IO;
+using System.Runtime.Serialization.Json;
 
 namespace CALRIBEX.LANVARO.Application.Handler
 {
@@ -24,22 +25,29 @@ namespace CALRIBEX.LANVARO.Application.Handler
             controlContext.Items = controls.GetValueControls();
             controlContext.ReadOnlyItems = controls.GetReadonlyValueControls();
 
-            string json = new JavaScriptSerializer().Serialize(new
-            {
-                Controls = controlContext,
-                Views = controls.GetViews(),
-                Widgets = controls.GetWidgets(),
-                configuration.SslWarningDetailsUrl,
-                configuration.PrivacyPolicyUrl,
-                configuration.ManualUrl,
-                configuration.TermsOfServiceUrl,
-                configuration.SupportUrl,
-                configuration.ReleaseNotesUrl,
-                configuration.ProductUrl,
-                configuration.Copyright,
-            });
+            string json = "{" + string.Join(",",
+                Member("Controls", controlContext),
+                Member("Views", controls.GetViews()),
+                Member("Widgets", controls.GetWidgets()),
+                Member("SslWarningDetailsUrl", configuration.SslWarningDetailsUrl),
+                Member("PrivacyPolicyUrl", configuration.PrivacyPolicyUrl),
+                Member("ManualUrl", configuration.ManualUrl),
+                Member("TermsOfServiceUrl", configuration.TermsOfServiceUrl),
+                Member("SupportUrl", configuration.SupportUrl),
+                Member("ReleaseNotesUrl", configuration.ReleaseNotesUrl),
+                Member("ProductUrl", configuration.ProductUrl),
+                Member("Copyright", configuration.Copyright)) + "}";
 
             context.Response.WriteBinary(Encoding.UTF8.GetBytes(ClientNamespace + "CALRIBEX.LANVARO.Configuration = " + json + ";"), "text/javascript");
+        }
+
+        private static string Member(string name, object value)
+        {
+            using (MemoryStream memoryStream = new MemoryStream())
+            {
+                new DataContractJsonSerializer(value == null ? typeof(object) : value.GetType()).WriteObject(memoryStream, value);
+                return "\"" + name + "\":" + Encoding.UTF8.GetString(memoryStream.ToArray());
+            }
         }
     }
 }

@@ -128,7 +128,7 @@ namespace CALRIBEX.LANVARO.Pages.Administration
                 }
                 else
                 {
-                    ctlDBPassword.Text = Resource.AdministrationTranslation.Password;
+                    ctlDBPassword.Text = Resource.AdministrationTranslation.DatabasePassword;
                     phCannotConnect.Visible = true;
                 }
             }
