@@ -1,0 +1,236 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Xunit;
+
+namespace CALRIBEX.LANVARO.Tests
+{
+    /// <summary>
+    /// A site laid out as the start command does, served by fastcgi-mono-server4 behind nginx on
+    /// 127.0.0.1, with a fresh App_Data.
+    /// </summary>
+    public sealed class Site : IDisposable
+    {
+        private Process _fastcgi;
+        private Process _nginx;
+        private readonly int _fastcgiPort;
+
+        public Site()
+        {
+            Root = Path.Combine(Path.GetTempPath(), "lanvaro-site-" + Guid.NewGuid().ToString("N"));
+            var bin = Path.Combine(Root, "bin");
+            Directory.CreateDirectory(bin);
+            Directory.CreateDirectory(Path.Combine(Root, "logs"));
+            var output = AppDomain.CurrentDomain.BaseDirectory;
+            File.Copy(Path.Combine(output, "site", "Web.config"), Path.Combine(Root, "Web.config"));
+            foreach (var name in new[] { "CALRIBEX.LANVARO.dll", "CALRIBEX.ASF.dll" })
+            {
+                File.Copy(Path.Combine(output, name), Path.Combine(bin, name));
+            }
+            Port = FreePort();
+            _fastcgiPort = FreePort();
+            File.WriteAllText(Path.Combine(Root, "nginx.conf"), $@"worker_processes 1;
+pid {Root}/logs/nginx.pid;
+error_log {Root}/logs/nginx-error.log;
+events {{ worker_connections 64; }}
+http {{
+    access_log off;
+    client_body_temp_path {Root}/logs;
+    fastcgi_temp_path {Root}/logs;
+    server {{
+        listen 127.0.0.1:{Port};
+        listen 127.0.0.2:{Port};
+        root {Root};
+        location / {{
+            include /etc/nginx/fastcgi_params;
+            fastcgi_param PATH_INFO """";
+            fastcgi_param SCRIPT_FILENAME $document_root$fastcgi_script_name;
+            fastcgi_pass 127.0.0.1:{_fastcgiPort};
+        }}
+    }}
+}}");
+            StartFastCgi();
+            _nginx = Start("nginx", $"-c {Root}/nginx.conf -g \"daemon off;\"");
+            WaitUntilServing();
+        }
+
+        public string Root { get; }
+        public int Port { get; }
+        public Uri Url => new Uri($"http://127.0.0.1:{Port}/");
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        private static Process Start(string file, string arguments)
+        {
+            var info = new ProcessStartInfo(file, arguments) { UseShellExecute = false };
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            info.EnvironmentVariables["MONO_URI_DOTNETRELATIVEORABSOLUTE"] = "true";
+            return Process.Start(info);
+        }
+
+        private void StartFastCgi()
+        {
+            _fastcgi = Start("fastcgi-mono-server4", $"/applications=/:{Root} /socket=tcp:127.0.0.1:{_fastcgiPort} /loglevels=Error");
+        }
+
+        private void WaitUntilServing()
+        {
+            for (int i = 0; i < 120; i++)
+            {
+                try
+                {
+                    using (var client = NewClient())
+                    {
+                        var status = client.Get("resources/CALRIBEX.LANVARO/favicon.ico").StatusCode;
+                        if (status == HttpStatusCode.OK) return;
+                    }
+                }
+                catch (AggregateException) { }
+                Thread.Sleep(500);
+            }
+            throw new InvalidOperationException("The site did not start.");
+        }
+
+        /// <summary>Stops the application server and starts it again on the same folder.</summary>
+        public void Restart()
+        {
+            Process.Start("kill", "-TERM " + _fastcgi.Id).WaitForExit();
+            _fastcgi.WaitForExit(10000);
+            StartFastCgi();
+            WaitUntilServing();
+        }
+
+        public Browser NewClient() => new Browser(Url);
+
+        public IEnumerable<string> Mails()
+        {
+            var folder = Path.Combine(Root, "App_Data", "mail");
+            return Directory.Exists(folder) ? Directory.GetFiles(folder, "*.eml").OrderBy(f => f).Select(File.ReadAllText).ToList() : new List<string>();
+        }
+
+        public void Dispose()
+        {
+            // TERM lets nginx stop its workers too.
+            foreach (var process in new[] { _nginx, _fastcgi })
+            {
+                Process.Start("kill", "-TERM " + process.Id).WaitForExit();
+                process.WaitForExit(10000);
+            }
+            try { Directory.Delete(Root, true); } catch (IOException) { }
+        }
+    }
+
+    /// <summary>A client that keeps cookies, does not follow redirects and posts WebForms back.</summary>
+    public sealed class Browser : IDisposable
+    {
+        private readonly HttpClient _client;
+
+        public Browser(Uri url)
+        {
+            Cookies = new CookieContainer();
+            _client = new HttpClient(new HttpClientHandler { CookieContainer = Cookies, AllowAutoRedirect = false, AutomaticDecompression = DecompressionMethods.None }) { BaseAddress = url };
+        }
+
+        public CookieContainer Cookies { get; }
+
+        public string Authorization => Cookies.GetCookies(_client.BaseAddress)["Authorization"]?.Value;
+
+        public HttpResponseMessage Get(string path, params KeyValuePair<string, string>[] headers)
+        {
+            var request = new HttpRequestMessage(HttpMethod.Get, path);
+            foreach (var header in headers) request.Headers.TryAddWithoutValidation(header.Key, header.Value);
+            return _client.SendAsync(request).Result;
+        }
+
+        public HttpResponseMessage Post(string path, HttpContent content) => _client.PostAsync(path, content).Result;
+
+        public static string Text(HttpResponseMessage response) => response.Content.ReadAsStringAsync().Result;
+
+        /// <summary>Posts the page back with its hidden and text fields, the given values and the button (or link) pressed.</summary>
+        public HttpResponseMessage PostBack(string path, string page, string control, bool isLink = false, params string[] values)
+        {
+            var fields = new Dictionary<string, string>();
+            foreach (Match input in Regex.Matches(page, "<input[^>]*>"))
+            {
+                var type = Regex.Match(input.Value, "type=\"([^\"]*)\"").Groups[1].Value;
+                var name = Regex.Match(input.Value, "name=\"([^\"]*)\"").Groups[1].Value;
+                if (type == "hidden" || type == "text" || type == "password")
+                {
+                    fields[name] = WebUtility.HtmlDecode(Regex.Match(input.Value, "value=\"([^\"]*)\"").Groups[1].Value);
+                }
+            }
+            for (int i = 0; i < values.Length; i += 2) fields[values[i]] = values[i + 1];
+            if (isLink)
+            {
+                fields["__EVENTTARGET"] = control;
+                fields["__EVENTARGUMENT"] = "";
+            }
+            else
+            {
+                fields[control] = "x";
+            }
+            return Post(path, new FormUrlEncodedContent(fields));
+        }
+
+        public void Dispose() => _client.Dispose();
+    }
+
+    /// <summary>One site for the tests of a collection, installed with an administrator.</summary>
+    public sealed class InstalledSite : IDisposable
+    {
+        public const string User = "admin";
+        public const string Password = "Secret123";
+
+        public InstalledSite()
+        {
+            Site = new Site();
+            using (var browser = Site.NewClient())
+            {
+                Install(browser, "lanvaro");
+            }
+        }
+
+        public Site Site { get; }
+
+        /// <summary>Runs the install wizard through its three steps; returns the submit's answer.</summary>
+        public static HttpResponseMessage Install(Browser browser, string database, string user = User)
+        {
+            var page = Browser.Text(browser.Get("administration/install"));
+            page = Browser.Text(browser.PostBack("administration/install", page, "ctlNext", false,
+                "ctlUserName", user, "ctlPassword", Password, "ctlEmail", user + "@example.org"));
+            page = Browser.Text(browser.PostBack("administration/install", page, "ctlNext2", false,
+                "ctlDBServer", "127.0.0.1", "ctlDBDatabaseName", database, "ctlDBUsername", "sa", "ctlDBPassword", "pw"));
+            return browser.PostBack("administration/install", page, "ctlSubmit", false,
+                "ctlMailServer", "localhost", "ctlMailServerFrom", "site@example.org");
+        }
+
+        /// <summary>A browser signed in through the sign-in page.</summary>
+        public Browser SignIn(string user = User, string password = Password)
+        {
+            var browser = Site.NewClient();
+            var page = Browser.Text(browser.Get("signin"));
+            var response = browser.PostBack("signin", page, "btnSignin", false, "txtSigninUserName", user, "txtSigninPassword", password);
+            Assert.Equal(HttpStatusCode.Found, response.StatusCode);
+            return browser;
+        }
+
+        public void Dispose() => Site.Dispose();
+    }
+
+    [CollectionDefinition("site")]
+    public class SiteCollection : ICollectionFixture<InstalledSite> { }
+}
