@@ -58,7 +58,7 @@ namespace CALRIBEX.LANVARO.Pages.Administration
 
         string GetValue(TextBox box)
         {
-            if (box.Text == box.Attributes["defaultvalue"])
+            if (box.Text == box.Attributes["defaultValue"])
             {
                 return string.Empty;
             }
