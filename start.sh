@@ -9,9 +9,10 @@ FASTCGI_PORT=$((PORT + 1000))
 SITE="$PWD/.site"
 
 dotnet build src/CALRIBEX.LANVARO.csproj -c Release -nologo -v quiet >/dev/null
+dotnet build stubs/ApplicationModel/ApplicationModel.csproj -c Release -nologo -v quiet >/dev/null
 mkdir -p "$SITE/bin" "$SITE/App_Data" "$SITE/logs"
 cp src/Web.config "$SITE/Web.config"
-cp src/bin/Release/net48/*.dll "$SITE/bin/"
+cp src/bin/Release/net48/*.dll stubs/ApplicationModel/bin/Release/net48/ApplicationModel.dll "$SITE/bin/"
 
 cat > "$SITE/nginx.conf" <<CONF
 worker_processes 1;

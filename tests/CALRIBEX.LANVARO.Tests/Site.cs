@@ -30,11 +30,12 @@ namespace CALRIBEX.LANVARO.Tests
             Directory.CreateDirectory(Path.Combine(Root, "logs"));
             var output = AppDomain.CurrentDomain.BaseDirectory;
             File.Copy(Path.Combine(output, "site", "Web.config"), Path.Combine(Root, "Web.config"));
-            foreach (var name in new[] { "CALRIBEX.LANVARO.dll", "CALRIBEX.ASF.dll" })
+            foreach (var name in new[] { "CALRIBEX.LANVARO.dll", "CALRIBEX.ASF.dll", "ApplicationModel.dll" })
             {
                 File.Copy(Path.Combine(output, name), Path.Combine(bin, name));
             }
             Port = FreePort();
+            RemotePort = FreePort();
             _fastcgiPort = FreePort();
             File.WriteAllText(Path.Combine(Root, "nginx.conf"), $@"worker_processes 1;
 pid {Root}/logs/nginx.pid;
@@ -46,7 +47,7 @@ http {{
     fastcgi_temp_path {Root}/logs;
     server {{
         listen 127.0.0.1:{Port};
-        listen 127.0.0.2:{Port};
+        listen 127.0.0.1:{RemotePort};
         root {Root};
         location / {{
             include /etc/nginx/fastcgi_params;
@@ -63,6 +64,11 @@ http {{
 
         public string Root { get; }
         public int Port { get; }
+
+        /// <summary>A second port whose callers come from <see cref="RemoteAddress"/>, an address that is not loopback.</summary>
+        public int RemotePort { get; }
+
+        public static readonly IPAddress RemoteAddress = IPAddress.Parse("10.213.0.5");
         public Uri Url => new Uri($"http://127.0.0.1:{Port}/");
 
         private static int FreePort()
@@ -116,6 +122,13 @@ http {{
 
         public Browser NewClient() => new Browser(Url);
 
+        /// <summary>A client whose requests come from another machine's address (added to lo for the test).</summary>
+        public Browser NewRemoteClient()
+        {
+            Process.Start("ip", "addr replace " + RemoteAddress + "/32 dev lo").WaitForExit();
+            return new Browser(new Uri($"http://127.0.0.1:{RemotePort}/"), RemoteAddress);
+        }
+
         public IEnumerable<string> Mails()
         {
             var folder = Path.Combine(Root, "App_Data", "mail");
@@ -139,10 +152,13 @@ http {{
     {
         private readonly HttpClient _client;
 
-        public Browser(Uri url)
+        public Browser(Uri url, IPAddress source = null)
         {
             Cookies = new CookieContainer();
-            _client = new HttpClient(new HttpClientHandler { CookieContainer = Cookies, AllowAutoRedirect = false, AutomaticDecompression = DecompressionMethods.None }) { BaseAddress = url };
+            HttpMessageHandler handler = source == null
+                ? new HttpClientHandler { CookieContainer = Cookies, AllowAutoRedirect = false, AutomaticDecompression = DecompressionMethods.None }
+                : (HttpMessageHandler)new SourceBoundHandler(source, Cookies);
+            _client = new HttpClient(handler) { BaseAddress = url };
         }
 
         public CookieContainer Cookies { get; }
@@ -187,6 +203,52 @@ http {{
         }
 
         public void Dispose() => _client.Dispose();
+    }
+
+    /// <summary>Sends each request (HTTP/1.0) from a socket bound to the given source address, keeping cookies.</summary>
+    internal sealed class SourceBoundHandler : HttpMessageHandler
+    {
+        private readonly IPAddress _source;
+        private readonly CookieContainer _cookies;
+
+        public SourceBoundHandler(IPAddress source, CookieContainer cookies)
+        {
+            _source = source;
+            _cookies = cookies;
+        }
+
+        protected override System.Threading.Tasks.Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+        {
+            var uri = request.RequestUri;
+            using (var client = new TcpClient(new IPEndPoint(_source, 0)))
+            {
+                client.Connect(uri.Host, uri.Port);
+                var body = request.Content?.ReadAsByteArrayAsync().Result ?? new byte[0];
+                var head = new System.Text.StringBuilder($"{request.Method} {uri.PathAndQuery} HTTP/1.0\r\nHost: {uri.Authority}\r\n");
+                var cookie = _cookies.GetCookieHeader(uri);
+                if (cookie.Length > 0) head.Append($"Cookie: {cookie}\r\n");
+                if (request.Content != null) head.Append($"Content-Type: {request.Content.Headers.ContentType}\r\nContent-Length: {body.Length}\r\n");
+                head.Append("\r\n");
+                var stream = client.GetStream();
+                var bytes = System.Text.Encoding.ASCII.GetBytes(head.ToString());
+                stream.Write(bytes, 0, bytes.Length);
+                stream.Write(body, 0, body.Length);
+                var raw = new MemoryStream();
+                stream.CopyTo(raw);
+                var text = System.Text.Encoding.UTF8.GetString(raw.ToArray());
+                var split = text.IndexOf("\r\n\r\n");
+                var lines = text.Substring(0, split).Split(new[] { "\r\n" }, StringSplitOptions.None);
+                var response = new HttpResponseMessage((HttpStatusCode)int.Parse(lines[0].Split(' ')[1])) { Content = new StringContent(text.Substring(split + 4)) };
+                foreach (var line in lines.Skip(1))
+                {
+                    var name = line.Substring(0, line.IndexOf(':'));
+                    var value = line.Substring(name.Length + 1).Trim();
+                    if (name.Equals("Set-Cookie", StringComparison.OrdinalIgnoreCase)) _cookies.SetCookies(uri, value);
+                    if (!response.Headers.TryAddWithoutValidation(name, value)) response.Content.Headers.TryAddWithoutValidation(name, value);
+                }
+                return System.Threading.Tasks.Task.FromResult(response);
+            }
+        }
     }
 
     /// <summary>One site for the tests of a collection, installed with an administrator.</summary>
