@@ -53,7 +53,7 @@ namespace CALRIBEX.LANVARO.Tests
         [Fact]
         public void ExecutingPackagesAppliesThemAndReportsAFailureWithoutKeepingIt()
         {
-            using (var browser = _site.Site.NewClient())
+            using (var browser = _site.SignIn())
             {
                 var page = Browser.Text(browser.Get("administration/execute"));
                 Assert.Contains(">SamplePeople</label>", page);
@@ -62,6 +62,8 @@ namespace CALRIBEX.LANVARO.Tests
                 string Value(int index) => Regex.Match(page, "name=\"ctlPackages\\$" + index + "\" value=\"([^\"]+)\"").Groups[1].Value;
                 var failed = Browser.Text(browser.PostBack("administration/execute", page, "ctlUpdate", false, "ctlPackages$1", Value(1)));
                 Assert.Contains("<div>ApplicationModel.BrokenImport: The import file is missing.</div>", failed);
+                var ghost = Browser.Text(browser.Call("profileservice", "GetContext", "{\"path\":\"Person.00000000-0000-0000-0000-00000000dead\"}"));
+                Assert.DoesNotContain("Ghost", ghost);
 
                 var applied = browser.PostBack("administration/execute", page, "ctlUpdate", false, "ctlPackages$0", Value(0));
                 Assert.Equal(HttpStatusCode.Found, applied.StatusCode);

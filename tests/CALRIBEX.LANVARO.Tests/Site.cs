@@ -174,6 +174,12 @@ http {{
 
         public HttpResponseMessage Post(string path, HttpContent content) => _client.PostAsync(path, content).Result;
 
+        /// <summary>Calls an operation of an AJAX service with a JSON object of its parameters.</summary>
+        public HttpResponseMessage Call(string service, string operation, string json = "{}")
+        {
+            return Post($"service/{service}.svc/{operation}", new StringContent(json, System.Text.Encoding.UTF8, "application/json"));
+        }
+
         public static string Text(HttpResponseMessage response) => response.Content.ReadAsStringAsync().Result;
 
         /// <summary>Posts the page back with its hidden and text fields, the given values and the button (or link) pressed.</summary>

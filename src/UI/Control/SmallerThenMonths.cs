@@ -9,7 +9,7 @@ namespace CALRIBEX.LANVARO.UI.Control
     /// Date criterion for a maximum number of months. The script descriptor is the second argument.
     /// </summary>
     [ScriptReference("~/Scripts/Control/Criterion/SmallerThenMonths.js", Order = 1)]
-    [Criterion("Maximaal aantal maanden", "CALRIBEX.LANVARO.UI.Control.Criterion.SmallerThenYears", typeof(DateTime))]
+    [Criterion("Maximaal aantal maanden", "CALRIBEX.LANVARO.UI.Control.Criterion.SmallerThenMonths", typeof(DateTime))]
     public class SmallerThenMonths : Criterion
     {
     }
