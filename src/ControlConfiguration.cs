@@ -32,6 +32,8 @@ namespace CALRIBEX.LANVARO
         private List<Type> _frameworkTypes = new List<Type>();
         private Dictionary<string, Assembly> _assemblies = new Dictionary<string, Assembly>();
         private List<Type> _miniviewDataTypes = new List<Type>();
+        private List<Type> _viewDataTypes = new List<Type>();
+        private List<Type> _commitViewDataTypes = new List<Type>();
         private List<Type> _processedTypes = new List<Type>();
         private List<MiniViewConfigurationItem> _miniViews = new List<MiniViewConfigurationItem>();
         private List<ViewConfigurationItem> _views = new List<ViewConfigurationItem>();
@@ -68,6 +70,22 @@ namespace CALRIBEX.LANVARO
             return ApplicationContext.Current.Controls.GetMiniViewDataTypes();
         }
 
+        /// <summary>
+        /// The request and response types of the registered views, for the serializer.
+        /// </summary>
+        public static IEnumerable<Type> GetViewDataTypes(ICustomAttributeProvider provider)
+        {
+            return ApplicationContext.Current.Controls._viewDataTypes.ToList();
+        }
+
+        /// <summary>
+        /// The commit types of the registered views, for the serializer.
+        /// </summary>
+        public static IEnumerable<Type> GetCommitViewDataTypes(ICustomAttributeProvider provider)
+        {
+            return ApplicationContext.Current.Controls._commitViewDataTypes.ToList();
+        }
+
         public Type GetViewType(string clientType)
         {
             // Returns the first view registered for the client type, or null if none is.
@@ -97,7 +115,7 @@ namespace CALRIBEX.LANVARO
         {
             // Only types inheriting IView are taken from an assembly. Other types enter only as
             // dependent or base types.
-            foreach (Type i in assembly.GetTypes().Where(i => i.Inherits<IView>()))
+            foreach (Type i in assembly.GetTypes().Where(i => i.Inherits<IView>() || i.Inherits<CALRIBEX.LANVARO.UI.MiniView.IMiniView>()))
             {
                 Add(i);
             }
@@ -302,6 +320,7 @@ namespace CALRIBEX.LANVARO
                         item.Artwork = ii.Artwork;
                         item.HideBaseViews = ii.HideBaseViews;
                         _views.Add(item);
+                        AddViewDataTypes(ii);
                     }
                 }
                 else if (i is CollectionViewAttribute)
@@ -316,8 +335,24 @@ namespace CALRIBEX.LANVARO
                         item.Label = ii.Label;
                         item.Artwork = ii.Artwork;
                         _views.Add(item);
+                        AddViewDataTypes(ii);
                     }
                 }
+            }
+        }
+
+        private void AddViewDataTypes(ViewAttribute attribute)
+        {
+            foreach (Type type in new[] { attribute.RequestDataType, attribute.ResponseDataType })
+            {
+                if (type != null && !_viewDataTypes.Contains(type))
+                {
+                    _viewDataTypes.Add(type);
+                }
+            }
+            if (attribute.CommitDataType != null && !_commitViewDataTypes.Contains(attribute.CommitDataType))
+            {
+                _commitViewDataTypes.Add(attribute.CommitDataType);
             }
         }
 
@@ -552,6 +587,21 @@ namespace CALRIBEX.LANVARO
         public IEnumerable<Type> GetMiniViews()
         {
             return from i in _miniViews select i.Type;
+        }
+
+        /// <summary>
+        /// The mini-views of the pointer's kind for its type that accept the pointer within the
+        /// view, by priority.
+        /// </summary>
+        public IEnumerable<MiniViewConfiguration> GetMiniViews(ContentPointer pointer, IView view)
+        {
+            CALRIBEX.LANVARO.UI.View.ViewType viewType = pointer.IsCollectionPointer ? CALRIBEX.LANVARO.UI.View.ViewType.Collection : CALRIBEX.LANVARO.UI.View.ViewType.Detail;
+
+            return _miniViews
+                .Where(i => i.ViewType == viewType && pointer.NavigationClass.ContentType.Inherits(i.ContentType) && CALRIBEX.LANVARO.UI.MiniView.MiniView.Validate(view, i.Type, pointer))
+                .OrderBy(i => i.Priority)
+                .Select(i => new MiniViewConfiguration() { Type = i.JavascriptType, Label = i.Label, ControlType = i.Type })
+                .ToList();
         }
 
         public IEnumerable<ViewConfigurationItem> ViewConfiguration

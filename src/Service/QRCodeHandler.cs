@@ -56,7 +56,7 @@ namespace CALRIBEX.LANVARO.Service
                 {
                     switch (context.Request.Method)
                     {
-                        case Request.APIMethod.GET:
+                        case ASF.API.Request.APIMethod.GET:
                             // GET asks for Read only when the pointer refers to a stored item.
                             // Other pointers keep the level Parse gave them.
                             if (p.IsStored)
@@ -65,7 +65,7 @@ namespace CALRIBEX.LANVARO.Service
                             }
                             break;
                         // POST always asks for Create, whether or not the item is stored.
-                        case Request.APIMethod.POST:
+                        case ASF.API.Request.APIMethod.POST:
                             p.AccessMode = ASF.Security.AuthorizationLevel.Create;
                             break;
                         default:

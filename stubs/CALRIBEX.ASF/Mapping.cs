@@ -58,7 +58,7 @@ namespace CALRIBEX.ASF.Mapping
     [DataContract]
     public class Class : NavigatableItem
     {
-        private List<ValueItem> _items;
+        private List<NavigatableItem> _items;
 
         internal Class(Type type)
         {
@@ -75,15 +75,16 @@ namespace CALRIBEX.ASF.Mapping
         public string DefaultMediaGroup => "Default";
         public ModuleItem ModuleItem => null;
         public Class BaseMapping => ContentType.BaseType != null && MappingStore.Types.Contains(ContentType.BaseType) ? MappingStore.GetMapping(ContentType.BaseType) : null;
-        public ValueItem Identifier => Items.FirstOrDefault(i => i.Name == "ID");
+        public ValueItem Identifier => Items.OfType<ValueItem>().FirstOrDefault(i => i.Name == "ID");
         public bool HasUserDefinedProperties => Properties.Any(p => p.Name != "ID");
         public IList<Property> Properties => Items.OfType<Property>().ToList();
+        public IEnumerable<MethodMapping> Methods => Items.OfType<MethodMapping>().ToList();
         public IEnumerable<Relation> Relations => Items.OfType<Relation>().ToList();
         public IList<NavigatableItem> RootRelations => Relations.Where(r => r.MappingType == MappingType.CompositionCollection).Cast<NavigatableItem>().ToList();
-        public IList<object> AttachedMedia { get; } = new List<object>();
-        public IList<object> AttachedDocuments { get; } = new List<object>();
+        public IList<CALRIBEX.ASF.Model.AttachedMedia> AttachedMedia => ContentType.GetCustomAttributes<CALRIBEX.ASF.Model.AttachedMedia>(true).ToList();
+        public IList<CALRIBEX.ASF.Model.AttachedDocument> AttachedDocuments => ContentType.GetCustomAttributes<CALRIBEX.ASF.Model.AttachedDocument>(true).ToList();
 
-        private List<ValueItem> Items
+        private List<NavigatableItem> Items
         {
             get
             {
@@ -91,19 +92,22 @@ namespace CALRIBEX.ASF.Mapping
                 {
                     _items = ContentType.GetProperties(BindingFlags.Public | BindingFlags.Instance)
                         .Where(p => p.GetIndexParameters().Length == 0)
-                        .Select(p => ValueItem.Create(this, p))
+                        .Select(p => (NavigatableItem)ValueItem.Create(this, p))
+                        .Concat(ContentType.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
+                            .Where(m => m.IsDefined(typeof(CALRIBEX.ASF.Model.Attribute.ModelMethodAttribute), true))
+                            .Select(m => new MethodMapping(this, m)))
                         .ToList();
                 }
                 return _items;
             }
         }
 
-        public IEnumerable<ValueItem> AllItems() => Items;
+        public IEnumerable<ValueItem> AllItems() => Items.OfType<ValueItem>().ToList();
 
-        public ValueItem NavigateTo(CALRIBEX.ASF.Path path)
+        public NavigatableItem NavigateTo(CALRIBEX.ASF.Path path)
         {
             Class current = this;
-            ValueItem item = null;
+            NavigatableItem item = null;
             foreach (var name in path.Segments)
             {
                 if (current == null) throw new PathNotFoundException(path.ToString());
@@ -114,9 +118,9 @@ namespace CALRIBEX.ASF.Mapping
             return item;
         }
 
-        public object GetValue(object instance, string name) => NavigateTo(name).GetValue(instance);
+        public object GetValue(object instance, string name) => ((ValueItem)NavigateTo(name)).GetValue(instance);
 
-        public void SetValue(object instance, string name, object value) => NavigateTo(name).SetValue(instance, value);
+        public void SetValue(object instance, string name, object value) => ((ValueItem)NavigateTo(name)).SetValue(instance, value);
 
         /// <summary>The object that the navigation path below the root entity leads to.</summary>
         public object GetWorkingInstance(object root, CALRIBEX.ASF.Path path) => GetWorkingInstance(root, path, false);
@@ -135,7 +139,7 @@ namespace CALRIBEX.ASF.Mapping
                     current = ((IEnumerable)current).OfType<IEntity>().FirstOrDefault(e => e.ID == id);
                     continue;
                 }
-                var item = mapping.NavigateTo(name);
+                var item = (ValueItem)mapping.NavigateTo(name);
                 current = item.GetValue(current);
                 mapping = (item as Relation)?.Mapping;
             }
@@ -153,7 +157,7 @@ namespace CALRIBEX.ASF.Mapping
         {
             var owner = GetWorkingInstance(root, path, true);
             var name = path.Segments.Last();
-            MappingStore.GetMapping(owner.GetType()).NavigateTo(name).SetValue(owner, value);
+            ((ValueItem)MappingStore.GetMapping(owner.GetType()).NavigateTo(name)).SetValue(owner, value);
         }
     }
 
@@ -259,6 +263,96 @@ namespace CALRIBEX.ASF.Mapping
     public class RelatedDictionary : Relation
     {
         public void AddValue(object owner, object key, object value) => ((IDictionary)GetValue(owner))[key] = value;
+    }
+
+    /// <summary>A parameter of a model method.</summary>
+    public class ParameterMapping : NavigatableItem { }
+
+    public class EnumeratorParameterMapping : ParameterMapping { }
+
+    /// <summary>A parameter that takes a stored entity, given by its identifier.</summary>
+    public class DynamicEnumeratorParameterMapping : ParameterMapping { }
+
+    /// <summary>
+    /// A method of an entity type marked [ModelMethod]: an instance method; a static method whose
+    /// first parameter takes one entity of the type (a collection instance method) or a query of
+    /// them (a method on many); or another static method (a global method).
+    /// </summary>
+    public class MethodMapping : NavigatableItem
+    {
+        private readonly bool _takesTarget;
+
+        internal MethodMapping(Class owner, MethodInfo method)
+        {
+            Owner = owner;
+            MethodInfo = method;
+            Name = method.Name;
+            Label = method.Name;
+            ContentType = method.ReturnType;
+            var first = method.GetParameters().FirstOrDefault()?.ParameterType;
+            IsInstance = !method.IsStatic;
+            IsCollectionInstanceMethod = method.IsStatic && first == owner.ContentType;
+            bool multiple = method.IsStatic && first != null && typeof(IQueryable).IsAssignableFrom(first);
+            IsGlobalMethod = method.IsStatic && !IsCollectionInstanceMethod && !multiple;
+            _takesTarget = IsCollectionInstanceMethod || multiple;
+            InvokedMessage = method.GetCustomAttribute<CALRIBEX.ASF.Model.Attribute.ModelMethodAttribute>(true).Message;
+        }
+
+        public MethodInfo MethodInfo { get; }
+        public bool IsInstance { get; }
+        public bool IsGlobalMethod { get; }
+        public bool IsCollectionInstanceMethod { get; }
+        public string InvokedMessage { get; }
+
+        private IEnumerable<ParameterInfo> Parameters => MethodInfo.GetParameters().Skip(_takesTarget ? 1 : 0);
+
+        /// <summary>A parameter by name, or a property of a parameter's type ("parameter.Property").</summary>
+        public NavigatableItem NavigateTo(string path)
+        {
+            var segments = path.Split('.');
+            var parameter = Parameters.FirstOrDefault(p => string.Equals(p.Name, segments[0], StringComparison.OrdinalIgnoreCase));
+            if (parameter == null) throw new PathNotFoundException(path);
+            if (segments.Length > 1) return MappingStore.GetMapping(parameter.ParameterType).NavigateTo(string.Join(".", segments.Skip(1)));
+            var type = parameter.ParameterType;
+            ParameterMapping mapping = type.IsEnum ? new EnumeratorParameterMapping()
+                : typeof(IEntity).IsAssignableFrom(type) ? new DynamicEnumeratorParameterMapping()
+                : new ParameterMapping();
+            mapping.Name = parameter.Name;
+            mapping.Label = parameter.Name;
+            mapping.ContentType = type;
+            return mapping;
+        }
+
+        /// <summary>Calls the method on the target (an entity or a query) with the named values.</summary>
+        public object Invoke(object target, Dictionary<string, object> values)
+        {
+            var arguments = Parameters.Select(p =>
+            {
+                var entry = values.FirstOrDefault(v => string.Equals(v.Key, p.Name, StringComparison.OrdinalIgnoreCase));
+                var value = entry.Value;
+                if (value == null) return p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null;
+                var type = Nullable.GetUnderlyingType(p.ParameterType) ?? p.ParameterType;
+                if (type.IsEnum) return Enum.ToObject(type, value);
+                return type.IsInstanceOfType(value) ? value : Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
+            }).ToList();
+            if (_takesTarget)
+            {
+                var first = MethodInfo.GetParameters()[0].ParameterType;
+                if (target is IQueryable query && first.IsGenericType)
+                {
+                    target = typeof(Queryable).GetMethod("Cast").MakeGenericMethod(first.GetGenericArguments()[0]).Invoke(null, new object[] { query });
+                }
+                arguments.Insert(0, target);
+            }
+            try
+            {
+                return MethodInfo.Invoke(MethodInfo.IsStatic ? null : target, arguments.ToArray());
+            }
+            catch (TargetInvocationException ex)
+            {
+                throw ex.InnerException;
+            }
+        }
     }
 
     public class PathNotFoundException : Exception

@@ -100,6 +100,11 @@ namespace CALRIBEX.ASF.Model
             return entity != null && type.IsInstanceOfType(entity) ? entity : null;
         }
 
+        public static object Load(Guid? id, Type type)
+        {
+            return id.HasValue ? Load(id.Value, type) : null;
+        }
+
         public static T Load<T>(Guid id)
         {
             return (T)Load(id, typeof(T));
@@ -160,7 +165,7 @@ namespace CALRIBEX.ASF.Model
         }
     }
 
-    public static class EntityHelper
+    public static partial class EntityHelper
     {
         public static void Save(IEntity entity)
         {
@@ -229,6 +234,14 @@ namespace CALRIBEX.ASF.Model.Attribute
     /// <summary>On a property: shown as a column when no columns were chosen.</summary>
     [AttributeUsage(AttributeTargets.Property)]
     public class DefaultOutputAttribute : System.Attribute { }
+
+    /// <summary>On a method of an entity type: the method is offered to the user.</summary>
+    [AttributeUsage(AttributeTargets.Method)]
+    public class ModelMethodAttribute : System.Attribute
+    {
+        /// <summary>The message shown after the method ran.</summary>
+        public string Message { get; set; }
+    }
 
     /// <summary>On a model method: its byte[] result is a file with this name.</summary>
     [AttributeUsage(AttributeTargets.Method)]

@@ -54,3 +54,11 @@ namespace CALRIBEX.ASF.Model.Saturn.Data.Models.Account { public static class Na
 namespace CALRIBEX.ASF.Model.Saturn.Planning { public static class NamespaceMarker { } }
 namespace CALRIBEX.ASF.Model.Organization { public static class NamespaceMarker { } }
 namespace CALRIBEX.ASF.Model.Person { public static class NamespaceMarker { } }
+namespace CALRIBEX.ASF.Model.FileStore { public static class NamespaceMarker { } }
+namespace CALRIBEX.ASF.Model.Scheduling { public static class NamespaceMarker { } }
+namespace CALRIBEX.ASF.Model.Planning { public static class NamespaceMarker { } }
+namespace CALRIBEX.ASF.Model.CRM.Planning.Tasks { public static class NamespaceMarker { } }
+namespace CALRIBEX.ASF.Model.Accounting { public static class NamespaceMarker { } }
+namespace CALRIBEX.ASF.Model.Dashboard { public static class NamespaceMarker { } }
+namespace CALRIBEX.ASF.Model.Statistics { public static class NamespaceMarker { } }
+namespace CALRIBEX.ASF.Model.Statistics.Charting { public static class NamespaceMarker { } }

@@ -68,7 +68,7 @@ namespace CALRIBEX.ASF
                 segments.RemoveAt(1);
             }
             NavigationPath = string.Join(".", segments.Skip(1));
-            NavigationMapping = HasNavigationPath ? (NavigatableItem)Mapping.NavigateTo(NavigationPath) : Mapping;
+            NavigationMapping = HasNavigationPath ? Mapping.NavigateTo(NavigationPath) : Mapping;
             NavigationClass = NavigationMapping as Class ?? ((IRelatedMapping)NavigationMapping as IRelatedMapping)?.Mapping ?? Mapping;
         }
 

@@ -6,6 +6,7 @@ using System.Runtime.Serialization;
 using System.ServiceModel;
 using System.IO;
 
+using CALRIBEX.ASF;
 using CALRIBEX.ASF.Model;
 
 namespace CALRIBEX.LANVARO.Service.SOAP

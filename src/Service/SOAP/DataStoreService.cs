@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using System.Linq.Dynamic;
+using System.Linq.Dynamic.Core;
 using System.Reflection;
 using System.ServiceModel;
 using System.ServiceModel.Activation;
@@ -25,14 +25,6 @@ using Attribute = System.Attribute;
 
 namespace CALRIBEX.LANVARO.Service.SOAP
 {
-  public enum UriType
-  {
-    File,
-    Page,
-    Redirect,
-    None
-  }
-
   public class TaskInfo
   {
     public string CategoryName { get; set; }

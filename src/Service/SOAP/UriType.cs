@@ -3,7 +3,6 @@ using System.Web;
 using CALRIBEX.ASF.Diagnostics;
 using CALRIBEX.ASF.Model;
 using CALRIBEX.ASF.StorageProvider.File;
-using CALRIBEX.LANVARO.Resources;
 using System.ServiceModel;
 using System.ServiceModel.Web;
 using System.ServiceModel.Channels;

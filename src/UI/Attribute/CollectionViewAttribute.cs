@@ -12,5 +12,9 @@ namespace CALRIBEX.LANVARO.UI.Attribute
         {
             Type = t;
         }
+
+        public CollectionViewAttribute(Type t) : this(null, t)
+        {
+        }
     }
 }

@@ -13,5 +13,9 @@ namespace CALRIBEX.LANVARO.UI.Attribute
         {
             Type = t;
         }
+
+        public DetailViewAttribute(Type t) : this(null, t)
+        {
+        }
     }
 }

@@ -26,5 +26,11 @@ namespace CALRIBEX.LANVARO.UI.Attribute
 
         public Type Type { get; protected set; }
 
+        public Type RequestDataType { get; set; }
+
+        public Type ResponseDataType { get; set; }
+
+        public Type CommitDataType { get; set; }
+
     }
 }

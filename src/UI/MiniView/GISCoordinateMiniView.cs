@@ -1,7 +1,6 @@
 using CALRIBEX.ASF.Model.GIS;
 using CALRIBEX.LANVARO.Resource;
 using CALRIBEX.LANVARO.UI.Attribute;
-using CALRIBEX.LANVARO.UI.MiniView.Attribute;
 using CALRIBEX.LANVARO.UI.View;
 using System; 
 using System.Drawing;

@@ -6,7 +6,6 @@ using CALRIBEX.LANVARO.UI.Control;
 using CALRIBEX.LANVARO.UI.Control.Attribute;
 using CALRIBEX.ASF.Model.FileStore;
 using CALRIBEX.LANVARO.UI.Framework;
-using CALRIBEX.LANVARO.UI.MiniView.Attribute;
 using CALRIBEX.LANVARO.UI.Template;
 using System;
 using System.Collections.Generic;

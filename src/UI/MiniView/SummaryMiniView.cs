@@ -3,7 +3,6 @@ using CALRIBEX.ASF.Model;
 using CALRIBEX.LANVARO.Resource;
 using CALRIBEX.LANVARO.UI.Attribute;
 using CALRIBEX.LANVARO.UI.Control.Attribute;
-using CALRIBEX.LANVARO.UI.MiniView.Attribute;
 
 namespace CALRIBEX.LANVARO.UI.MiniView
 {

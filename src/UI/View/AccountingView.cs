@@ -8,7 +8,6 @@ using CALRIBEX.ASF.Security;
 using CALRIBEX.ASF.Model.Attribute;
 using CALRIBEX.ASF.Model.Online.MarketPlace;
 using CALRIBEX.LANVARO.UI.Attribute;
-using CALRIBEX.LANVARO.Properties;
 using CALRIBEX.LANVARO.Config;
 using CALRIBEX.ASF.Resources;
 using CALRIBEX.ASF.Model.Accounting;

@@ -2,11 +2,9 @@ using CALRIBEX.ASF.Model;
 using CALRIBEX.ASF;
 using CALRIBEX.ASF.Model.Planning;
 using CALRIBEX.ASF.Model.Scheduling;
-using CALRIBEX.LANVARO.Component;
 using CALRIBEX.LANVARO.UI.Control;
 using CALRIBEX.LANVARO.UI.Attribute;
 using CALRIBEX.LANVARO.UI.Control.Attribute;
-using CALRIBEX.LANVARO.UI.Input;
 using CALRIBEX.ASF.Security;
 
 namespace CALRIBEX.LANVARO.UI.View

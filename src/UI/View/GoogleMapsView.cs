@@ -82,7 +82,7 @@ namespace CALRIBEX.LANVARO.UI.View
             if (obj is IGISPOISProvider)
             {
                 IGISPOISProvider poisprovider = obj as IGISPOISProvider;
-                IEnumerable<Marker> pois = poisprovider.GetPOIS();
+                var pois = poisprovider.GetPOIS();
 
                 // A null or empty marker list leaves nothing to plot, so the view is rejected.
                 if (pois != null && (pois).Count() > 0) return true;

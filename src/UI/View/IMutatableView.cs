@@ -4,7 +4,6 @@ using CALRIBEX.ASF.UI;
 using CALRIBEX.ASF.Model;
 using CALRIBEX.ASF.UI.Control;
 using CALRIBEX.ASF.UI.View;
-using CALRIBEX.LANVARO.Resources.Lanvaro;
 using CALRIBEX.LANVARO.UI.Control;
 using CALRIBEX.LANVARO.UI.Control.Attribute;
 using CALRIBEX.ASF.Diagnostics;

@@ -6,7 +6,6 @@ using CALRIBEX.LANVARO.UI.Attribute;
 using CALRIBEX.LANVARO.Config;
 using CALRIBEX.LANVARO.UI.Control.Attribute;
 using CALRIBEX.ASF.Model.Common;
-using CALRIBEX.LANVARO.Properties;
 using System.Web.UI;
 namespace CALRIBEX.LANVARO.UI.View
 {

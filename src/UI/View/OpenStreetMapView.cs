@@ -9,7 +9,6 @@ using CALRIBEX.LANVARO.UI.Attribute;
 using CALRIBEX.LANVARO.Config;
 using CALRIBEX.LANVARO.UI.Control.Attribute;
 using CALRIBEX.ASF.Model.Common;
-using CALRIBEX.LANVARO.Properties;
 using System.Web.UI;
 
 namespace CALRIBEX.LANVARO.UI.View
@@ -41,7 +40,7 @@ namespace CALRIBEX.LANVARO.UI.View
             // access.
             if (pointer.IsEmptyIdentifier)
                 return false;
-            var instance = EntityStore.Load(pointer.Identifier);
+            object instance = EntityStore.Load(pointer.Identifier);
             // Moves from the loaded root to the object at the navigation path.
             instance = pointer.Mapping.GetWorkingInstance(instance, pointer.NavigationPath, true);
             if (instance is IGISAreaProvider)

@@ -1,8 +1,6 @@
-using CALRIBEX.LANVARO.Component;
 using CALRIBEX.LANVARO.UI.Attribute;
 using CALRIBEX.LANVARO.UI.Control;
 using CALRIBEX.LANVARO.UI.Control.Attribute;
-using CALRIBEX.LANVARO.UI.Input;
 using CALRIBEX.LANVARO.UI.Template;
 using System;
 using System.Collections.Generic;

@@ -2,18 +2,15 @@ using System;
 using System.Collections.Generic;
 using CALRIBEX.LANVARO.UI.MiniView;
 using CALRIBEX.ASF.Mapping;
-using CALRIBEX.LANVARO.UI.MiniView.Attribute;
 using CALRIBEX.ASF.Model;
 using CALRIBEX.ASF.Model.CRM.Planning.Tasks;
 using CALRIBEX.ASF.Model.ModelViewer;
-using CALRIBEX.LANVARO.UI.Utility;
 using CALRIBEX.LANVARO.UI.Widget;
 using CALRIBEX.ASF.Model.Scheduling;
 using CALRIBEX.ASF.Model.CRM.Planning;
 using CALRIBEX.LANVARO.UI.View;
 using CALRIBEX.LANVARO.UI.Control;
 using CALRIBEX.ASF.Model.Saturn.Data.Models.Account;
-using CALRIBEX.LANVARO.UI.Framework.Query;
 using CALRIBEX.ASF.Model.Saturn.Planning;
 using CALRIBEX.ASF.Model.Planning;
 
