@@ -27,6 +27,7 @@ namespace CALRIBEX.LANVARO.Module
         protected override void Initialize()
         {
             this.RegisterAjaxService<ProfileService>("service/profileservice.svc");
+            this.RegisterAjaxService<CALRIBEX.LANVARO.Service.SOAP.DataStoreService>("service/datastoreservice.svc");
             this.RegisterHandler<JavascriptHandler>(EndpointSecurer.Secured, false).AddPath("assets/javascript");
             this.RegisterHandler<ModelDataHandler>(EndpointSecurer.Secured, false).AddPath("assets/model");
             this.RegisterHandler<ConfigurationDataHandler>(EndpointSecurer.Secured, false).AddPath("assets/configuration");
@@ -35,6 +36,7 @@ namespace CALRIBEX.LANVARO.Module
             this.RegisterHandler<MediaHandler>(EndpointSecurer.Anonymous, true).AddPath("mediastore/");
             this.RegisterHandler<FileStoreHandler>(EndpointSecurer.Anonymous, true).AddPath("filestore/");
             this.RegisterHandler<EmbeddedResourceHandler>(EndpointSecurer.Anonymous, true).AddPath("resources/");
+            this.RegisterHandler<QRCodeHandler>(EndpointSecurer.Secured, true).AddPath("QR/");
             this.RegisterEmbeddedAspxHandler<CALRIBEX.LANVARO.Pages.Signin>("signin", EndpointSecurer.Anonymous, "Pages/Signin.aspx");
             this.RegisterHandler<CALRIBEX.LANVARO.Application.Handler.HtmlHandler>(EndpointSecurer.SecuredWithRedirectToLogin, true).AddExtension("htm");
 

@@ -1,18 +1,34 @@
 // Stand-in application model: packages that the administration applies.
 using System;
+using System.Collections.Generic;
 using CALRIBEX.ASF.Model;
+using CALRIBEX.ASF.Model.CRM.Planning.Tasks;
+using CALRIBEX.ASF.Model.GIS;
 using CALRIBEX.ASF.Workflow;
 
 namespace ApplicationModel
 {
-    /// <summary>Adds the sample people.</summary>
+    /// <summary>Adds the sample people, their department and the tasks it plans.</summary>
     public class SamplePeople : IPackage
     {
         public static readonly Guid AdaID = new Guid("00000000-0000-0000-0000-00000000a0a0");
+        public static readonly Guid AnneID = new Guid("00000000-0000-0000-0000-00000000a0a1");
+        public static readonly Guid GeorgeID = new Guid("00000000-0000-0000-0000-00000000a0a2");
+        public static readonly Guid ResearchID = new Guid("00000000-0000-0000-0000-00000000d001");
+        public static readonly Guid LabID = new Guid("00000000-0000-0000-0000-00000000d002");
 
         public void Apply()
         {
-            EntityHelper.Save(new Person { ID = AdaID, Name = "Ada", BirthDate = new DateTime(1815, 12, 10) });
+            var anne = new Person { ID = AnneID, Name = "Anne", BirthDate = new DateTime(1792, 5, 17), Email = "anne@example.org" };
+            var george = new Person { ID = GeorgeID, Name = "George", BirthDate = new DateTime(1788, 1, 22) };
+            var ada = new Person { ID = AdaID, Name = "Ada", BirthDate = new DateTime(1815, 12, 10), Email = "ada@example.org", Mother = anne, Father = george, Location = new Coordinate { Latitude = 51.5, Longitude = -0.12 } };
+            var research = new Department { ID = ResearchID, Name = "Research", Members = new List<Person> { ada } };
+            var lab = new Department { ID = LabID, Name = "Lab", Parent = research, Route = new List<Coordinate> { new Coordinate { Latitude = 51.5, Longitude = -0.12 }, new Coordinate { Latitude = 48.85, Longitude = 2.35 } } };
+            foreach (var entity in new IEntity[] { anne, george, ada, research, lab })
+            {
+                EntityHelper.Save(entity);
+            }
+            EntityHelper.Save(new TaskAlternate { Name = "Analysis", Category = new TaskCategory { Name = "Engines" } });
         }
     }
 

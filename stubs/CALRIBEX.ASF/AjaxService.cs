@@ -37,6 +37,19 @@ namespace CALRIBEX.ASF.Module
             }
         }
 
+        /// <summary>The pointer the call is about: a "path" argument, or the Pointer of a request object.</summary>
+        private static ContentPointer FindPointer(MethodInfo method, object[] arguments)
+        {
+            var parameters = method.GetParameters();
+            for (int i = 0; i < parameters.Length; i++)
+            {
+                if (arguments[i] is string path && parameters[i].Name == "path") return ContentPointer.Parse(path);
+                var property = arguments[i]?.GetType().GetProperty("Pointer", typeof(ContentPointer));
+                if (property != null) return (ContentPointer)property.GetValue(arguments[i]);
+            }
+            return null;
+        }
+
         public void ProcessRequest(HttpContext context)
         {
             var operation = context.Request.Path.Substring(context.Request.Path.LastIndexOf('/') + 1);
@@ -71,9 +84,19 @@ namespace CALRIBEX.ASF.Module
                 {
                     var element = body?.Elements().FirstOrDefault(e => e.Name.LocalName == p.Name || (string)e.Attribute("item") == p.Name);
                     if (element == null || (string)element.Attribute("type") == "null") return p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null;
-                    var serializer = new DataContractJsonSerializer(p.ParameterType, knownTypes);
-                    return serializer.ReadObject(XmlDictionaryReader.CreateDictionaryReader(element.CreateReader()), false);
+                    var json = new MemoryStream();
+                    using (var writer = JsonReaderWriterFactory.CreateJsonWriter(json, Encoding.UTF8, false))
+                    {
+                        new XElement("root", element.Attributes().Where(a => a.Name != "item"), element.Nodes()).WriteTo(writer);
+                    }
+                    json.Position = 0;
+                    return new DataContractJsonSerializer(p.ParameterType, knownTypes).ReadObject(json);
                 }).ToArray();
+
+                if (CALRIBEX.ASF.Security.PermissionContext.Current is CALRIBEX.ASF.Security.PermissionContext permissions)
+                {
+                    permissions.Pointer = FindPointer(method, arguments);
+                }
 
                 object result;
                 try
@@ -82,7 +105,8 @@ namespace CALRIBEX.ASF.Module
                 }
                 catch (TargetInvocationException ex)
                 {
-                    throw ex.InnerException;
+                    System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
+                    throw;
                 }
 
                 context.Response.ContentType = "application/json; charset=utf-8";

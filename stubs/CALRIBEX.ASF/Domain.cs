@@ -154,6 +154,7 @@ namespace CALRIBEX.ASF.Model.Planning
     public class Script : IEntity
     {
         public Guid ID { get; set; }
+        public long Index { get; set; }
         public string Text { get; set; }
     }
 }
@@ -200,6 +201,7 @@ namespace CALRIBEX.ASF.Model.CRM.Planning.Tasks
     public class TaskAlternate : IEntity
     {
         public Guid ID { get; set; }
+        public long Index { get; set; }
         public string Name { get; set; }
         public TaskCategory Category { get; set; }
     }
@@ -225,6 +227,7 @@ namespace CALRIBEX.ASF.Model.CRM.Planning.Tasks
     public class TaskPlanner : IEntity
     {
         public Guid ID { get; set; }
+        public long Index { get; set; }
         public Guid OwnerID { get; set; }
         public List<NeededPosition> Needed { get; set; } = new List<NeededPosition>();
         public List<Position> Plan { get; set; } = new List<Position>();

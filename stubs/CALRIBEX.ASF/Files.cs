@@ -21,9 +21,9 @@ namespace CALRIBEX.ASF.Model.FileStore
     public class FileInformation : IEntity
     {
         public Guid ID { get; set; }
+        public long Index { get; set; }
         public Guid OwnerID { get; set; }
         public string GroupName { get; set; }
-        public int Index { get; set; }
         public string Key { get; set; }
         public string FileName { get; set; }
 
@@ -83,8 +83,7 @@ namespace CALRIBEX.ASF.Model.FileStore
 
             public static FileInformation AddArtwork(IEntity owner, string group, string fileName, byte[] data)
             {
-                var index = EntityStore.Query<FileInformation>().Select(f => f.Index).DefaultIfEmpty(0).Max() + 1;
-                var file = new FileInformation { OwnerID = owner.ID, GroupName = group, Index = index, FileName = fileName, Key = Write(data) };
+                var file = new FileInformation { OwnerID = owner.ID, GroupName = group, FileName = fileName, Key = Write(data) };
                 EntityHelper.Save(file);
                 return file;
             }

@@ -1,5 +1,12 @@
-// Stand-in for the CALRIBEX.ASF framework's own handlers. They are host features that this
-// stand-in does not provide: each answers 501 Not Implemented.
+// Stand-in for the CALRIBEX.ASF framework's own handlers. Most are host features that this
+// stand-in does not provide: each of those answers 501 Not Implemented. FileStoreHandler serves
+// the stand-in's file store.
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
 using System.Web;
 
 namespace CALRIBEX.ASF.Web.Handler
@@ -15,7 +22,97 @@ namespace CALRIBEX.ASF.Web.Handler
     }
 
     public class MediaHandler : HostFeatureHandler { }
-    public class FileStoreHandler : HostFeatureHandler { }
+
+    /// <summary>
+    /// Serves the file store: GET "filestore/{key}/{name}" (scaled with ?w= and ?h= for images),
+    /// "filestore/attachments/{owner}.zip", "filestore/?id={pointer}&amp;docid={id}&amp;c=dynamicattachment";
+    /// POST stores the uploaded file (the first form file, else the body) and answers its key.
+    /// </summary>
+    public class FileStoreHandler : IHttpHandler
+    {
+        public bool IsReusable => true;
+
+        public void ProcessRequest(HttpContext context)
+        {
+            var request = context.Request;
+            var response = context.Response;
+            if (request.HttpMethod == "POST")
+            {
+                if (Security.AuthenticationManager.CurrentAccount == null)
+                {
+                    response.StatusCode = 401;
+                    return;
+                }
+                var input = request.Files.Count > 0 ? request.Files[0].InputStream : request.InputStream;
+                var data = new MemoryStream();
+                input.CopyTo(data);
+                response.ContentType = "text/plain";
+                response.Write(Model.FileStore.FileStore.Drop(data.ToArray(), "upload").Key);
+                return;
+            }
+            var rest = request.Path.Substring(request.Path.IndexOf("/filestore/", StringComparison.OrdinalIgnoreCase) + "/filestore/".Length);
+            var parts = rest.Split('/');
+            byte[] bytes;
+            string name;
+            if (request.QueryString["c"] == "dynamicattachment")
+            {
+                var pointer = ContentPointer.Parse(request.QueryString["id"]);
+                pointer.CheckAuthorization();
+                var document = pointer.NavigationClass.AttachedDocuments.First(d => d.ID.ToString() == request.QueryString["docid"]);
+                bytes = document.Render(pointer.GetWorkingInstance());
+                name = document.FileName;
+            }
+            else if (parts.Length == 2 && parts[0] == "attachments")
+            {
+                var zip = new MemoryStream();
+                using (var archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
+                {
+                    foreach (var file in Model.FileStore.FileStore.AttachmentStore.Get(new Guid(System.IO.Path.GetFileNameWithoutExtension(parts[1]))))
+                    {
+                        using (var entry = archive.CreateEntry(file.FileName).Open())
+                        {
+                            var content = file.GetData();
+                            entry.Write(content, 0, content.Length);
+                        }
+                    }
+                }
+                bytes = zip.ToArray();
+                name = parts[1];
+            }
+            else if (parts.Length == 2 && Model.FileStore.FileStore.Exists(parts[0]))
+            {
+                bytes = Model.FileStore.FileStore.Read(parts[0]);
+                name = Uri.UnescapeDataString(parts[1]);
+                int width, height;
+                bool hasWidth = int.TryParse(request.QueryString["w"], out width), hasHeight = int.TryParse(request.QueryString["h"], out height);
+                if (hasWidth || hasHeight) bytes = Scale(bytes, width, height);
+            }
+            else
+            {
+                response.StatusCode = 404;
+                return;
+            }
+            response.ContentType = MimeMapping.GetMimeMapping(name);
+            response.AppendHeader("Content-Disposition", "inline; filename=\"" + name + "\"");
+            response.BinaryWrite(bytes);
+        }
+
+        /// <summary>The image at the width (and height, else in proportion), as PNG.</summary>
+        private static byte[] Scale(byte[] image, int width, int height)
+        {
+            using (var source = new Bitmap(new MemoryStream(image)))
+            {
+                if (height <= 0) height = Math.Max(1, source.Height * width / source.Width);
+                if (width <= 0) width = Math.Max(1, source.Width * height / source.Height);
+                using (var scaled = new Bitmap(source, width, height))
+                using (var output = new MemoryStream())
+                {
+                    scaled.Save(output, ImageFormat.Png);
+                    return output.ToArray();
+                }
+            }
+        }
+    }
 }
 
 namespace CALRIBEX.ASF.API.Handler

@@ -178,7 +178,9 @@ namespace CALRIBEX.ASF.Mapping
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>))
                 item = new RelatedDictionary { MappingType = MappingType.RelatedCollection, ContentType = element };
             else if (element != null && typeof(IEntity).IsAssignableFrom(element))
-                item = new RelatedCollection { MappingType = MappingType.CompositionCollection, ContentType = element };
+                item = property.GetCustomAttribute<CALRIBEX.ASF.Model.Attribute.RelationAttribute>()?.IsPrimary == true
+                    ? new PrimaryRelatedCollection { MappingType = MappingType.RelatedCollection, ContentType = element }
+                    : new RelatedCollection { MappingType = MappingType.CompositionCollection, ContentType = element };
             else if (typeof(IEntity).IsAssignableFrom(type))
                 item = new RelatedItem { MappingType = MappingType.RelatedClass, ContentType = type };
             else if (type.IsEnum)
@@ -190,6 +192,7 @@ namespace CALRIBEX.ASF.Mapping
             item.Name = property.Name;
             item.Label = property.Name;
             item.CategoryName = owner.Name;
+            item.ContextType = property.GetCustomAttribute<CALRIBEX.ASF.Model.Attribute.RelationAttribute>()?.ContextType;
             return item;
         }
 
@@ -374,6 +377,7 @@ namespace CALRIBEX.ASF.Mapping
         private static List<Type> _types;
         private static readonly Dictionary<Type, Class> _mappings = new Dictionary<Type, Class>();
 
+        /// <summary>The entity types of the model, then the framework's own.</summary>
         internal static List<Type> Types
         {
             get
@@ -382,13 +386,17 @@ namespace CALRIBEX.ASF.Mapping
                 {
                     var names = ConfigurationManager.AppSettings["CALRIBEX.ASF.Model"] ?? "";
                     _types = names.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)
-                        .SelectMany(n => Assembly.Load(n.Trim()).GetTypes())
+                        .Select(n => Assembly.Load(n.Trim()))
+                        .Concat(new[] { typeof(MappingStore).Assembly })
+                        .SelectMany(a => a.GetTypes())
                         .Where(t => t.IsClass && typeof(IEntity).IsAssignableFrom(t))
                         .ToList();
                 }
                 return _types;
             }
         }
+
+        private static IEnumerable<Type> ModelTypes => Types.Where(t => t.Assembly != typeof(MappingStore).Assembly);
 
         public static Class GetMapping(Type type)
         {
@@ -408,7 +416,7 @@ namespace CALRIBEX.ASF.Mapping
             return GetMapping(type);
         }
 
-        public static IEnumerable<Class> GetModel() => Types.Where(t => !t.IsAbstract).Select(GetMapping).ToList();
+        public static IEnumerable<Class> GetModel() => ModelTypes.Where(t => !t.IsAbstract).Select(GetMapping).ToList();
 
         public static bool IsTypeLoaded(Type type) => type == typeof(object) || Types.Any(t => type.IsAssignableFrom(t));
 
@@ -417,12 +425,12 @@ namespace CALRIBEX.ASF.Mapping
         /// <summary>Whether a property of a loaded type holds values of this type.</summary>
         public static bool IsPrimaryTypeMapped(Type type)
         {
-            return Types.SelectMany(t => t.GetProperties()).Any(p => (Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType) == type);
+            return ModelTypes.SelectMany(t => t.GetProperties()).Any(p => (Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType) == type);
         }
 
         public static IEnumerable<Type> GetPackages()
         {
-            return Types.Select(t => t.Assembly).Distinct().SelectMany(a => a.GetTypes())
+            return ModelTypes.Select(t => t.Assembly).Distinct().SelectMany(a => a.GetTypes())
                 .Where(t => t.IsClass && !t.IsAbstract && typeof(Workflow.IPackage).IsAssignableFrom(t)).ToList();
         }
 

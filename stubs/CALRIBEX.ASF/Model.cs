@@ -10,6 +10,9 @@ namespace CALRIBEX.ASF.Model
     public interface IEntity
     {
         Guid ID { get; set; }
+
+        /// <summary>The order in which entities were first stored.</summary>
+        long Index { get; set; }
     }
 
     public class ObjectNotFoundException : Exception
@@ -43,6 +46,7 @@ namespace CALRIBEX.ASF.Model
     public static class EntityStore
     {
         private static readonly object _lock = new object();
+        private static long _lastIndex;
         private static readonly Dictionary<Guid, IEntity> _stored = new Dictionary<Guid, IEntity>();
         [ThreadStatic] private static Dictionary<Guid, IEntity> _saved;
         [ThreadStatic] private static HashSet<Guid> _deleted;
@@ -59,6 +63,7 @@ namespace CALRIBEX.ASF.Model
         internal static void Save(IEntity entity)
         {
             if (entity.ID == Guid.Empty) entity.ID = Guid.NewGuid();
+            if (entity.Index == 0) entity.Index = System.Threading.Interlocked.Increment(ref _lastIndex);
             Deleted.Remove(entity.ID);
             Saved[entity.ID] = entity;
         }
@@ -230,6 +235,14 @@ namespace CALRIBEX.ASF.Model.Attribute
     /// <summary>On a related type: it is not offered as a view of its own.</summary>
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property)]
     public class NonViewableAttribute : System.Attribute { }
+
+    /// <summary>On a relation: where the client shows it, and whether it is a primary collection.</summary>
+    [AttributeUsage(AttributeTargets.Property)]
+    public class RelationAttribute : System.Attribute
+    {
+        public string ContextType { get; set; }
+        public bool IsPrimary { get; set; }
+    }
 
     /// <summary>On a property: shown as a column when no columns were chosen.</summary>
     [AttributeUsage(AttributeTargets.Property)]

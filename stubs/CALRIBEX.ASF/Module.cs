@@ -174,6 +174,8 @@ namespace CALRIBEX.ASF.Web
 
         public void Init(HttpApplication application)
         {
+            // Changes that a request leaves unflushed are not carried into the next one.
+            application.BeginRequest += (sender, e) => CALRIBEX.ASF.Model.EntityStore.Rollback();
             lock (_lock)
             {
                 if (_started) return;

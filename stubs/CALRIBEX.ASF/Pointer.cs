@@ -59,9 +59,16 @@ namespace CALRIBEX.ASF
             var segments = new Path(text).Segments.ToList();
             if (segments.Count == 0) throw new PathNotFoundException(path);
             AccessMode = level;
+            Guid id;
+            if (Guid.TryParse(segments[0], out id))
+            {
+                // A bare identifier names a stored entity of any type.
+                var entity = EntityStore.Load(id);
+                if (entity == null) throw new PathNotFoundException(path);
+                segments.Insert(0, MappingStore.GetMapping(entity.GetType()).Name);
+            }
             Mapping = MappingStore.GetMapping(segments[0]);
             EnvironmentPath = segments[0];
-            Guid id;
             if (segments.Count > 1 && Guid.TryParse(segments[1], out id))
             {
                 Identifier = id;
@@ -69,7 +76,7 @@ namespace CALRIBEX.ASF
             }
             NavigationPath = string.Join(".", segments.Skip(1));
             NavigationMapping = HasNavigationPath ? Mapping.NavigateTo(NavigationPath) : Mapping;
-            NavigationClass = NavigationMapping as Class ?? ((IRelatedMapping)NavigationMapping as IRelatedMapping)?.Mapping ?? Mapping;
+            NavigationClass = NavigationMapping as Class ?? (NavigationMapping as IRelatedMapping)?.Mapping ?? Mapping;
         }
 
         public static ContentPointer Parse(string path) => new ContentPointer(path, AuthorizationLevel.Read);
