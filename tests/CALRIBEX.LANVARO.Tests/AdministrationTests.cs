@@ -59,13 +59,12 @@ namespace CALRIBEX.LANVARO.Tests
                 Assert.Contains(">SamplePeople</label>", page);
                 Assert.Contains(">BrokenImport</label>", page);
 
-                string Value(int index) => Regex.Match(page, "name=\"ctlPackages\\$" + index + "\" value=\"([^\"]+)\"").Groups[1].Value;
-                var failed = Browser.Text(browser.PostBack("administration/execute", page, "ctlUpdate", false, "ctlPackages$1", Value(1)));
+                var failed = Browser.Text(InstalledSite.ApplyPackage(browser, 1));
                 Assert.Contains("<div>ApplicationModel.BrokenImport: The import file is missing.</div>", failed);
                 var ghost = Browser.Text(browser.Call("profileservice", "GetContext", "{\"path\":\"Person.00000000-0000-0000-0000-00000000dead\"}"));
                 Assert.DoesNotContain("Ghost", ghost);
 
-                var applied = browser.PostBack("administration/execute", page, "ctlUpdate", false, "ctlPackages$0", Value(0));
+                var applied = InstalledSite.ApplyPackage(browser, 0);
                 Assert.Equal(HttpStatusCode.Found, applied.StatusCode);
             }
         }

@@ -1,5 +1,4 @@
 using System.Net;
-using System.Text.RegularExpressions;
 using Xunit;
 
 namespace CALRIBEX.LANVARO.Tests
@@ -71,13 +70,11 @@ namespace CALRIBEX.LANVARO.Tests
             {
                 var collection = Call(browser, "GetContext", "{\"path\":\"Person\"}");
                 Assert.Contains("\"BreadCrumb\":[{\"Label\":\"Person\",\"Path\":\"Person\"}]", collection);
-                Assert.Contains("\"NavigationStructure\":[{\"Artwork\":null,\"Category\":\"ApplicationModel\",\"Label\":\"Person\",\"Path\":\"Person\"}]", collection);
+                Assert.Contains("{\"Artwork\":null,\"Category\":\"ApplicationModel\",\"Label\":\"Person\",\"Path\":\"Person\"}", collection);
+                Assert.Contains("{\"Artwork\":null,\"Category\":\"ApplicationModel\",\"Label\":\"Department\",\"Path\":\"Department\"}", collection);
                 Assert.Contains("\"IsCollectionView\":true", collection);
                 Assert.Contains("\"Type\":\"CALRIBEX.LANVARO.UI.View.GridView\"", collection);
 
-                var page = Browser.Text(browser.Get("administration/execute"));
-                var package = Regex.Match(page, "name=\"ctlPackages\\$0\" value=\"([^\"]+)\"").Groups[1].Value;
-                browser.PostBack("administration/execute", page, "ctlUpdate", false, "ctlPackages$0", package);
                 var entity = Call(browser, "GetContext", "{\"path\":\"Person.00000000-0000-0000-0000-00000000a0a0\"}");
                 Assert.Contains("{\"Label\":\"Ada\",\"Path\":\"Person.00000000-0000-0000-0000-00000000a0a0\"}", entity);
                 Assert.Contains("\"IsCollectionView\":false", entity);

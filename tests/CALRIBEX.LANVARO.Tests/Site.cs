@@ -30,7 +30,7 @@ namespace CALRIBEX.LANVARO.Tests
             Directory.CreateDirectory(Path.Combine(Root, "logs"));
             var output = AppDomain.CurrentDomain.BaseDirectory;
             File.Copy(Path.Combine(output, "site", "Web.config"), Path.Combine(Root, "Web.config"));
-            foreach (var name in new[] { "CALRIBEX.LANVARO.dll", "CALRIBEX.ASF.dll", "ApplicationModel.dll" })
+            foreach (var name in new[] { "CALRIBEX.LANVARO.dll", "CALRIBEX.ASF.dll", "ApplicationModel.dll", "QRCoder.dll", "System.Linq.Dynamic.Core.dll" })
             {
                 File.Copy(Path.Combine(output, name), Path.Combine(bin, name));
             }
@@ -269,7 +269,20 @@ http {{
             using (var browser = Site.NewClient())
             {
                 Install(browser, "lanvaro");
+                ApplyPackage(browser, 0);
             }
+        }
+
+        public const string Ada = "Person.00000000-0000-0000-0000-00000000a0a0";
+        public const string Research = "Department.00000000-0000-0000-0000-00000000d001";
+        public const string Lab = "Department.00000000-0000-0000-0000-00000000d002";
+
+        /// <summary>Executes the package listed at the index on the execute page (0: SamplePeople).</summary>
+        public static HttpResponseMessage ApplyPackage(Browser browser, int index)
+        {
+            var page = Browser.Text(browser.Get("administration/execute"));
+            var package = Regex.Match(page, "name=\"ctlPackages\\$" + index + "\" value=\"([^\"]+)\"").Groups[1].Value;
+            return browser.PostBack("administration/execute", page, "ctlUpdate", false, "ctlPackages$" + index, package);
         }
 
         public Site Site { get; }
