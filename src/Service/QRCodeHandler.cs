@@ -85,6 +85,18 @@ namespace CALRIBEX.LANVARO.Service
 
         private void WriteQR(IAPIContext context, ASF.ContentPointer pointer)
         {
+            pointer.CheckAuthorization();
+            var generator = pointer.GetWorkingInstance() as ASF.Model.IQRGenerator;
+            if (generator == null)
+            {
+                throw new HttpException(404, "");
+            }
+
+            using (var stream = new System.IO.MemoryStream())
+            {
+                generator.WriteQR(new TestQRCodeWriter(stream));
+                context.Response.WriteBinary(stream.ToArray(), "image/png");
+            }
         }
     }
 }
