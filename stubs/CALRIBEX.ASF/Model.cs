@@ -41,7 +41,8 @@ namespace CALRIBEX.ASF.Model
     }
 
     /// <summary>
-    /// Holds the entities in memory. Saves and deletes are pending until Flush; Rollback drops them.
+    /// Holds the entities in memory. A request works on copies of the stored entities; its saves
+    /// and deletes are pending until Flush, and Rollback drops them with the copies.
     /// </summary>
     public static class EntityStore
     {
@@ -50,8 +51,29 @@ namespace CALRIBEX.ASF.Model
         private static readonly Dictionary<Guid, IEntity> _stored = new Dictionary<Guid, IEntity>();
         [ThreadStatic] private static Dictionary<Guid, IEntity> _saved;
         [ThreadStatic] private static HashSet<Guid> _deleted;
+        [ThreadStatic] private static Dictionary<Guid, IEntity> _working;
 
         private static Dictionary<Guid, IEntity> Saved => _saved ?? (_saved = new Dictionary<Guid, IEntity>());
+        private static Dictionary<Guid, IEntity> Working => _working ?? (_working = new Dictionary<Guid, IEntity>());
+
+        /// <summary>The request's copy of a stored entity: its lists and dictionaries are copied too.</summary>
+        private static IEntity WorkingCopy(IEntity stored)
+        {
+            IEntity copy;
+            if (Working.TryGetValue(stored.ID, out copy)) return copy;
+            copy = (IEntity)typeof(object).GetMethod("MemberwiseClone", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(stored, null);
+            foreach (var property in copy.GetType().GetProperties().Where(p => p.CanWrite && p.GetIndexParameters().Length == 0))
+            {
+                var type = property.PropertyType;
+                if (type.IsGenericType && (type.GetGenericTypeDefinition() == typeof(List<>) || type.GetGenericTypeDefinition() == typeof(Dictionary<,>)))
+                {
+                    var value = property.GetValue(copy);
+                    if (value != null) property.SetValue(copy, Activator.CreateInstance(type, value));
+                }
+            }
+            Working[stored.ID] = copy;
+            return copy;
+        }
         private static HashSet<Guid> Deleted => _deleted ?? (_deleted = new HashSet<Guid>());
 
         internal static void Clear()
@@ -78,7 +100,7 @@ namespace CALRIBEX.ASF.Model
         {
             List<IEntity> stored;
             lock (_lock) stored = _stored.Values.ToList();
-            return stored.Where(e => !Deleted.Contains(e.ID) && !Saved.ContainsKey(e.ID)).Concat(Saved.Values);
+            return stored.Where(e => !Deleted.Contains(e.ID) && !Saved.ContainsKey(e.ID)).Select(WorkingCopy).Concat(Saved.Values);
         }
 
         public static IEntity Load(Guid id)
@@ -86,7 +108,11 @@ namespace CALRIBEX.ASF.Model
             IEntity entity;
             if (Saved.TryGetValue(id, out entity)) return entity;
             if (Deleted.Contains(id)) return null;
-            lock (_lock) return _stored.TryGetValue(id, out entity) ? entity : null;
+            lock (_lock)
+            {
+                if (!_stored.TryGetValue(id, out entity)) return null;
+            }
+            return WorkingCopy(entity);
         }
 
         public static IEntity Load(Guid? id)
@@ -158,7 +184,25 @@ namespace CALRIBEX.ASF.Model
             lock (_lock)
             {
                 foreach (var id in Deleted) _stored.Remove(id);
-                foreach (var entity in Saved.Values) _stored[entity.ID] = entity;
+                foreach (var entity in Saved.Values)
+                {
+                    IEntity stored;
+                    if (_stored.TryGetValue(entity.ID, out stored) && stored != entity && stored.GetType() == entity.GetType())
+                    {
+                        // The stored object keeps its identity, so other entities that refer to it see the change.
+                        for (var type = entity.GetType(); type != null; type = type.BaseType)
+                        {
+                            foreach (var field in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                            {
+                                field.SetValue(stored, field.GetValue(entity));
+                            }
+                        }
+                    }
+                    else
+                    {
+                        _stored[entity.ID] = entity;
+                    }
+                }
             }
             Rollback();
         }
@@ -167,6 +211,7 @@ namespace CALRIBEX.ASF.Model
         {
             Saved.Clear();
             Deleted.Clear();
+            Working.Clear();
         }
     }
 
