@@ -13,10 +13,8 @@ using CALRIBEX.ASF.Model.Statistics;
 namespace ApplicationModel
 {
     [EntityStatistic(typeof(MemberCount))]
-    public class Department : IEntity, ITreeItem, ISchedulable, ITaskable, IPlannable, IGISUpdatablePathProvider
+    public class Department : Entity, ITreeItem, ISchedulable, ITaskable, IPlannable, IGISUpdatablePathProvider
     {
-        public Guid ID { get; set; }
-        public long Index { get; set; }
         public string Name { get; set; }
         public Department Parent { get; set; }
         [Relation(ContextType = "MiniViewListFlagsContent")]

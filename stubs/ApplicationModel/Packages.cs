@@ -39,7 +39,7 @@ namespace ApplicationModel
 
         public void Apply()
         {
-            EntityHelper.Save(new Person { ID = GhostID, Name = "Ghost" });
+            EntityHelper.Save(new Person { ID = GhostID, Name = "Ghost", BirthDate = new DateTime(1900, 1, 1) });
             throw new InvalidOperationException("The import file is missing.");
         }
     }

@@ -14,10 +14,8 @@ namespace ApplicationModel
     [AttachedMedia("Default")]
     [AttachedVideo("Interview", nameof(InterviewVideo))]
     [AttachedDocument(1, "Card", "card.txt", nameof(RenderCard))]
-    public class Person : IEntity, IFamilyTreeItem, ISummaryProvider, IMailable, IAttachmentStore, IQRGenerator, IGISCoordinateProvider, IValidatable
+    public class Person : Entity, IFamilyTreeItem, ISummaryProvider, IMailable, IAttachmentStore, IQRGenerator, IGISCoordinateProvider, IValidatable
     {
-        public Guid ID { get; set; }
-        public long Index { get; set; }
 
         [DefaultOutput]
         public string Name { get; set; }
@@ -30,9 +28,13 @@ namespace ApplicationModel
         public Coordinate Location { get; set; }
         public Person Mother { get; set; }
         public Person Father { get; set; }
-        [Relation(ContextType = "MiniViewContent", IsPrimary = true)]
         public List<Person> Friends { get; set; } = new List<Person>();
-        public Dictionary<string, string> Notes { get; set; } = new Dictionary<string, string>();
+
+        [Relation(ContextType = "MiniViewContent")]
+        public List<string> Nicknames { get; set; } = new List<string>();
+
+        /// <summary>What this person thinks of others.</summary>
+        public Dictionary<Person, string> Opinions { get; set; } = new Dictionary<Person, string>();
 
         public IEnumerable<IFamilyTreeItem> GetParents() => new[] { Mother, Father }.Where(p => p != null).ToList();
 

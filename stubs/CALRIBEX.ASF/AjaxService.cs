@@ -84,6 +84,10 @@ namespace CALRIBEX.ASF.Module
                 {
                     var element = body?.Elements().FirstOrDefault(e => e.Name.LocalName == p.Name || (string)e.Attribute("item") == p.Name);
                     if (element == null || (string)element.Attribute("type") == "null") return p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null;
+                    foreach (var empty in element.DescendantsAndSelf().Where(e => (string)e.Attribute("type") == "null").ToList())
+                    {
+                        empty.RemoveNodes();
+                    }
                     var json = new MemoryStream();
                     using (var writer = JsonReaderWriterFactory.CreateJsonWriter(json, Encoding.UTF8, false))
                     {

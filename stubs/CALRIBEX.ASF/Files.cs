@@ -83,7 +83,9 @@ namespace CALRIBEX.ASF.Model.FileStore
 
             public static FileInformation AddArtwork(IEntity owner, string group, string fileName, byte[] data)
             {
-                var file = new FileInformation { OwnerID = owner.ID, GroupName = group, FileName = fileName, Key = Write(data) };
+                var key = Write(data);
+                // The image is known by its key, which its URLs carry.
+                var file = new FileInformation { ID = new Guid(key), OwnerID = owner.ID, GroupName = group, FileName = fileName, Key = key };
                 EntityHelper.Save(file);
                 return file;
             }
@@ -106,9 +108,8 @@ namespace CALRIBEX.ASF.Model.FileStore
                 using (var output = new MemoryStream())
                 {
                     cut.Save(output, System.Drawing.Imaging.ImageFormat.Png);
-                    file.Key = Write(output.ToArray());
+                    File.WriteAllBytes(PathOf(file.Key), output.ToArray());
                 }
-                EntityHelper.Save(file);
             }
         }
 

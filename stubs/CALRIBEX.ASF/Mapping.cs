@@ -122,42 +122,45 @@ namespace CALRIBEX.ASF.Mapping
 
         public void SetValue(object instance, string name, object value) => ((ValueItem)NavigateTo(name)).SetValue(instance, value);
 
-        /// <summary>The object that the navigation path below the root entity leads to.</summary>
+        /// <summary>
+        /// The entity worked on at the navigation path below the root: the object the path leads
+        /// to, or, where it ends in a collection, the owner of that collection.
+        /// </summary>
         public object GetWorkingInstance(object root, CALRIBEX.ASF.Path path) => GetWorkingInstance(root, path, false);
 
-        public object GetWorkingInstance(object root, CALRIBEX.ASF.Path path, bool parent)
+        public object GetWorkingInstance(object root, CALRIBEX.ASF.Path path, bool create) => Navigate(root, path, true);
+
+        /// <summary>The value at the path below the root (a collection itself where it ends in one).</summary>
+        public object GetValue(object root, CALRIBEX.ASF.Path path) => GetValue(root, path, false);
+
+        public object GetValue(object root, CALRIBEX.ASF.Path path, bool create) => Navigate(root, path, false);
+
+        private object Navigate(object root, CALRIBEX.ASF.Path path, bool ownerOfCollection)
         {
             var segments = path == null ? new List<string>() : path.Segments.ToList();
-            if (parent && segments.Count > 0) segments.RemoveAt(segments.Count - 1);
             object current = root;
             Class mapping = this;
-            foreach (var name in segments)
+            for (int i = 0; i < segments.Count && current != null; i++)
             {
                 Guid id;
-                if (Guid.TryParse(name, out id))
+                if (Guid.TryParse(segments[i], out id))
                 {
                     current = ((IEnumerable)current).OfType<IEntity>().FirstOrDefault(e => e.ID == id);
                     continue;
                 }
-                var item = (ValueItem)mapping.NavigateTo(name);
+                var item = (ValueItem)mapping.NavigateTo(segments[i]);
+                if (ownerOfCollection && i == segments.Count - 1 && (item is RelatedCollection || item is RelatedDictionary)) break;
                 current = item.GetValue(current);
                 mapping = (item as Relation)?.Mapping;
             }
             return current;
         }
 
-        public object GetValue(object root, CALRIBEX.ASF.Path path) => GetValue(root, path, false);
-
-        public object GetValue(object root, CALRIBEX.ASF.Path path, bool create)
-        {
-            return GetWorkingInstance(root, path, false);
-        }
-
         public void SetValue(object root, CALRIBEX.ASF.Path path, object value)
         {
-            var owner = GetWorkingInstance(root, path, true);
-            var name = path.Segments.Last();
-            ((ValueItem)MappingStore.GetMapping(owner.GetType()).NavigateTo(name)).SetValue(owner, value);
+            var segments = path.Segments.ToList();
+            var owner = Navigate(root, string.Join(".", segments.Take(segments.Count - 1)), false);
+            ((ValueItem)MappingStore.GetMapping(owner.GetType()).NavigateTo(segments.Last())).SetValue(owner, value);
         }
     }
 
@@ -178,9 +181,9 @@ namespace CALRIBEX.ASF.Mapping
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>))
                 item = new RelatedDictionary { MappingType = MappingType.RelatedCollection, ContentType = element };
             else if (element != null && typeof(IEntity).IsAssignableFrom(element))
-                item = property.GetCustomAttribute<CALRIBEX.ASF.Model.Attribute.RelationAttribute>()?.IsPrimary == true
-                    ? new PrimaryRelatedCollection { MappingType = MappingType.RelatedCollection, ContentType = element }
-                    : new RelatedCollection { MappingType = MappingType.CompositionCollection, ContentType = element };
+                item = new RelatedCollection { MappingType = MappingType.CompositionCollection, ContentType = element };
+            else if (element != null && type != typeof(string))
+                item = new PrimaryRelatedCollection { MappingType = MappingType.RelatedCollection, ContentType = element };
             else if (typeof(IEntity).IsAssignableFrom(type))
                 item = new RelatedItem { MappingType = MappingType.RelatedClass, ContentType = type };
             else if (type.IsEnum)

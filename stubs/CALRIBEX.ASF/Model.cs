@@ -41,8 +41,9 @@ namespace CALRIBEX.ASF.Model
     }
 
     /// <summary>
-    /// Holds the entities in memory. A request works on copies of the stored entities; its saves
-    /// and deletes are pending until Flush, and Rollback drops them with the copies.
+    /// Holds the entities in memory. A request works on copies of the stored entities; Flush
+    /// writes back the copies it loaded, the entities it saved and its deletes, and Rollback drops
+    /// them all.
     /// </summary>
     public static class EntityStore
     {
@@ -184,7 +185,8 @@ namespace CALRIBEX.ASF.Model
             lock (_lock)
             {
                 foreach (var id in Deleted) _stored.Remove(id);
-                foreach (var entity in Saved.Values)
+                // Like a unit of work: every entity the request loaded is written back, with the new ones it saved.
+                foreach (var entity in Working.Values.Where(w => !Deleted.Contains(w.ID) && !Saved.ContainsKey(w.ID)).Concat(Saved.Values))
                 {
                     IEntity stored;
                     if (_stored.TryGetValue(entity.ID, out stored) && stored != entity && stored.GetType() == entity.GetType())
@@ -281,12 +283,11 @@ namespace CALRIBEX.ASF.Model.Attribute
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property)]
     public class NonViewableAttribute : System.Attribute { }
 
-    /// <summary>On a relation: where the client shows it, and whether it is a primary collection.</summary>
+    /// <summary>On a relation: where the client shows it.</summary>
     [AttributeUsage(AttributeTargets.Property)]
     public class RelationAttribute : System.Attribute
     {
         public string ContextType { get; set; }
-        public bool IsPrimary { get; set; }
     }
 
     /// <summary>On a property: shown as a column when no columns were chosen.</summary>

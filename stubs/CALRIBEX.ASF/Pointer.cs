@@ -99,7 +99,8 @@ namespace CALRIBEX.ASF
         public Guid? Identifier { get; }
         public string QueryString { get; private set; }
 
-        public Path EntityPath => Identifier.HasValue ? (Path)$"{EnvironmentPath}.{Identifier}" : EnvironmentPath;
+        /// <summary>The navigation path to the entity worked on (without a method at its end).</summary>
+        public Path EntityPath => NavigationMapping is MethodMapping ? string.Join(".", NavigationPath.Segments.Take(NavigationPath.Segments.Count() - 1)) : NavigationPath;
         public string FullPath => ToString();
         public Type EntityType => NavigationClass.ContentType;
         public bool HasIdentifier => Identifier.HasValue;
@@ -111,11 +112,15 @@ namespace CALRIBEX.ASF
         public bool CanMutate => IsAuthorized(AuthorizationLevel.Write);
         public bool IsCollectionPointer => !HasIdentifier || NavigationMapping is RelatedCollection;
 
-        /// <summary>The entity the pointer names, followed along its navigation path.</summary>
+        /// <summary>
+        /// The entity the pointer names, followed along its navigation path; for a pointer without
+        /// an identifier, a new entity of its class (to insert).
+        /// </summary>
         public object GetWorkingInstance()
         {
-            var root = HasIdentifier ? EntityStore.Load(Identifier.Value) : null;
+            var root = HasIdentifier ? EntityStore.Load(Identifier.Value) : (IEntity)Activator.CreateInstance(Mapping.ContentType);
             if (root == null) return null;
+            if (!HasIdentifier) root.SetDefaultValues();
             return HasNavigationPath ? Mapping.GetWorkingInstance(root, NavigationPath) : root;
         }
 
@@ -139,7 +144,7 @@ namespace CALRIBEX.ASF
 
         public override string ToString()
         {
-            var text = EntityPath.ToString();
+            var text = Identifier.HasValue ? $"{EnvironmentPath}.{Identifier}" : EnvironmentPath.ToString();
             return HasNavigationPath ? text + "." + NavigationPath : text;
         }
     }

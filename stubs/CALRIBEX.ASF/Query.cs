@@ -25,7 +25,8 @@ namespace CALRIBEX.ASF.Model
             IQueryable query;
             if (pointer.HasIdentifier && pointer.HasNavigationPath && pointer.NavigationMapping is RelatedCollection)
             {
-                var items = (IEnumerable)pointer.GetWorkingInstance() ?? new object[0];
+                var root = EntityStore.Load(pointer.Identifier.Value);
+                var items = (IEnumerable)pointer.Mapping.GetValue(root, pointer.NavigationPath) ?? new object[0];
                 query = Queryable.AsQueryable(items.Cast<object>().Where(pointer.NavigationClass.ContentType.IsInstanceOfType).ToList());
                 query = Cast(query, pointer.NavigationClass.ContentType);
             }

@@ -36,8 +36,11 @@ namespace CALRIBEX.LANVARO.Service.SOAP
         {
           byte[] file = FileStore.Read(f.Source);
           FileStore.AttachmentStore.Add(g, f.Name, file);
-          FileStore.Delete(f.Source);
         }
+      }
+      foreach (File f in Files)
+      {
+        FileStore.Delete(f.Source);
       }
     }
   }

@@ -322,9 +322,12 @@ namespace CALRIBEX.LANVARO.Service.SOAP
                         var i = ASF.Model.EntityStore.Load(g);
                         var working = cp.Mapping.GetWorkingInstance(i, cp.NavigationPath) as IEntity;
                         ASF.Model.FileStore.FileStore.ArtworkStore.AddArtwork(working, this.GroupName, a.FileName, file);
-                        ASF.Model.FileStore.FileStore.Delete(a.Location);
                     }
              }
+                foreach (Artwork a in this.Locations)
+                {
+                    ASF.Model.FileStore.FileStore.Delete(a.Location);
+                }
             }
             else
             {
