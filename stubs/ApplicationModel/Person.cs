@@ -38,7 +38,7 @@ namespace ApplicationModel
 
         public IEnumerable<IFamilyTreeItem> GetParents() => new[] { Mother, Father }.Where(p => p != null).ToList();
 
-        public string GetSummary() => $"{Name}, born {BirthDate:yyyy-MM-dd}";
+        public string GetSummary() => $"{Name}, born {BirthDate:yyyy-MM-dd}" + string.Concat(Opinions.Select(o => $"; finds {o.Key} {o.Value}"));
 
         public void WriteSummary(System.Web.UI.HtmlTextWriter writer) => writer.WriteEncodedText(GetSummary());
 
