@@ -113,7 +113,7 @@ namespace CALRIBEX.LANVARO
 
         private void Add(Assembly assembly)
         {
-            // Only types inheriting IView are taken from an assembly. Other types enter only as
+            // Views and mini-views are taken from an assembly. Other types enter only as
             // dependent or base types.
             foreach (Type i in assembly.GetTypes().Where(i => i.Inherits<IView>() || i.Inherits<CALRIBEX.LANVARO.UI.MiniView.IMiniView>()))
             {
