@@ -161,19 +161,18 @@ namespace CALRIBEX.ASF.Model
             return Load(id)?.GetType();
         }
 
-        public static IEntity Next(IEntity entity, bool wrap)
+        /// <summary>The entity of the same type that lies the given number of places away, in identifier order.</summary>
+        private static IEntity Sibling(IEntity entity, int step, bool wrap)
         {
             var items = All().Where(e => e.GetType() == entity.GetType()).OrderBy(e => e.ID).ToList();
-            var index = items.FindIndex(e => e.ID == entity.ID);
-            return index + 1 < items.Count ? items[index + 1] : wrap ? items.FirstOrDefault() : null;
+            var index = items.FindIndex(e => e.ID == entity.ID) + step;
+            if (index >= 0 && index < items.Count) return items[index];
+            return wrap && items.Count > 0 ? items[(index + items.Count) % items.Count] : null;
         }
 
-        public static IEntity Previous(IEntity entity, bool wrap)
-        {
-            var items = All().Where(e => e.GetType() == entity.GetType()).OrderBy(e => e.ID).ToList();
-            var index = items.FindIndex(e => e.ID == entity.ID);
-            return index > 0 ? items[index - 1] : wrap ? items.LastOrDefault() : null;
-        }
+        public static IEntity Next(IEntity entity, bool wrap) => Sibling(entity, 1, wrap);
+
+        public static IEntity Previous(IEntity entity, bool wrap) => Sibling(entity, -1, wrap);
 
         public static void Flush()
         {

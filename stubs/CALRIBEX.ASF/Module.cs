@@ -43,6 +43,9 @@ namespace CALRIBEX.ASF.Module
         internal bool Reusable { get; }
         internal object Instance { get; set; }
 
+        /// <summary>For an embedded page: its virtual path ("~/{embedded path}").</summary>
+        internal string EmbeddedPath { get; set; }
+
         /// <summary>A path ending in '/' is a prefix; "{name}" stands for one segment.</summary>
         public Registration AddPath(string path)
         {
@@ -80,7 +83,7 @@ namespace CALRIBEX.ASF.Module
         protected void RegisterEmbeddedAspxHandler<T>(string route, EndpointSecurer securer, string embeddedPath) where T : Page
         {
             EmbeddedContent.Register(typeof(T).Assembly, embeddedPath);
-            var registration = new Registration(typeof(EmbeddedPage), securer, false) { Instance = "~/" + embeddedPath };
+            var registration = new Registration(typeof(T), securer, false) { EmbeddedPath = "~/" + embeddedPath };
             Router.AddPath(route, registration);
         }
 
@@ -105,9 +108,6 @@ namespace CALRIBEX.ASF.Module
             Router.Formats[name] = typeof(T);
         }
     }
-
-    /// <summary>Marker for routes that serve an embedded page.</summary>
-    internal class EmbeddedPage { }
 
     internal static class Router
     {
@@ -205,7 +205,7 @@ namespace CALRIBEX.ASF.Web
             var registration = Router.Resolve(path, out remainder);
             if (registration == null) return new StatusHandler(404);
 
-            bool signedIn = AuthenticationManager.Authorize(context);
+            bool signedIn = AuthenticationManager.CurrentAccount != null;
             switch (registration.Securer)
             {
                 case EndpointSecurer.SecuredWithRedirectToLogin:
@@ -217,9 +217,9 @@ namespace CALRIBEX.ASF.Web
                     break;
             }
 
-            if (registration.HandlerType == typeof(EmbeddedPage))
+            if (registration.EmbeddedPath != null)
             {
-                return (IHttpHandler)BuildManager.CreateInstanceFromVirtualPath((string)registration.Instance, typeof(Page));
+                return (IHttpHandler)BuildManager.CreateInstanceFromVirtualPath(registration.EmbeddedPath, typeof(Page));
             }
             var handler = registration.Reusable
                 ? registration.Instance ?? (registration.Instance = Activator.CreateInstance(registration.HandlerType))

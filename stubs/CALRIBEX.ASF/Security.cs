@@ -256,11 +256,6 @@ namespace CALRIBEX.ASF.Security
                 return value == null ? null : GetAccountName(new RawToken(value));
             }
         }
-
-        internal static bool Authorize(HttpContext context)
-        {
-            return CurrentAccount != null;
-        }
     }
 }
 
