@@ -137,7 +137,7 @@ namespace CALRIBEX.LANVARO.Tests
 
                 var file = Commit(browser, "Person", "null", "{'__type':'InvokeChangeSet2" + Soap + "','MethodName':'ListNames','Values':[]}");
                 var url = Regex.Match(file, "\"Url\":\"([^\"]+)\",\"UrlType\":1").Groups[1].Value.Replace("\\/", "/");
-                Assert.Contains("Mary\n", Browser.Text(browser.Get(url)));
+                Assert.Contains("Mary", Browser.Text(browser.Get(url)).Split('\n'));
 
                 Commit(browser, "Person", "null", "{'__type':'MultipleInvokeChangeSet" + Soap + "','BindingPath':'Person.CelebrateBirthday','TargetPath':'Person','QueryString':'Name == \\\"Agent\\\"','QuickSearchString':null,'Values':[{'Path':'years','Value':10}]}");
                 Assert.Equal("Agent, born 1987-01-01", Summary(browser, id));
