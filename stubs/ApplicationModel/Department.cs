@@ -15,6 +15,7 @@ namespace ApplicationModel
     [EntityStatistic(typeof(MemberCount))]
     public class Department : Entity, ITreeItem, ISchedulable, ITaskable, IPlannable, IGISUpdatablePathProvider
     {
+        [DefaultSortValue]
         public string Name { get; set; }
         public Department Parent { get; set; }
         [Relation(ContextType = "MiniViewListFlagsContent")]

@@ -1,5 +1,6 @@
 // Stand-in for the CALRIBEX.ASF framework's AJAX service hosting (WCF hosting does not run under
-// Mono): "POST {path}/{Operation}" with a JSON object of the parameters, the reply as {"d": …}.
+// Mono): "POST {path}/{Operation}" with a JSON object of the parameters, the reply as {"d": …};
+// "GET {path}/jsdebug" answers the client proxy script.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -50,9 +51,48 @@ namespace CALRIBEX.ASF.Module
             return null;
         }
 
+        /// <summary>
+        /// The client proxy: an object named as the contract, with a function per operation that takes
+        /// its parameters, then a success and a failure callback, posts them and hands "d" on.
+        /// </summary>
+        private static string Proxy(string path)
+        {
+            var name = typeof(T).Name;
+            var script = new StringBuilder();
+            script.AppendLine("var " + name + " = {");
+            script.AppendLine("    _path: " + HttpUtility.JavaScriptStringEncode(path, true) + ",");
+            script.AppendLine(@"    _invoke: function (operation, parameters, onSuccess, onFailure) {
+        var request = new XMLHttpRequest();
+        request.open('POST', " + name + @"._path + '/' + operation, true);
+        request.setRequestHeader('Content-Type', 'application/json; charset=utf-8');
+        request.onreadystatechange = function () {
+            if (request.readyState !== 4) return;
+            var reply = request.responseText ? JSON.parse(request.responseText) : {};
+            if (request.status === 200) { if (onSuccess) onSuccess(reply.d); }
+            else if (onFailure) onFailure(reply);
+        };
+        request.send(JSON.stringify(parameters));
+    },");
+            foreach (var method in typeof(T).GetMethods().Where(m => m.IsDefined(typeof(OperationContractAttribute), true)))
+            {
+                var parameters = method.GetParameters().Select(p => p.Name).ToList();
+                script.AppendLine("    " + method.Name + ": function (" + string.Join(", ", parameters.Concat(new[] { "onSuccess", "onFailure" })) + ") {");
+                script.AppendLine("        " + name + "._invoke('" + method.Name + "', { " + string.Join(", ", parameters.Select(p => p + ": " + p)) + " }, onSuccess, onFailure);");
+                script.AppendLine("    },");
+            }
+            script.AppendLine("};");
+            return script.ToString();
+        }
+
         public void ProcessRequest(HttpContext context)
         {
             var operation = context.Request.Path.Substring(context.Request.Path.LastIndexOf('/') + 1);
+            if (operation == "jsdebug" && context.Request.HttpMethod == "GET")
+            {
+                context.Response.ContentType = "text/javascript";
+                context.Response.Write(Proxy(context.Request.Path.Substring(0, context.Request.Path.LastIndexOf('/'))));
+                return;
+            }
             var method = typeof(T).GetMethods().FirstOrDefault(m => m.Name == operation && m.IsDefined(typeof(OperationContractAttribute), true));
             if (method == null)
             {

@@ -11,12 +11,7 @@ namespace CALRIBEX.ASF.API.Request
         None = 0,
         GET = 1,
         POST = 2,
-        PUT = 4,
-        DELETE = 8,
         Get = GET,
-        Post = POST,
-        Put = PUT,
-        Delete = DELETE,
     }
 }
 

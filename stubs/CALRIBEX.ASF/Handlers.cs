@@ -53,7 +53,7 @@ namespace CALRIBEX.ASF.Web.Handler
             var rest = request.Path.Substring(request.Path.IndexOf("/filestore/", StringComparison.OrdinalIgnoreCase) + "/filestore/".Length);
             var parts = rest.Split('/');
             byte[] bytes;
-            string name;
+            string name, type = null;
             if (request.QueryString["c"] == "dynamicattachment")
             {
                 var pointer = ContentPointer.Parse(request.QueryString["id"]);
@@ -85,14 +85,18 @@ namespace CALRIBEX.ASF.Web.Handler
                 name = Uri.UnescapeDataString(parts[1]);
                 int width, height;
                 bool hasWidth = int.TryParse(request.QueryString["w"], out width), hasHeight = int.TryParse(request.QueryString["h"], out height);
-                if (hasWidth || hasHeight) bytes = Scale(bytes, width, height);
+                if (hasWidth || hasHeight)
+                {
+                    bytes = Scale(bytes, width, height);
+                    type = "image/png";
+                }
             }
             else
             {
                 response.StatusCode = 404;
                 return;
             }
-            response.ContentType = MimeMapping.GetMimeMapping(name);
+            response.ContentType = type ?? MimeMapping.GetMimeMapping(name);
             response.AppendHeader("Content-Disposition", "inline; filename=\"" + name + "\"");
             response.BinaryWrite(bytes);
         }

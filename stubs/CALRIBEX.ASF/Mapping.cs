@@ -78,7 +78,6 @@ namespace CALRIBEX.ASF.Mapping
         public ValueItem Identifier => Items.OfType<ValueItem>().FirstOrDefault(i => i.Name == "ID");
         public bool HasUserDefinedProperties => Properties.Any(p => p.Name != "ID");
         public IList<Property> Properties => Items.OfType<Property>().ToList();
-        public IEnumerable<MethodMapping> Methods => Items.OfType<MethodMapping>().ToList();
         public IEnumerable<Relation> Relations => Items.OfType<Relation>().ToList();
         public IList<NavigatableItem> RootRelations => Relations.Where(r => r.MappingType == MappingType.CompositionCollection).Cast<NavigatableItem>().ToList();
         public IList<CALRIBEX.ASF.Model.AttachedMedia> AttachedMedia => ContentType.GetCustomAttributes<CALRIBEX.ASF.Model.AttachedMedia>(true).ToList();
@@ -118,9 +117,9 @@ namespace CALRIBEX.ASF.Mapping
             return item;
         }
 
-        public object GetValue(object instance, string name) => ((ValueItem)NavigateTo(name)).GetValue(instance);
+        public object GetValue(object instance, string name) => GetValue(instance, (CALRIBEX.ASF.Path)name);
 
-        public void SetValue(object instance, string name, object value) => ((ValueItem)NavigateTo(name)).SetValue(instance, value);
+        public void SetValue(object instance, string name, object value) => SetValue(instance, (CALRIBEX.ASF.Path)name, value);
 
         /// <summary>
         /// The entity worked on at the navigation path below the root: the object the path leads
@@ -207,7 +206,7 @@ namespace CALRIBEX.ASF.Mapping
     [DataContract]
     public class Property : ValueItem
     {
-        public bool IsDefaultSortValue => false;
+        public bool IsDefaultSortValue => PropertyInfo.IsDefined(typeof(CALRIBEX.ASF.Model.Attribute.DefaultSortValueAttribute), false);
     }
 
     [DataContract]

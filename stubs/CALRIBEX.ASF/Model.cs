@@ -147,7 +147,7 @@ namespace CALRIBEX.ASF.Model
             var items = All().Where(type.IsInstanceOfType).OrderBy(e => e.ID).ToList();
             var list = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(type));
             foreach (var item in items) list.Add(item);
-            return Queryable.AsQueryable((System.Collections.IEnumerable)list);
+            return QueryStore.AsStoreQuery(Queryable.AsQueryable((System.Collections.IEnumerable)list));
         }
 
         public static IQueryable<T> Query<T>()
@@ -185,18 +185,16 @@ namespace CALRIBEX.ASF.Model
             {
                 foreach (var id in Deleted) _stored.Remove(id);
                 // Like a unit of work: every entity the request loaded is written back, with the new ones it saved.
-                foreach (var entity in Working.Values.Where(w => !Deleted.Contains(w.ID) && !Saved.ContainsKey(w.ID)).Concat(Saved.Values))
+                var written = Working.Values.Where(w => !Deleted.Contains(w.ID) && !Saved.ContainsKey(w.ID)).Concat(Saved.Values).ToList();
+                foreach (var entity in written)
                 {
                     IEntity stored;
                     if (_stored.TryGetValue(entity.ID, out stored) && stored != entity && stored.GetType() == entity.GetType())
                     {
                         // The stored object keeps its identity, so other entities that refer to it see the change.
-                        for (var type = entity.GetType(); type != null; type = type.BaseType)
+                        foreach (var field in Fields(entity.GetType()))
                         {
-                            foreach (var field in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
-                            {
-                                field.SetValue(stored, field.GetValue(entity));
-                            }
+                            field.SetValue(stored, field.GetValue(entity));
                         }
                     }
                     else
@@ -204,8 +202,43 @@ namespace CALRIBEX.ASF.Model
                         _stored[entity.ID] = entity;
                     }
                 }
+                // The written entities refer to the request's copies; each relation is pointed at the one stored entity.
+                foreach (var stored in written.Select(e => _stored[e.ID]).Distinct())
+                {
+                    foreach (var field in Fields(stored.GetType()))
+                    {
+                        field.SetValue(stored, Stored(field.GetValue(stored)));
+                    }
+                }
             }
             Rollback();
+        }
+
+        private static IEnumerable<System.Reflection.FieldInfo> Fields(Type type)
+        {
+            for (; type != null; type = type.BaseType)
+            {
+                foreach (var field in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                {
+                    yield return field;
+                }
+            }
+        }
+
+        /// <summary>The stored entity of a reference, or the value with each entity in its list or dictionary replaced so.</summary>
+        private static object Stored(object value)
+        {
+            IEntity stored;
+            if (value is IEntity entity) return _stored.TryGetValue(entity.ID, out stored) ? stored : entity;
+            if (value is System.Collections.IList list && !(value is Array))
+            {
+                for (int i = 0; i < list.Count; i++) list[i] = Stored(list[i]);
+            }
+            else if (value is System.Collections.IDictionary dictionary)
+            {
+                foreach (var key in dictionary.Keys.Cast<object>().ToList()) dictionary[key] = Stored(dictionary[key]);
+            }
+            return value;
         }
 
         public static void Rollback()
@@ -263,7 +296,7 @@ namespace CALRIBEX.ASF.Model
         }
     }
 
-    /// <summary>Turns a value into one that the JSON serializer can write.</summary>
+    /// <summary>Turns a value into one that the JSON serializer can write; a data contract becomes its JSON.</summary>
     public static class ValueConverter
     {
         public static object ToSerializationValue(object value)
@@ -271,6 +304,12 @@ namespace CALRIBEX.ASF.Model
             if (value == null || value is string || value.GetType().IsPrimitive || value is decimal || value is DateTime || value is Guid) return value;
             if (value is Enum) return Convert.ToInt32(value);
             if (value is IEntity entity) return entity.ID;
+            if (value.GetType().IsDefined(typeof(DataContractAttribute), false))
+            {
+                var json = new System.IO.MemoryStream();
+                new System.Runtime.Serialization.Json.DataContractJsonSerializer(value.GetType()).WriteObject(json, value);
+                return System.Text.Encoding.UTF8.GetString(json.ToArray());
+            }
             return value.ToString();
         }
     }

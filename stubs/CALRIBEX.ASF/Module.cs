@@ -103,9 +103,9 @@ namespace CALRIBEX.ASF.Module
             new T().Start();
         }
 
+        /// <summary>The formats belong to the host's entity store API, which the stand-in does not serve.</summary>
         protected void RegisterEntityStoreFormat<T>(string name)
         {
-            Router.Formats[name] = typeof(T);
         }
     }
 
@@ -114,7 +114,6 @@ namespace CALRIBEX.ASF.Module
         private static readonly List<KeyValuePair<Regex, Registration>> _exact = new List<KeyValuePair<Regex, Registration>>();
         private static readonly List<KeyValuePair<Regex, Registration>> _prefixes = new List<KeyValuePair<Regex, Registration>>();
         internal static readonly Dictionary<string, Registration> Extensions = new Dictionary<string, Registration>();
-        internal static readonly Dictionary<string, Type> Formats = new Dictionary<string, Type>();
         internal static Registration Default;
 
         internal static void AddPath(string path, Registration registration)

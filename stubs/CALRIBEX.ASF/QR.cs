@@ -7,10 +7,7 @@ namespace CALRIBEX.ASF.Serialization.QR
     {
         public enum ECCLevel
         {
-            L,
-            M,
-            Q,
-            H,
+            M = 1,
         }
 
         public QRCode CreateQrCode(string text, ECCLevel level, bool forceUtf8)

@@ -1,12 +1,13 @@
 // Stand-in for the CALRIBEX.ASF framework's queries: the query behind a pointer (its class, or the
 // collection it navigates to, filtered by a query string "Property=value;Property>value"), quick
-// search, ordering, CSV export and key-value pages; entity history and settings.
+// search, ordering, CSV export and key-value pages, run as a database runs them; entity history and settings.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Linq.Dynamic.Core;
+using System.Linq.Expressions;
 using System.Text;
 using CALRIBEX.ASF.Mapping;
 
@@ -28,7 +29,7 @@ namespace CALRIBEX.ASF.Model
                 var root = EntityStore.Load(pointer.Identifier.Value);
                 var items = (IEnumerable)pointer.Mapping.GetValue(root, pointer.NavigationPath) ?? new object[0];
                 query = Queryable.AsQueryable(items.Cast<object>().Where(pointer.NavigationClass.ContentType.IsInstanceOfType).ToList());
-                query = Cast(query, pointer.NavigationClass.ContentType);
+                query = AsStoreQuery(Cast(query, pointer.NavigationClass.ContentType));
             }
             else
             {
@@ -48,6 +49,12 @@ namespace CALRIBEX.ASF.Model
             return (IQueryable)typeof(Queryable).GetMethod("Cast").MakeGenericMethod(type).Invoke(null, new object[] { query });
         }
 
+        /// <summary>The in-memory query, run the way the store's queries run.</summary>
+        internal static IQueryable AsStoreQuery(IQueryable source)
+        {
+            return (IQueryable)Activator.CreateInstance(typeof(StoreQuery<>).MakeGenericType(source.ElementType), source, source.Expression);
+        }
+
         /// <summary>Each "Property=value" (or !=, &gt;, &lt;) part, separated by ';' or '&amp;', narrows the query.</summary>
         private static IQueryable Filter(IQueryable query, string queryString)
         {
@@ -59,7 +66,7 @@ namespace CALRIBEX.ASF.Model
                 var name = match.Groups[1].Value;
                 var op = match.Groups[2].Value == "=" ? "==" : match.Groups[2].Value;
                 var type = query.ElementType.GetProperty(name)?.PropertyType ?? typeof(string);
-                var value = Convert.ChangeType(match.Groups[3].Value, Nullable.GetUnderlyingType(type) ?? type, CultureInfo.InvariantCulture);
+                var value = System.ComponentModel.TypeDescriptor.GetConverter(Nullable.GetUnderlyingType(type) ?? type).ConvertFromInvariantString(match.Groups[3].Value);
                 query = query.Where($"{name} {op} @0", value);
             }
             return query;
@@ -102,6 +109,63 @@ namespace CALRIBEX.ASF.Model
         public static List<KeyValueItem> ToDictionary(this IQueryable query)
         {
             return query.Cast<object>().ToList().Select(i => new KeyValueItem { Key = (i as IEntity)?.ID.ToString(), Value = i.ToString() }).ToList();
+        }
+    }
+
+    /// <summary>
+    /// A query over stored entities that evaluates as a database does: a member of an empty value
+    /// is empty, so an empty text contains nothing and a path through an empty relation gives no value.
+    /// </summary>
+    internal class StoreQuery<T> : IOrderedQueryable<T>, IQueryProvider
+    {
+        private readonly IQueryable _source;
+
+        public StoreQuery(IQueryable source, Expression expression)
+        {
+            _source = source;
+            Expression = expression;
+        }
+
+        public Expression Expression { get; }
+        public Type ElementType => typeof(T);
+        public IQueryProvider Provider => this;
+
+        public IEnumerator<T> GetEnumerator() => _source.Provider.CreateQuery<T>(new NullSafeVisitor().Visit(Expression)).GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+        public IQueryable CreateQuery(Expression expression)
+        {
+            return (IQueryable)Activator.CreateInstance(typeof(StoreQuery<>).MakeGenericType(expression.Type.GetGenericArguments()[0]), _source, expression);
+        }
+
+        public IQueryable<TElement> CreateQuery<TElement>(Expression expression) => new StoreQuery<TElement>(_source, expression);
+        public object Execute(Expression expression) => _source.Provider.Execute(new NullSafeVisitor().Visit(expression));
+        public TResult Execute<TResult>(Expression expression) => _source.Provider.Execute<TResult>(new NullSafeVisitor().Visit(expression));
+
+        private class NullSafeVisitor : ExpressionVisitor
+        {
+            protected override Expression VisitMember(MemberExpression node)
+            {
+                var instance = Visit(node.Expression);
+                return Guard(instance, node.Update(instance));
+            }
+
+            protected override Expression VisitMethodCall(MethodCallExpression node)
+            {
+                var instance = Visit(node.Object);
+                return Guard(instance, node.Update(instance, Visit(node.Arguments)));
+            }
+
+            /// <summary>The member or call, or the default of its type where the value it is read from is empty.</summary>
+            private static Expression Guard(Expression instance, Expression access)
+            {
+                if (instance == null || instance is ParameterExpression || instance is ConstantExpression || access.Type == typeof(void)
+                    || (instance.Type.IsValueType && Nullable.GetUnderlyingType(instance.Type) == null))
+                {
+                    return access;
+                }
+                return Expression.Condition(Expression.Equal(instance, Expression.Constant(null, instance.Type)), Expression.Default(access.Type), access);
+            }
         }
     }
 
@@ -158,37 +222,12 @@ namespace CALRIBEX.ASF.Model
         public static void Save(this IEntity entity) => EntityHelper.Save(entity, true);
     }
 
-    public class HistoryEntry
-    {
-        public DateTime Date { get; set; }
-        public Guid EntityID { get; set; }
-        public string Action { get; set; }
-        public string Path { get; set; }
-        public string OldValue { get; set; }
-        public string NewValue { get; set; }
-    }
-
-    /// <summary>What happened to the entities, in memory.</summary>
+    /// <summary>What happened to the entities; the stand-in keeps no history, since nothing reads it.</summary>
     public static class EntityHistory
     {
-        private static readonly List<HistoryEntry> _entries = new List<HistoryEntry>();
-
-        public static IEnumerable<HistoryEntry> Get(Guid id)
-        {
-            lock (_entries) return _entries.Where(e => e.EntityID == id).ToList();
-        }
-
-        private static void Log(IEntity entity, string action, string path, object oldValue, object newValue)
-        {
-            lock (_entries)
-            {
-                _entries.Add(new HistoryEntry { Date = DateTime.UtcNow, EntityID = entity.ID, Action = action, Path = path, OldValue = oldValue?.ToString(), NewValue = newValue?.ToString() });
-            }
-        }
-
-        public static void LogCreate(IEntity entity) => Log(entity, "Create", null, null, null);
-        public static void LogDelete(IEntity entity) => Log(entity, "Delete", null, null, null);
-        public static void LogChange(IEntity entity, string path, object oldValue, object newValue) => Log(entity, "Change", path, oldValue, newValue);
+        public static void LogCreate(IEntity entity) { }
+        public static void LogDelete(IEntity entity) { }
+        public static void LogChange(IEntity entity, string path, object oldValue, object newValue) { }
     }
 
     /// <summary>Settings changed through the static entity of the model; kept as they are changed.</summary>

@@ -23,14 +23,20 @@ namespace CALRIBEX.LANVARO.Application.Compressor
                 char next = i + 1 < source.Length ? source[i + 1] : '\0';
                 if (c == '/' && next == '/')
                 {
-                    while (i < source.Length && source[i] != '\n') i++;
+                    while (i < source.Length && source[i] != '\n')
+                    {
+                        i++;
+                    }
                     continue;
                 }
                 if (c == '/' && next == '*')
                 {
                     int end = source.IndexOf("*/", i + 2);
                     i = end < 0 ? source.Length : end + 2;
-                    if (line.Length > 0) line.Append(' ');
+                    if (line.Length > 0)
+                    {
+                        line.Append(' ');
+                    }
                     continue;
                 }
                 if (c == '"' || c == '\'' || c == '`' || (c == '/' && "(,=:[!&|?{};+-*%<>~^\n".IndexOf(last) >= 0))
@@ -40,11 +46,27 @@ namespace CALRIBEX.LANVARO.Application.Compressor
                     while (i < source.Length)
                     {
                         char d = source[i++];
-                        if (d == '\\') { i++; continue; }
-                        if (c == '/' && d == '[') inClass = true;
-                        else if (c == '/' && d == ']') inClass = false;
-                        else if (d == c && !inClass) break;
-                        else if (d == '\n' && c != '`') break;
+                        if (d == '\\')
+                        {
+                            i++;
+                            continue;
+                        }
+                        if (c == '/' && d == '[')
+                        {
+                            inClass = true;
+                        }
+                        else if (c == '/' && d == ']')
+                        {
+                            inClass = false;
+                        }
+                        else if (d == c && !inClass)
+                        {
+                            break;
+                        }
+                        else if (d == '\n' && c != '`')
+                        {
+                            break;
+                        }
                     }
                     line.Append(source, start, i - start);
                     last = c;
@@ -53,7 +75,10 @@ namespace CALRIBEX.LANVARO.Application.Compressor
                 if (c == '\n')
                 {
                     string text = line.ToString().Trim();
-                    if (text.Length > 0) result.Append(text).Append('\n');
+                    if (text.Length > 0)
+                    {
+                        result.Append(text).Append('\n');
+                    }
                     line.Clear();
                     last = '\n';
                 }
@@ -61,7 +86,10 @@ namespace CALRIBEX.LANVARO.Application.Compressor
                 {
                     if (c == ' ' || c == '\t')
                     {
-                        if (line.Length > 0 && line[line.Length - 1] != ' ') line.Append(' ');
+                        if (line.Length > 0 && line[line.Length - 1] != ' ')
+                        {
+                            line.Append(' ');
+                        }
                     }
                     else
                     {
@@ -72,7 +100,10 @@ namespace CALRIBEX.LANVARO.Application.Compressor
                 i++;
             }
             string rest = line.ToString().Trim();
-            if (rest.Length > 0) result.Append(rest).Append('\n');
+            if (rest.Length > 0)
+            {
+                result.Append(rest).Append('\n');
+            }
             byte[] bytes = new UTF8Encoding(false).GetBytes(result.ToString());
             output.Write(bytes, 0, bytes.Length);
         }
