@@ -37,16 +37,19 @@ namespace CALRIBEX.LANVARO.Tests
         [Fact]
         public void DatabaseUpdateShowsTheStoreAndReturnsToTheIndex()
         {
+            var stores = System.IO.Path.Combine(_site.Site.Root, "App_Data", "stores.xml");
+            System.IO.File.WriteAllText(stores, System.IO.File.ReadAllText(stores).Replace("<Version>2.1.14.0</Version>", "<Version>2.0.0.0</Version>"));
             using (var browser = _site.Site.NewClient())
             {
                 var page = Browser.Text(browser.Get("administration/update"));
                 Assert.Contains("<td>Server</td><td>127.0.0.1</td>", page);
                 Assert.Contains("<td>Database</td><td>lanvaro</td>", page);
-                Assert.Contains("<td>Current version</td><td>2.1.14.0</td>", page);
+                Assert.Contains("<td>Current version</td><td>2.0.0.0</td>", page);
                 Assert.Contains("<td>New version</td><td>2.1.14.0</td>", page);
                 var updated = browser.PostBack("administration/update", page, "ctlUpdate");
                 Assert.Equal(HttpStatusCode.Found, updated.StatusCode);
                 Assert.EndsWith("/administration/", updated.Headers.Location.ToString());
+                Assert.Contains("<td>Current version</td><td>2.1.14.0</td>", Browser.Text(browser.Get("administration/update")));
             }
         }
 

@@ -89,6 +89,22 @@ namespace CALRIBEX.LANVARO.Tests
             }
         }
 
+        [Fact]
+        public void ChangesThroughARelationReachTheOneStoredEntity()
+        {
+            using (var browser = _site.SignIn())
+            {
+                var mother = NewPerson(browser, "Mum");
+                var child = NewPerson(browser, "Kid");
+                foreach (var change in new[] { new[] { child, "Mother", mother }, new[] { child, "Mother.Email", "mum@example.org" }, new[] { mother, "Name", "Mummy" } })
+                {
+                    Commit(browser, "Person." + change[0], "null", "{'__type':'UpdateChangeSet" + Soap + "','BindingPath':'Person." + change[0] + "','Changes':[{'Path':'" + change[1] + "','Value':'" + change[2] + "'}]}");
+                }
+                var rows = Data(browser, "QueryByIds", "{'outputColumns':['Email','Mother.Name','Mother.Email'],'ids':['" + child + "']}");
+                Assert.Contains("\"Values\":[{\"Key\":\"Email\",\"Value\":null},{\"Key\":\"Mother.Name\",\"Value\":\"Mummy\"},{\"Key\":\"Mother.Email\",\"Value\":\"mum@example.org\"}]", rows);
+            }
+        }
+
         private static string Members(Browser browser)
         {
             var view = Data(browser, "GetViewData", "{'request':{'__type':'ImageViewRequestData:#CALRIBEX.LANVARO.UI.View','ViewName':'CALRIBEX.LANVARO.UI.View.ImageView','PointerString':'Department." + Research + ".Members','Query':{'Querystring':'','Amount':50,'StartIndex':0}}}");

@@ -53,6 +53,10 @@ namespace CALRIBEX.LANVARO.Tests
             using (var browser = _site.SignIn())
             {
                 Assert.Equal("{\"d\":[\"Ada\",\"Anne\"]}", Call(browser, "GetSuggestion", "{\"path\":\"Person.Name\",\"settings\":{\"Querystring\":\"A\",\"Amount\":5,\"StartIndex\":0}}"));
+                // George has no e-mail: an empty value matches nothing.
+                Assert.Contains("\"ada@example.org\"", Call(browser, "GetSuggestion", "{\"path\":\"Person.Email\",\"settings\":{\"Querystring\":\"example\",\"Amount\":5,\"StartIndex\":0}}"));
+                var byId = Call(browser, "GetKeyValuePairs", "{\"path\":\"Person?ID=00000000-0000-0000-0000-00000000a0a0\",\"settings\":{\"Querystring\":\"\",\"Amount\":5,\"StartIndex\":0}}");
+                Assert.Contains("\"Items\":[{\"Key\":\"00000000-0000-0000-0000-00000000a0a0\",\"Value\":\"Ada\"}],\"VirtualItemCount\":1", byId);
                 var first = Call(browser, "GetKeyValuePairs", "{\"path\":\"Person\",\"settings\":{\"Querystring\":\"\",\"Amount\":2,\"StartIndex\":0}}");
                 Assert.Contains("\"VirtualItemCount\":3", first);
                 Assert.Contains("{\"Key\":\"00000000-0000-0000-0000-00000000a0a1\",\"Value\":\"Anne\"}", first);

@@ -33,6 +33,9 @@ namespace CALRIBEX.LANVARO.Tests
                 Assert.Contains("href=\"/Resources/CALRIBEX.LANVARO/App_Themes/Default/lanvaro.css\"", page);
                 Assert.Contains("var Preloader", page);
                 Assert.Contains("Preloader.load(['/assets/javascript', '/Service/ProfileService.svc/jsdebug', '/assets/model', '/assets/configuration']);", page);
+                var proxy = browser.Get("Service/ProfileService.svc/jsdebug");
+                Assert.Equal("text/javascript", proxy.Content.Headers.ContentType.MediaType);
+                Assert.Contains("    SetOutputColumns: function (path, outputColumns, onSuccess, onFailure) {\n        ProfileService._invoke('SetOutputColumns', { path: path, outputColumns: outputColumns }, onSuccess, onFailure);", Browser.Text(proxy));
                 Assert.Contains("<meta name=\"google\" content=\"notranslate\" />", page);
                 Assert.Equal(HttpStatusCode.OK, browser.Get("any/other.htm").StatusCode);
             }

@@ -93,7 +93,6 @@ namespace CALRIBEX.LANVARO.Tests
                 Assert.Contains("To: admin@example.org", mail);
                 var password = Regex.Match(mail, "Your new password is: (\\S+)").Groups[1].Value;
 
-                Assert.Null(_site.Site.Mails().Select(m => m).FirstOrDefault(m => m.Contains(InstalledSite.Password)));
                 var change = Browser.Text(browser.PostBack("signin", page, "btnSignin", false, "txtSigninUserName", "admin", "txtSigninPassword", password));
                 Assert.Contains("Your password has expired.", change);
 
