@@ -1,11 +1,12 @@
 // Stand-in application model: a department, for the organisation chart, schedules, task planning,
-// statistics and routes.
+// statistics, routes and the area they cover, and a summary.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using CALRIBEX.ASF.Model;
 using CALRIBEX.ASF.Model.Attribute;
 using CALRIBEX.ASF.Model.CRM.Planning.Tasks;
+using CALRIBEX.ASF.Model.Dashboard;
 using CALRIBEX.ASF.Model.GIS;
 using CALRIBEX.ASF.Model.Scheduling;
 using CALRIBEX.ASF.Model.Statistics;
@@ -13,7 +14,7 @@ using CALRIBEX.ASF.Model.Statistics;
 namespace ApplicationModel
 {
     [EntityStatistic(typeof(MemberCount))]
-    public class Department : Entity, ITreeItem, ISchedulable, ITaskable, IPlannable, IGISUpdatablePathProvider
+    public class Department : Entity, ITreeItem, ISchedulable, ITaskable, IPlannable, IGISUpdatablePathProvider, IGISAreaProvider, ISummaryable
     {
         [DefaultSortValue]
         public string Name { get; set; }
@@ -37,6 +38,17 @@ namespace ApplicationModel
         public GISPathType GetPathType() => GISPathType.Route;
 
         public void SetPath(List<Coordinate> path) => Route = path;
+
+        /// <summary>The corners of the box around the route.</summary>
+        public IEnumerable<Coordinate> GetBounds()
+        {
+            if (Route.Count == 0) return new Coordinate[0];
+            return new[]
+            {
+                new Coordinate { Latitude = Route.Min(c => c.Latitude), Longitude = Route.Min(c => c.Longitude) },
+                new Coordinate { Latitude = Route.Max(c => c.Latitude), Longitude = Route.Max(c => c.Longitude) },
+            };
+        }
 
         public void Save() => EntityHelper.Save(this);
 

@@ -8,7 +8,7 @@ using CALRIBEX.ASF.Workflow;
 
 namespace ApplicationModel
 {
-    /// <summary>Adds the sample people, their department and the tasks it plans.</summary>
+    /// <summary>Adds the sample people, their department and the tasks it plans, a customer and a calendar.</summary>
     public class SamplePeople : IPackage
     {
         public static readonly Guid AdaID = new Guid("00000000-0000-0000-0000-00000000a0a0");
@@ -16,6 +16,8 @@ namespace ApplicationModel
         public static readonly Guid GeorgeID = new Guid("00000000-0000-0000-0000-00000000a0a2");
         public static readonly Guid ResearchID = new Guid("00000000-0000-0000-0000-00000000d001");
         public static readonly Guid LabID = new Guid("00000000-0000-0000-0000-00000000d002");
+        public static readonly Guid CustomerID = new Guid("00000000-0000-0000-0000-00000000c001");
+        public static readonly Guid CalendarID = new Guid("00000000-0000-0000-0000-00000000ca01");
 
         public void Apply()
         {
@@ -24,7 +26,10 @@ namespace ApplicationModel
             var ada = new Person { ID = AdaID, Name = "Ada", BirthDate = new DateTime(1815, 12, 10), Email = "ada@example.org", Mother = anne, Father = george, Location = new Coordinate { Latitude = 51.5, Longitude = -0.12 } };
             var research = new Department { ID = ResearchID, Name = "Research", Members = new List<Person> { ada } };
             var lab = new Department { ID = LabID, Name = "Lab", Parent = research, Route = new List<Coordinate> { new Coordinate { Latitude = 51.5, Longitude = -0.12 }, new Coordinate { Latitude = 48.85, Longitude = 2.35 } } };
-            foreach (var entity in new IEntity[] { anne, george, ada, research, lab })
+            var customer = new Customer { ID = CustomerID, Name = "Acme", ConfirmationText = "Thank you for your order." };
+            var kickOff = new Appointment { Subject = "Kick-off", StartDate = new DateTime(2026, 1, 5, 9, 0, 0) };
+            var calendar = new Calendar { ID = CalendarID, Name = "Office", Appointments = new List<Appointment> { kickOff } };
+            foreach (var entity in new IEntity[] { anne, george, ada, research, lab, customer, kickOff, calendar })
             {
                 EntityHelper.Save(entity);
             }

@@ -175,6 +175,9 @@ namespace CALRIBEX.ASF.Model.Accounting
 namespace CALRIBEX.ASF.Model.Dashboard
 {
     public interface ISummaryable { }
+
+    /// <summary>An entity type whose collection has a dashboard.</summary>
+    public interface IDashboardProvider { }
 }
 
 namespace CALRIBEX.ASF.Model.Statistics

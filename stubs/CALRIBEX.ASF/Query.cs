@@ -240,7 +240,7 @@ namespace CALRIBEX.ASF.Model
     {
         public static bool IsTypeLoaded<T>() => MappingStore.IsTypeLoaded(typeof(T));
 
-        public static bool HasDashboardProvider(Type type) => false;
+        public static bool HasDashboardProvider(Type type) => typeof(Dashboard.IDashboardProvider).IsAssignableFrom(type);
     }
 }
 

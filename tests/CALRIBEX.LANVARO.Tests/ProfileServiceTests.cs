@@ -86,6 +86,32 @@ namespace CALRIBEX.LANVARO.Tests
         }
 
         [Fact]
+        public void ContextOffersTheViewsOfTheModelContractsThatApply()
+        {
+            const string View = "\"Type\":\"CALRIBEX.LANVARO.UI.View.";
+            using (var browser = _site.SignIn())
+            {
+                var configuration = Browser.Text(browser.Get("assets/configuration"));
+                Assert.Contains("{\"Name\":\"Accounting\"," + View + "AccountingView\"},{\"Name\":\"Calendar\"," + View + "CalendarView\"}", configuration);
+                Assert.Contains("{\"Name\":\"\"," + View + "DynamicFormView\"}", configuration);
+
+                var customer = Call(browser, "GetContext", "{\"path\":\"Customer.00000000-0000-0000-0000-00000000c001\"}");
+                Assert.Contains("\"Settings\":{\"__type\":\"DynamicFormViewSettings:#CALRIBEX.LANVARO.UI.View\",\"ConfirmationText\":\"Thank you for your order.\"}," + View + "DynamicFormView\"", customer);
+                Assert.Contains(View + "AccountingView\"", customer);
+                // The customers' collection has a dashboard: the environment summary, which shares the summary's script type.
+                Assert.Contains(View + "SummaryView\"", Call(browser, "GetContext", "{\"path\":\"Customer\"}"));
+                Assert.DoesNotContain(View + "SummaryView\"", Call(browser, "GetContext", "{\"path\":\"Department\"}"));
+
+                var department = Call(browser, "GetContext", "{\"path\":\"" + InstalledSite.Research + "\"}");
+                Assert.Contains(View + "SummaryView\"", department);
+                Assert.Contains(View + "GoogleMapsView\"", department);
+
+                Assert.Contains(View + "CalendarView\"", Call(browser, "GetContext", "{\"path\":\"Calendar.00000000-0000-0000-0000-00000000ca01\"}"));
+                Assert.DoesNotContain(View + "CalendarView\"", Call(browser, "GetContext", "{\"path\":\"Calendar.00000000-0000-0000-0000-000000000000\"}"));
+            }
+        }
+
+        [Fact]
         public void AnUnsignedCallIsRefused()
         {
             using (var anonymous = _site.Site.NewClient())
