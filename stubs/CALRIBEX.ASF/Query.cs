@@ -77,7 +77,7 @@ namespace CALRIBEX.ASF.Model
         {
             var properties = query.ElementType.GetProperties().Where(p => p.PropertyType == typeof(string)).ToList();
             if (properties.Count == 0 || string.IsNullOrEmpty(text)) return query;
-            var condition = string.Join(" || ", properties.Select(p => $"({p.Name} != null && {p.Name}.ToLower().Contains(@0))"));
+            var condition = string.Join(" || ", properties.Select(p => $"{p.Name}.ToLower().Contains(@0)"));
             return query.Where(condition, text.ToLowerInvariant());
         }
 
