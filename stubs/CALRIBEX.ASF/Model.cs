@@ -57,23 +57,39 @@ namespace CALRIBEX.ASF.Model
         private static Dictionary<Guid, IEntity> Saved => _saved ?? (_saved = new Dictionary<Guid, IEntity>());
         private static Dictionary<Guid, IEntity> Working => _working ?? (_working = new Dictionary<Guid, IEntity>());
 
-        /// <summary>The request's copy of a stored entity: its lists and dictionaries are copied too.</summary>
+        /// <summary>
+        /// The request's copy of a stored entity: its lists and dictionaries are copied too, and an entity
+        /// it reaches through a relation is the request's copy as well, so that Flush writes it and Rollback drops it.
+        /// </summary>
         private static IEntity WorkingCopy(IEntity stored)
         {
             IEntity copy;
             if (Working.TryGetValue(stored.ID, out copy)) return copy;
             copy = (IEntity)typeof(object).GetMethod("MemberwiseClone", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(stored, null);
-            foreach (var property in copy.GetType().GetProperties().Where(p => p.CanWrite && p.GetIndexParameters().Length == 0))
+            Working[stored.ID] = copy;
+            foreach (var field in Fields(copy.GetType()))
             {
-                var type = property.PropertyType;
-                if (type.IsGenericType && (type.GetGenericTypeDefinition() == typeof(List<>) || type.GetGenericTypeDefinition() == typeof(Dictionary<,>)))
+                var value = field.GetValue(copy);
+                var type = value?.GetType();
+                if (type != null && type.IsGenericType && (type.GetGenericTypeDefinition() == typeof(List<>) || type.GetGenericTypeDefinition() == typeof(Dictionary<,>)))
                 {
-                    var value = property.GetValue(copy);
-                    if (value != null) property.SetValue(copy, Activator.CreateInstance(type, value));
+                    field.SetValue(copy, Replace(Activator.CreateInstance(type, value), Reached));
+                }
+                else if (value is IEntity entity)
+                {
+                    field.SetValue(copy, Reached(entity));
                 }
             }
-            Working[stored.ID] = copy;
             return copy;
+        }
+
+        /// <summary>What a relation reaches during the request: the entity it saved, the copy of the stored one, or else the entity itself.</summary>
+        private static IEntity Reached(IEntity entity)
+        {
+            IEntity found;
+            if (Saved.TryGetValue(entity.ID, out found)) return found;
+            lock (_lock) _stored.TryGetValue(entity.ID, out found);
+            return found != null ? WorkingCopy(found) : entity;
         }
         private static HashSet<Guid> Deleted => _deleted ?? (_deleted = new HashSet<Guid>());
 
@@ -228,15 +244,20 @@ namespace CALRIBEX.ASF.Model
         /// <summary>The stored entity of a reference, or the value with each entity in its list or dictionary replaced so.</summary>
         private static object Stored(object value)
         {
-            IEntity stored;
-            if (value is IEntity entity) return _stored.TryGetValue(entity.ID, out stored) ? stored : entity;
+            return Replace(value, entity => _stored.TryGetValue(entity.ID, out var stored) ? stored : entity);
+        }
+
+        /// <summary>The replacement of a reference, or the value with each entity in its list or dictionary replaced.</summary>
+        private static object Replace(object value, Func<IEntity, IEntity> replace)
+        {
+            if (value is IEntity entity) return replace(entity);
             if (value is System.Collections.IList list && !(value is Array))
             {
-                for (int i = 0; i < list.Count; i++) list[i] = Stored(list[i]);
+                for (int i = 0; i < list.Count; i++) list[i] = Replace(list[i], replace);
             }
             else if (value is System.Collections.IDictionary dictionary)
             {
-                foreach (var key in dictionary.Keys.Cast<object>().ToList()) dictionary[key] = Stored(dictionary[key]);
+                foreach (var key in dictionary.Keys.Cast<object>().ToList()) dictionary[key] = Replace(dictionary[key], replace);
             }
             return value;
         }

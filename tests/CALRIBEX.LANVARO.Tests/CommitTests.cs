@@ -234,10 +234,13 @@ namespace CALRIBEX.LANVARO.Tests
             using (var browser = _site.SignIn())
             {
                 var id = NewPerson(browser, "Steady");
+                var mother = NewPerson(browser, "Calm");
+                Commit(browser, "Person." + id, "null", "{'__type':'UpdateChangeSet" + Soap + "','BindingPath':'Person." + id + "','Changes':[{'Path':'Mother','Value':'" + mother + "'}]}");
                 Commit(browser, "Person." + id, "['" + id + "']",
-                    "{'__type':'UpdateChangeSet" + Soap + "','BindingPath':'Person." + id + "','Changes':[{'Path':'Name','Value':'Changed'}]}," +
+                    "{'__type':'UpdateChangeSet" + Soap + "','BindingPath':'Person." + id + "','Changes':[{'Path':'Name','Value':'Changed'},{'Path':'Mother.Email','Value':'new@example.org'}]}," +
                     "{'__type':'ArrayAddChangeSet" + Soap + "','BindingPath':'Person.Nowhere','Items':[]}", HttpStatusCode.InternalServerError);
                 Assert.Contains("{\"Path\":\"Name\",\"Value\":\"Steady\"}", Data(browser, "GetObjectData", "{'path':'Person." + id + "'}"));
+                Assert.Contains("{\"Key\":\"Mother.Email\",\"Value\":null}", Data(browser, "QueryByIds", "{'outputColumns':['Mother.Email'],'ids':['" + id + "']}"));
             }
             using (var anonymous = _site.Site.NewClient())
             {
