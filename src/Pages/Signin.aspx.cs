@@ -152,18 +152,21 @@ namespace CALRIBEX.LANVARO.Pages
                 try
                 {
                     var password = ctlChangePasswordPassword1.Text;
-                    // The bearer cookie set at sign-in identifies the account; without that cookie
-                    // the indexer returns null and .Value throws, which the catch below does not
-                    // handle.
-                    AuthenticationManager.ChangePasswordByToken(new RawToken(Request.Cookies["Authorization"].Value), password);
+                    // The bearer cookie set at sign-in identifies the account; without that cookie,
+                    // or with an expired token, the change is refused and the sign-in view shown.
+                    AuthenticationManager.ChangePasswordByToken(new RawToken(Request.Cookies["Authorization"]?.Value), password);
 
                     Response.Redirect(CALRIBEX.ASF.Application.GetUrl(""));
                 }
                 catch (PasswordNotStrongException ex)
                 {
-                    // Only a strength failure is caught here; the requirements list is rebound so
-                    // each broken rule is marked.
+                    // A strength failure rebinds the requirements list so each broken rule is
+                    // marked.
                     ShowChangePasswordFailed(ex.Issues);
+                }
+                catch (NotAuthorizedException)
+                {
+                    ShowLogin();
                 }
             }
             else

@@ -100,11 +100,13 @@ namespace CALRIBEX.LANVARO.Tests
         {
             using (var remote = _site.Site.NewRemoteClient())
             {
-                var page = Browser.Text(remote.Get("administration/execute"));
+                var first = Browser.Text(remote.Get("administration/execute"));
+                var page = first;
                 var sent = _site.Site.Mails().Count();
+                // Each guess posts the first page again: the count of failures is not in the page.
                 for (int attempt = 1; attempt <= 4; attempt++)
                 {
-                    page = Browser.Text(remote.PostBack("administration/execute", page, "x", false, "Authentication1$ctlValue1", "0", "Authentication1$ctlValue2", "0", "Authentication1$ctlValue3", "0", "Authentication1$ctlValue4", "0"));
+                    page = Browser.Text(remote.PostBack("administration/execute", first, "x", false, "Authentication1$ctlValue1", "0", "Authentication1$ctlValue2", "0", "Authentication1$ctlValue3", "0", "Authentication1$ctlValue4", "0"));
                     Assert.Equal(sent + (attempt > 3 ? 1 : 0), _site.Site.Mails().Count());
                 }
                 Assert.Contains("A code has been sent to the administrator.", page);

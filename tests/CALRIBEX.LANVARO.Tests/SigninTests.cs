@@ -28,6 +28,13 @@ namespace CALRIBEX.LANVARO.Tests
                 Assert.Contains("Cannot connect to the database server.", refused);
                 Assert.Contains("value=\"Database password\"", refused);
 
+                var stores = Path.Combine(site.Root, "App_Data", "stores.xml");
+                Directory.CreateDirectory(stores);
+                var failed = Browser.Text(InstalledSite.Install(browser, "lanvaro"));
+                Assert.Matches("<p class=\"error\">[^<]*stores.xml[^<]*</p>", failed);
+                Assert.Contains("name=\"ctlSubmit\"", failed);
+                Directory.Delete(stores);
+
                 var installed = InstalledSite.Install(browser, "lanvaro");
                 Assert.Equal(HttpStatusCode.Found, installed.StatusCode);
                 Assert.StartsWith("bearer ", browser.Authorization);
@@ -95,6 +102,13 @@ namespace CALRIBEX.LANVARO.Tests
 
                 var change = Browser.Text(browser.PostBack("signin", page, "btnSignin", false, "txtSigninUserName", "admin", "txtSigninPassword", password));
                 Assert.Contains("Your password has expired.", change);
+
+                using (var withoutCookie = _site.Site.NewClient())
+                {
+                    var again = Browser.Text(withoutCookie.PostBack("signin", change, "btnChangePasswordChange", false, "ctlChangePasswordPassword1", InstalledSite.Password, "ctlChangePasswordPassword2", InstalledSite.Password));
+                    Assert.Contains("name=\"txtSigninUserName\"", again);
+                    Assert.DoesNotContain("Your password has expired.", again);
+                }
 
                 var weak = Browser.Text(browser.PostBack("signin", change, "btnChangePasswordChange", false, "ctlChangePasswordPassword1", "secret", "ctlChangePasswordPassword2", "secret"));
                 Assert.Contains("The password does not meet the requirements.", weak);

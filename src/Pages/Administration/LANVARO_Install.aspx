@@ -26,6 +26,9 @@
             <p><asp:Button ID="ctlPrevious" runat="server" Text="Previous" /> <asp:Button ID="ctlNext2" runat="server" /></p>
         </asp:PlaceHolder>
         <asp:PlaceHolder ID="phMailInfo" runat="server" Visible="false">
+            <asp:PlaceHolder ID="phError" runat="server" Visible="false">
+                <p class="error"><asp:Literal ID="ctlErrorMessage" runat="server" Mode="Encode" /></p>
+            </asp:PlaceHolder>
             <p><asp:TextBox ID="ctlMailServer" runat="server" /></p>
             <p><asp:TextBox ID="ctlMailServerFrom" runat="server" /></p>
             <p><asp:TextBox ID="ctlMailServerUserName" runat="server" /></p>

@@ -145,6 +145,8 @@ namespace CALRIBEX.LANVARO.Pages.Administration
                 catch (Exception ex)
                 {
                     this.TraceError<LANVARO_Install>(ex);
+                    ctlErrorMessage.Text = ex.Message;
+                    phError.Visible = true;
                 }
             }
         }

@@ -23,6 +23,8 @@ namespace CALRIBEX.LANVARO.Pages.Administration
         protected global::System.Web.UI.WebControls.Button ctlPrevious;
         protected global::System.Web.UI.WebControls.Button ctlNext2;
         protected global::System.Web.UI.WebControls.PlaceHolder phMailInfo;
+        protected global::System.Web.UI.WebControls.PlaceHolder phError;
+        protected global::System.Web.UI.WebControls.Literal ctlErrorMessage;
         protected global::System.Web.UI.WebControls.TextBox ctlMailServer;
         protected global::System.Web.UI.WebControls.TextBox ctlMailServerFrom;
         protected global::System.Web.UI.WebControls.TextBox ctlMailServerUserName;

@@ -12,11 +12,11 @@ namespace CALRIBEX.LANVARO.Pages.Administration.Controls
         {
             get
             {
-                return ViewState["Passcode"] as int?;
+                return Session["Passcode"] as int?;
             }
             set
             {
-                ViewState["Passcode"] = value;
+                Session["Passcode"] = value;
             }
         }
 
@@ -24,7 +24,7 @@ namespace CALRIBEX.LANVARO.Pages.Administration.Controls
         {
             get
             {
-                var value = ViewState["FailedAttemptCount"];
+                var value = Session["FailedAttemptCount"];
                 if (value == null)
                 {
                     return 0;
@@ -36,7 +36,7 @@ namespace CALRIBEX.LANVARO.Pages.Administration.Controls
             }
             set
             {
-                ViewState["FailedAttemptCount"] = value;
+                Session["FailedAttemptCount"] = value;
             }
         }
 
@@ -153,7 +153,10 @@ namespace CALRIBEX.LANVARO.Pages.Administration.Controls
                 phCodeHasbeenSent.Visible = false;
                 this.Visible = false;
                 FailedAttemptCount = 0;
-                this.SecuredContent.Visible = true;
+                if (this.SecuredContent != null)
+                {
+                    this.SecuredContent.Visible = true;
+                }
             }
         }
 
