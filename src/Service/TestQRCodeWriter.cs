@@ -20,9 +20,10 @@ namespace CALRIBEX.LANVARO.Service
         /// </summary>
         public void Write(string code)
         {
-            new QRCodeGenerator().CreateQrCode(code, QRCodeGenerator.ECCLevel.M, false)
-                .GetGraphic(5)
-                .Save(_stream, ImageFormat.Png);
+            using (var bitmap = new QRCodeGenerator().CreateQrCode(code, QRCodeGenerator.ECCLevel.M, false).GetGraphic(5))
+            {
+                bitmap.Save(_stream, ImageFormat.Png);
+            }
         }
     }
 }

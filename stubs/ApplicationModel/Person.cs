@@ -25,6 +25,9 @@ namespace ApplicationModel
 
         public string Email { get; set; }
         public string InterviewVideo { get; set; }
+
+        [ModelMethodBinaryResponse(FileName = "photo.png")]
+        public byte[] Photo { get; set; }
         public Coordinate Location { get; set; }
         public Person Mother { get; set; }
         public Person Father { get; set; }

@@ -25,7 +25,7 @@ namespace CALRIBEX.ASF.Web.Handler
 
     /// <summary>
     /// Serves the file store: GET "filestore/{key}/{name}" (scaled with ?w= and ?h= for images),
-    /// "filestore/attachments/{owner}.zip", "filestore/?id={pointer}&amp;docid={id}&amp;c=dynamicattachment";
+    /// "filestore/attachments/{owner}.zip", "filestore/Model/{Class}/{id}/{property}?filename={name}" (a binary property), "filestore/?id={pointer}&amp;docid={id}&amp;c=dynamicattachment";
     /// POST stores the uploaded file (the first form file, else the body) and answers its key.
     /// </summary>
     public class FileStoreHandler : IHttpHandler
@@ -61,6 +61,13 @@ namespace CALRIBEX.ASF.Web.Handler
                 var document = pointer.NavigationClass.AttachedDocuments.First(d => d.ID.ToString() == request.QueryString["docid"]);
                 bytes = document.Render(pointer.GetWorkingInstance());
                 name = document.FileName;
+            }
+            else if (parts.Length > 2 && parts[0] == "Model")
+            {
+                var pointer = ContentPointer.Parse(string.Join(".", parts.Skip(1)));
+                pointer.CheckAuthorization();
+                bytes = (byte[])pointer.GetWorkingInstance() ?? new byte[0];
+                name = string.IsNullOrEmpty(request.QueryString["filename"]) ? parts.Last() : request.QueryString["filename"];
             }
             else if (parts.Length == 2 && parts[0] == "attachments")
             {

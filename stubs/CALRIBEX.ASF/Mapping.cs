@@ -172,6 +172,9 @@ namespace CALRIBEX.ASF.Mapping
         public bool IsRelated => this is Relation;
         public ValueItem RelatedProperty => null;
 
+        /// <summary>A binary value (byte[]) has the content type byte, as the binary controls take it.</summary>
+        internal static Type ContentTypeOf(Type type) => type == typeof(byte[]) ? typeof(byte) : type;
+
         internal static ValueItem Create(Class owner, PropertyInfo property)
         {
             var type = property.PropertyType;
@@ -188,7 +191,7 @@ namespace CALRIBEX.ASF.Mapping
             else if (type.IsEnum)
                 item = new EnumProperty { ContentType = type };
             else
-                item = new Property { ContentType = type };
+                item = new Property { ContentType = ContentTypeOf(type) };
             item.Owner = owner;
             item.PropertyInfo = property;
             item.Name = property.Name;
@@ -324,7 +327,7 @@ namespace CALRIBEX.ASF.Mapping
                 : new ParameterMapping();
             mapping.Name = parameter.Name;
             mapping.Label = parameter.Name;
-            mapping.ContentType = type;
+            mapping.ContentType = ValueItem.ContentTypeOf(type);
             return mapping;
         }
 

@@ -361,8 +361,8 @@ namespace CALRIBEX.ASF.Model.Attribute
         public string Message { get; set; }
     }
 
-    /// <summary>On a model method: its byte[] result is a file with this name.</summary>
-    [AttributeUsage(AttributeTargets.Method)]
+    /// <summary>On a model method or a binary property: its byte[] value is a file with this name.</summary>
+    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Property)]
     public class ModelMethodBinaryResponseAttribute : System.Attribute
     {
         public string FileName { get; set; }

@@ -17,6 +17,7 @@ namespace CALRIBEX.LANVARO.Tests
         private const string Anne = "00000000-0000-0000-0000-00000000a0a1";
         private const string George = "00000000-0000-0000-0000-00000000a0a2";
         private const string Research = "00000000-0000-0000-0000-00000000d001";
+        private const string Lab = "00000000-0000-0000-0000-00000000d002";
         private readonly InstalledSite _site;
 
         public CommitTests(InstalledSite site)
@@ -127,6 +128,9 @@ namespace CALRIBEX.LANVARO.Tests
                 Commit(browser, "Department." + Research + ".Members", "null", "{'__type':'IndexChangeChangeSet" + Soap + "','Items':[{'ID':'" + first + "','Index':0}]}");
                 Assert.Matches("^First,Ada,Second", Members(browser));
 
+                Commit(browser, "Department.Parent.Members", "['" + Lab + "']", "{'__type':'ArrayMoveChangeSet" + Soap + "','BindingPath':'Department.Parent.Members','Items':[{'ID':'" + second + "','Position':0}]}");
+                Assert.Matches("^Second,First,Ada", Members(browser));
+
                 Commit(browser, "Person.Nicknames", "['" + first + "']", "{'__type':'ArrayPrimaryAddChangeSet" + Soap + "','BindingPath':'Person.Nicknames','Add':['One','Uno'],'Remove':[]}");
                 Commit(browser, "Person.Nicknames", "['" + first + "']", "{'__type':'ArrayPrimaryAddChangeSet" + Soap + "','BindingPath':'Person.Nicknames','Add':[],'Remove':['One']}");
                 Assert.Contains("\"Items\":[\"Uno\"]", Data(browser, "GetMiniViewData", "{'path':'Person." + first + "','viewName':'CALRIBEX.LANVARO.UI.View.WidgetView'}"));
@@ -176,7 +180,9 @@ namespace CALRIBEX.LANVARO.Tests
                 using (var bitmap = new System.Drawing.Bitmap(40, 20)) bitmap.Save(image, System.Drawing.Imaging.ImageFormat.Png);
 
                 var key = Upload(browser, image.ToArray());
-                Commit(browser, "Person." + id, "['" + id + "']", "{'__type':'ArtworkChangeSet" + Soap + "','GroupName':'Default','Locations':[{'Location':'" + key + "','FileName':'face.png'}]}");
+                var other = NewPerson(browser, "Other filer");
+                Commit(browser, "Person." + id, "['" + id + "','" + other + "']", "{'__type':'ArtworkChangeSet" + Soap + "','GroupName':'Default','Locations':[{'Location':'" + key + "','FileName':'face.png'}]}");
+                Assert.Contains("face.png", Data(browser, "GetMiniViewData", "{'path':'Person." + other + "','viewName':'CALRIBEX.LANVARO.UI.View.WidgetView'}"));
                 var views = Data(browser, "GetMiniViewData", "{'path':'Person." + id + "','viewName':'CALRIBEX.LANVARO.UI.View.WidgetView'}");
                 var imageKey = Regex.Match(views, "\"Original\":\"filestore\\\\/([0-9a-f]{32})\\\\/face.png\"").Groups[1].Value;
                 var imageIndex = Regex.Match(views, "\"Images\":\\[\\{\"GroupName\":\"Default\",\"ID\":(\\d+)").Groups[1].Value;
@@ -185,6 +191,8 @@ namespace CALRIBEX.LANVARO.Tests
                 {
                     Assert.Equal(new System.Drawing.Size(10, 8), cut.Size);
                 }
+                Commit(browser, "Person." + other, "null", "{'__type':'ArtworkDeleteChangeSet" + Soap + "','GroupName':'Default','ImageIDS':[" + imageIndex + "]}");
+                Assert.Contains(imageKey, Data(browser, "GetMiniViewData", "{'path':'Person." + id + "','viewName':'CALRIBEX.LANVARO.UI.View.WidgetView'}"));
                 Commit(browser, "Person." + id, "null", "{'__type':'ArtworkDeleteChangeSet" + Soap + "','GroupName':'Default','ImageIDS':[" + imageIndex + "]}");
                 Assert.Contains("\"Images\":[]", Data(browser, "GetMiniViewData", "{'path':'Person." + id + "','viewName':'CALRIBEX.LANVARO.UI.View.WidgetView'}"));
 
@@ -204,6 +212,11 @@ namespace CALRIBEX.LANVARO.Tests
 
                 Commit(browser, "Person." + id, "['" + id + "']", "{'__type':'AttachmentDeleteChangeSet" + Soap + "','Files':['" + file.Groups[1].Value + "'],'Targets':null}");
                 Assert.DoesNotContain("notes.txt", Data(browser, "GetMiniViewData", "{'path':'Person." + id + "','viewName':'CALRIBEX.LANVARO.UI.View.WidgetView'}"));
+
+                Commit(browser, "Person." + id, "null", "{'__type':'UpdateChangeSet" + Soap + "','BindingPath':'Person." + id + "','Changes':[{'Path':'Photo','Value':'" + Upload(browser, image.ToArray()) + "'}]}");
+                var photo = Regex.Match(Data(browser, "GetObjectData", "{'path':'Person." + id + "'}"), "\"Url\":\"([^\"]+)\"").Groups[1].Value.Replace("\\/", "/");
+                Assert.Equal(_site.Site.Url + "filestore/Model/Person/" + id + "/Photo?requestmode=download&filename=photo.png", photo);
+                Assert.Equal(image.ToArray(), browser.Get(photo).Content.ReadAsByteArrayAsync().Result);
 
                 Commit(browser, "Person." + id, "['" + id + "']", "{'__type':'VideoChangeSet" + Soap + "','GroupName':'Interview','VideoID':'v42'}");
                 Assert.Contains("\"Videos\":[{\"GroupName\":\"Interview\",\"VideoID\":\"v42\"}]", Data(browser, "GetMiniViewData", "{'path':'Person." + id + "','viewName':'CALRIBEX.LANVARO.UI.View.WidgetView'}"));

@@ -284,12 +284,13 @@ namespace CALRIBEX.LANVARO.Service.SOAP
                 var g = new Guid(target.ToString());
                 var i = ASF.Model.EntityStore.Load(g);
 
+                var working = cp.Mapping.GetWorkingInstance(i, cp.NavigationPath);
                 var coll = cp.NavigationMapping as ASF.Mapping.RelatedCollection;
 
                 foreach (ArrayChangeSetItem acsi in this.Items)
                 {
                     var subject = ASF.Model.EntityStore.Load(acsi.ID);
-                    coll.MoveValue(i, subject, acsi.Position);
+                    coll.MoveValue(working, subject, acsi.Position);
                 }
                 // save again because move does not save on its own
                 ASF.Model.EntityHelper.Save(i);
@@ -351,9 +352,13 @@ namespace CALRIBEX.LANVARO.Service.SOAP
             ContentPointer cp = ContentPointer.Parse(transaction.BindingPath, ASF.Security.AuthorizationLevel.Write);
             cp.CheckAuthorization(true);
 
+            var owned = ASF.Model.EntityHelper.GetArtworkUrlInfo(cp.GetWorkingInstance() as IEntity, this.GroupName).Select(i => i.Index).ToList();
             foreach (int a in this.ImageIDS)
             {
-                ASF.Model.FileStore.FileStore.ArtworkStore.Delete(a);
+                if (owned.Contains(a))
+                {
+                    ASF.Model.FileStore.FileStore.ArtworkStore.Delete(a);
+                }
             }
         }
     }

@@ -118,6 +118,10 @@ namespace CALRIBEX.LANVARO.Service.SOAP
     public List<MiniViewData> GetMiniViewData(String path, String viewName)
     {
       Type t = ApplicationContext.Current.Controls.GetViewType(viewName);
+      if (t == null)
+      {
+        throw new Exception("Unknown type.");
+      }
       IView view = Activator.CreateInstance(t) as IView;
       ContentPointer pointer = ContentPointer.Parse(path);
 

@@ -68,6 +68,7 @@ namespace CALRIBEX.LANVARO.Service.SOAP
         {
           object deletedProperty = pointer.Mapping.GetValue(deleted, pointer.NavigationPath);
           pointer.Mapping.SetValue(deleted, pointer.NavigationPath, null);
+          EntityHelper.Save(deleted);
           if (deletedProperty is IEntity)
           {
             IEntity toDelete = deletedProperty as IEntity;

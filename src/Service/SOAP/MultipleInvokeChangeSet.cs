@@ -48,7 +48,10 @@ namespace CALRIBEX.LANVARO.Service.SOAP
         }
         else if (mapping is EnumeratorParameterMapping)
         {
-          change.Value = int.Parse(change.Value.ToString());
+          if (change.Value != null)
+          {
+            change.Value = int.Parse(change.Value.ToString());
+          }
         }
 
         dictionary.Add(change.Path, change.Value);

@@ -54,6 +54,7 @@ namespace CALRIBEX.LANVARO.Service.SOAP {
                 if (attachment is DynamicAttachment) {
                   var fileData = attachment as DynamicAttachment;
                   var pointer = ASF.ContentPointer.Parse(this.BindingPath);
+                  pointer.CheckAuthorization();
                   var dataitem = EntityStore.Load(pointer.Identifier);
                   var doc = pointer.NavigationClass.AttachedDocuments.Where(i => i.ID == fileData.ID).FirstOrDefault();
                   bytes = doc.Render(dataitem);
@@ -61,6 +62,7 @@ namespace CALRIBEX.LANVARO.Service.SOAP {
                 }
                 else {
                   var fileData = attachment as StaticAttachment;
+                  ASF.ContentPointer.Parse(fileData.ID.ToString()).CheckAuthorization();
                   var file = EntityStore.Load<FileInformation>(fileData.ID);
                   bytes = file.GetData();
                   fileName = file.FileName;

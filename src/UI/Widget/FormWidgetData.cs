@@ -141,8 +141,8 @@ namespace CALRIBEX.LANVARO.UI.Widget
                     }
                     // Dots in the full path become slashes, e.g. pointer "A.B" with property
                     // "Photo" yields .../Model/A/B/Photo?...
-                    binState.Url = String.Format("http://localhost/lanvaro/filestore/Model/{0}/{1}?requestmode=download&filename={2}",
-                      pointer.FullPath.Replace(".", "/"), item.Name, binState.Name);
+                    binState.Url = CALRIBEX.ASF.Application.GetUrl(String.Format("filestore/Model/{0}/{1}?requestmode=download&filename={2}",
+                      pointer.FullPath.Replace(".", "/"), item.Name, Uri.EscapeDataString(binState.Name ?? "")));
                 }
                 binState.Path = item.Name;
                 state = binState;
