@@ -217,12 +217,11 @@ namespace CALRIBEX.LANVARO
 
         private void AddScripts(Type t)
         {
-            // The check looks only at the type itself, but the loop reads inherited attributes
-            // too; a type that only inherits the attribute adds nothing here, and its base type
-            // adds them on its own visit.
+            // Only the type's own script references are read; its base type adds its own, under
+            // its own assembly, on its own visit.
             if (t.IsDefined<ScriptReferenceAttribute>(false))
             {
-                foreach (ScriptReferenceAttribute attribute in t.GetCustomAttributes<ScriptReferenceAttribute>(true).OrderBy(x => x.Order))
+                foreach (ScriptReferenceAttribute attribute in t.GetCustomAttributes<ScriptReferenceAttribute>(false).OrderBy(x => x.Order))
                 {
                     this.AddEmbeddedScript(t, attribute.Resource);
                 }

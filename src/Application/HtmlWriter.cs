@@ -152,7 +152,7 @@ namespace CALRIBEX.LANVARO.Application {
         /// </summary>
         public void Flush() {
             StringWriter stringWriter = new StringWriter();
-            string doctype = "<!DOCTYPE html>";
+            string doctype = this._docTypes[this._docType];
             stringWriter.Write(doctype);
             stringWriter.Write("<html xmlns=\"http://www.w3.org/1999/xhtml\">");
             stringWriter.Write("<head>");

@@ -27,7 +27,7 @@ namespace CALRIBEX.LANVARO.Tests
                 var response = browser.Get("");
                 var page = Browser.Text(response);
                 Assert.Equal("text/html", response.Content.Headers.ContentType.MediaType);
-                Assert.StartsWith("<!DOCTYPE html>", page);
+                Assert.StartsWith("<!DOCTYPE HTML PUBLIC \"-//W3C//DTD HTML 4.01//EN\" \"http://www.w3.org/TR/html4/strict.dtd\">", page);
                 Assert.Contains("<title>LANVARO</title>", page);
                 Assert.Contains("href=\"/Resources/CALRIBEX.LANVARO/favicon.ico\"", page);
                 Assert.Contains("href=\"/Resources/CALRIBEX.LANVARO/App_Themes/Default/lanvaro.css\"", page);

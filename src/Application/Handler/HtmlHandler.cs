@@ -82,8 +82,8 @@ namespace CALRIBEX.LANVARO.Application.Handler
                         urls.Add(new JavascriptUrlResource(resourceConfigurationItem.Url, resourceConfigurationItem.AddToHead));
                     }
 
-                    // Unlike the combined branch these are not passed through GetUrlPath here; the
-                    // preload path applies it later.
+                    // Unlike the combined branch these are not passed through GetUrlPath here; both
+                    // ways of loading apply it when they write the URL.
                     urls.Add(new JavascriptUrlResource("assets/model", false));
                     urls.Add(new JavascriptUrlResource("assets/configuration", false));
                 }
@@ -138,7 +138,7 @@ namespace CALRIBEX.LANVARO.Application.Handler
                     // inline after them.
                     foreach (JavascriptUrlResource url in urls)
                     {
-                        writer.WriteScript(url.Url);
+                        writer.WriteScript(CALRIBEX.ASF.Application.GetUrlPath(url.Url));
                     }
                     writer.WriteInlineBodyScript("CALRIBEX.LANVARO.initialize();", false);
                 }

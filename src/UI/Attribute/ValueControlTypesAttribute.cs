@@ -33,8 +33,8 @@ namespace CALRIBEX.LANVARO.UI.Attribute
             {
                 // Only attributes declared on the type itself count; inherited attributes are
                 // ignored.
-                ValueBaseControlAttribute xAtt = x.GetCustomAttribute<ValueBaseControlAttribute>(false);
-                ValueBaseControlAttribute yAtt = y.GetCustomAttribute<ValueBaseControlAttribute>(false);
+                ValueBaseControlAttribute xAtt = x.GetCustomAttributes<ValueBaseControlAttribute>(false).FirstOrDefault();
+                ValueBaseControlAttribute yAtt = y.GetCustomAttributes<ValueBaseControlAttribute>(false).FirstOrDefault();
 
                 // A type with no attribute gets int.MaxValue and so sorts before every type that
                 // has one.

@@ -591,7 +591,7 @@ namespace CALRIBEX.LANVARO.UI.Control
     [ScriptDescriptor("CALRIBEX.LANVARO.UI.ValueControl.DoubleControl")]
 
     [ScriptReference("~/Scripts/ValueControl/DoubleControl.js", Order = 1)]
-    [ValueControl(typeof(Single))]
+    [ValueControl(typeof(Double))]
     public class DoubleControl : ValueControl
     {
 

@@ -57,7 +57,7 @@ namespace CALRIBEX.LANVARO.UI.MiniView {
             zippedDoc.ID=doc.ID;
             zippedDoc.IsDynamic=true;
             zippedDoc.Name=doc.Name;
-            zippedDoc.Url="filestore/?id="+pointer.ToString()+"&docid="+doc.ID+"&c=dynamicattachment&n="+doc.FileName;
+            zippedDoc.Url="filestore/?id="+pointer.ToString()+"&docid="+doc.ID+"&c=dynamicattachment&n="+System.Uri.EscapeDataString(doc.FileName);
             zippedDoc.GroupName = doc.GroupName;
             zippedDoc.IsMutatable=false;
             data.Files.Add(zippedDoc);

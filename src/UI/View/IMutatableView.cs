@@ -2,7 +2,6 @@ using System.Web.UI;
 using CALRIBEX.ASF;
 using CALRIBEX.ASF.UI;
 using CALRIBEX.ASF.Model;
-using CALRIBEX.ASF.UI.Control;
 using CALRIBEX.ASF.UI.View;
 using CALRIBEX.LANVARO.UI.Control;
 using CALRIBEX.LANVARO.UI.Control.Attribute;
@@ -15,7 +14,7 @@ namespace CALRIBEX.LANVARO.UI.View
     /// Views that save edits implement Commit, which receives the target content pointer and the
     /// commit data.
     /// </summary>
-    public interface IMutatableView
+    public partial interface IMutatableView
     {
         void Commit(ContentPointer pointer, ViewCommitData data);
     }

@@ -3,9 +3,8 @@ using System.Web;
 
 namespace CALRIBEX.LANVARO.UI.View
 {
-  public interface IMutatableView : IView
+  public partial interface IMutatableView : IView
   {
-    void Commit(ContentPointer pointer, ViewCommitData data);
   }
   /// <summary>
   /// Base for views that can also write client edits back through Commit.
