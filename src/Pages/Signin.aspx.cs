@@ -24,22 +24,22 @@ namespace CALRIBEX.LANVARO.Pages
 
             foreach (var requirement in CALRIBEX.ASF.Application.Configuration.Security.PasswordRequirements)
             {
-                var issue = new PasswordRequirement();
-                issue.Description = requirement.Description;
-                issue.ErrorDescription = requirement.ErrorDescription;
+                var row = new PasswordRequirement();
+                row.Description = requirement.Description;
+                row.ErrorDescription = requirement.ErrorDescription;
 
                 if (issues == null)
                 {
-                    issue.IsValid = true;
+                    row.IsValid = true;
                 }
                 else
                 {
                     // A rule fails when any reported issue has the same Name; an empty issue list
                     // leaves every rule valid.
-                    issue.IsValid = issues.Where(i => i.Name == requirement.Name).Count() == 0;
+                    row.IsValid = issues.Where(i => i.Name == requirement.Name).Count() == 0;
                 }
 
-                requirements.Add(issue);
+                requirements.Add(row);
             }
 
             return requirements;

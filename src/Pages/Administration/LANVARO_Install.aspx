@@ -33,7 +33,7 @@
             <p><asp:TextBox ID="ctlMailServerFrom" runat="server" /></p>
             <p><asp:TextBox ID="ctlMailServerUserName" runat="server" /></p>
             <p><asp:TextBox ID="ctlMailServerPassword" runat="server" /></p>
-            <p><asp:Button ID="Button1" runat="server" Text="Back" /> <asp:Button ID="ctlSubmit" runat="server" Text="Install" /></p>
+            <p><asp:Button ID="ctlBack" runat="server" Text="Back" /> <asp:Button ID="ctlSubmit" runat="server" Text="Install" /></p>
         </asp:PlaceHolder>
         <asp:PlaceHolder ID="phDatabaseExists" runat="server" Visible="false">
             <p><asp:Literal ID="ctlDatabaseExists" runat="server" /></p>

@@ -217,7 +217,7 @@ namespace CALRIBEX.LANVARO.Pages.Administration
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            SetDefaultText(ctlUserName, Resource.AdministrationTranslation.Username); ;
+            SetDefaultText(ctlUserName, Resource.AdministrationTranslation.Username);
             SetDefaultText(ctlPassword, Resource.AdministrationTranslation.Password);
             SetDefaultText(ctlEmail, Resource.AdministrationTranslation.EmailAddress);
             SetDefaultText(ctlPhoneNumber, Resource.AdministrationTranslation.PhoneNumber);

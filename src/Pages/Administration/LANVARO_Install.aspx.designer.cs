@@ -29,7 +29,7 @@ namespace CALRIBEX.LANVARO.Pages.Administration
         protected global::System.Web.UI.WebControls.TextBox ctlMailServerFrom;
         protected global::System.Web.UI.WebControls.TextBox ctlMailServerUserName;
         protected global::System.Web.UI.WebControls.TextBox ctlMailServerPassword;
-        protected global::System.Web.UI.WebControls.Button Button1;
+        protected global::System.Web.UI.WebControls.Button ctlBack;
         protected global::System.Web.UI.WebControls.Button ctlSubmit;
         protected global::System.Web.UI.WebControls.PlaceHolder phDatabaseExists;
         protected global::System.Web.UI.WebControls.Literal ctlDatabaseExists;

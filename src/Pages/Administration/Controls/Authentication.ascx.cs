@@ -64,8 +64,7 @@ namespace CALRIBEX.LANVARO.Pages.Administration.Controls
                     var code = string.Format("{0}{1}{2}{3}", ctlValue1.Text, ctlValue2.Text, ctlValue3.Text, ctlValue4.Text);
                     try
                     {
-                        var val = int.Parse(code);
-                        return val == Passcode;
+                        return int.Parse(code) == Passcode;
                     }
                     catch
                     {
