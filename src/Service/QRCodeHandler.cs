@@ -31,49 +31,48 @@ namespace CALRIBEX.LANVARO.Service
         /// </summary>
         public override void ProcessRequest(IAPIContext context)
         {
-            var p = GetPointer(context);
-            WriteQR(context, p);
+            WriteQR(context, GetPointer(context));
         }
 
         private ASF.ContentPointer GetPointer(ASF.API.IAPIContext context)
         {
-            var pp = context.Request.RequestPath;
+            var path = context.Request.RequestPath;
             // A trailing slash is dropped before slashes become dots. Otherwise "a/b/" would turn
             // into "a.b." with an empty last segment.
-            if (pp.EndsWith("/")) pp = pp.Substring(0, pp.Length - 1);
+            if (path.EndsWith("/")) path = path.Substring(0, path.Length - 1);
             // ContentPointer.Parse takes dot-separated paths, so "a/b/c" is passed on as "a.b.c".
-            pp = pp.Replace("/", ".");
+            path = path.Replace("/", ".");
 
             var sq = context.Request.GetValue("sq");
             var q = context.Request.GetValue("q");
             try
             {
-                var p = ASF.ContentPointer.Parse(pp, sq, q);
+                var pointer = ASF.ContentPointer.Parse(path, sq, q);
 
                 // A pointer parsed with Local access keeps that level. The HTTP method only sets
                 // the level for other pointers.
-                if (p.AccessMode != ASF.Security.AuthorizationLevel.Local)
+                if (pointer.AccessMode != ASF.Security.AuthorizationLevel.Local)
                 {
                     switch (context.Request.Method)
                     {
                         case ASF.API.Request.APIMethod.GET:
                             // GET asks for Read only when the pointer refers to a stored item.
                             // Other pointers keep the level Parse gave them.
-                            if (p.IsStored)
+                            if (pointer.IsStored)
                             {
-                                p.AccessMode = ASF.Security.AuthorizationLevel.Read;
+                                pointer.AccessMode = ASF.Security.AuthorizationLevel.Read;
                             }
                             break;
                         // POST always asks for Create, whether or not the item is stored.
                         case ASF.API.Request.APIMethod.POST:
-                            p.AccessMode = ASF.Security.AuthorizationLevel.Create;
+                            pointer.AccessMode = ASF.Security.AuthorizationLevel.Create;
                             break;
                         default:
                             break;
                     }
                 }
 
-                return p;
+                return pointer;
             }
             catch (ASF.Mapping.PathNotFoundException ex)
             {

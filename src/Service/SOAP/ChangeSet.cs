@@ -26,9 +26,9 @@ namespace CALRIBEX.LANVARO.Service.SOAP
 
         private Object CheckDeserializedObject(Object item)
         {
-            if (item is String && ((string)item).StartsWith("/Date(") && ((string)item).EndsWith(")/"))
+            if (item is string text && text.StartsWith("/Date(") && text.EndsWith(")/"))
             {
-                string substr = ((string)item).Substring(0, ((string)item).Length - 1);
+                string substr = text.Substring(0, text.Length - 1);
                 string newvalue = "\"\\" + substr + "\\/\"";
                 return (DateTime)DateTimeDeserializer.ReadObject(new MemoryStream(Encoding.UTF8.GetBytes(newvalue)));
             }
@@ -52,9 +52,8 @@ namespace CALRIBEX.LANVARO.Service.SOAP
 
 	    public ChangeResult(String path, String message)
 	    {
-            ChangeResult result = this;
-            result.Path = path;
-            result.Message = message;
+            this.Path = path;
+            this.Message = message;
 	    }
 
         [DataMember]
@@ -149,9 +148,9 @@ namespace CALRIBEX.LANVARO.Service.SOAP
 
         private Object CheckDeserializedObject(Object item)
         {
-            if (item is String && ((string)item).StartsWith("/Date(") && ((string)item).EndsWith(")/"))
+            if (item is string text && text.StartsWith("/Date(") && text.EndsWith(")/"))
             {
-                string substr = ((string)item).Substring(0, ((string)item).Length - 1);
+                string substr = text.Substring(0, text.Length - 1);
                 string newvalue = "\"\\" + substr + "\\/\"";
                 return (DateTime)DateTimeDeserializer.ReadObject(new MemoryStream(Encoding.UTF8.GetBytes(newvalue)));
             }
@@ -188,8 +187,7 @@ namespace CALRIBEX.LANVARO.Service.SOAP
             cp.CheckAuthorization();
             foreach (Guid target in transaction.Targets)
             {
-                Guid g = new Guid(target.ToString());
-                IEntity i = EntityStore.Load(g);
+                IEntity i = EntityStore.Load(target);
                 var coll = cp.NavigationMapping as ASF.Mapping.PrimaryRelatedCollection;
                 var working = cp.Mapping.GetWorkingInstance(i, cp.NavigationPath);
 
@@ -241,8 +239,7 @@ namespace CALRIBEX.LANVARO.Service.SOAP
             cp.CheckAuthorization();
             foreach (Guid target in transaction.Targets)
             {
-                var g = new Guid(target.ToString());
-                var i = ASF.Model.EntityStore.Load(g);
+                var i = ASF.Model.EntityStore.Load(target);
 
                 var working = cp.Mapping.GetWorkingInstance(i, cp.NavigationPath);
                 var coll = cp.NavigationMapping as ASF.Mapping.RelatedCollection;
@@ -281,8 +278,7 @@ namespace CALRIBEX.LANVARO.Service.SOAP
 
             foreach (Guid target in transaction.Targets)
             {
-                var g = new Guid(target.ToString());
-                var i = ASF.Model.EntityStore.Load(g);
+                var i = ASF.Model.EntityStore.Load(target);
 
                 var working = cp.Mapping.GetWorkingInstance(i, cp.NavigationPath);
                 var coll = cp.NavigationMapping as ASF.Mapping.RelatedCollection;
@@ -316,11 +312,10 @@ namespace CALRIBEX.LANVARO.Service.SOAP
             {
                 foreach (Guid target in transaction.Targets)
                 {
-                    var g = target;
                     foreach (Artwork a in this.Locations)
                     {
                         byte[] file = ASF.Model.FileStore.FileStore.Read(a.Location);
-                        var i = ASF.Model.EntityStore.Load(g);
+                        var i = ASF.Model.EntityStore.Load(target);
                         var working = cp.Mapping.GetWorkingInstance(i, cp.NavigationPath) as IEntity;
                         ASF.Model.FileStore.FileStore.ArtworkStore.AddArtwork(working, this.GroupName, a.FileName, file);
                     }

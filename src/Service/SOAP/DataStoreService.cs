@@ -54,15 +54,15 @@ namespace CALRIBEX.LANVARO.Service.SOAP
     [OperationContract]
     public ObjectDataResponse GetObjectData(String path)
     {
-      ObjectDataResponse odr = new ObjectDataResponse();
+      ObjectDataResponse response = new ObjectDataResponse();
 
       ContentPointer pointer = ContentPointer.Parse(path);
 
       IEntity e = EntityStore.Load(pointer.Identifier);
-      odr.Data = FormWidgetData.GetValues(pointer, e);
-      odr.Pointer = pointer.ToString();
+      response.Data = FormWidgetData.GetValues(pointer, e);
+      response.Pointer = pointer.ToString();
 
-      return odr;
+      return response;
     }
 
     [ServiceKnownType("GetViewDataTypes", typeof(ControlConfiguration))]

@@ -21,12 +21,12 @@ namespace CALRIBEX.LANVARO.Service.SOAP
       ContentPointer pointer = ContentPointer.Parse(this.BindingPath, AuthorizationLevel.Invocate);
       pointer.CheckAuthorization(true);
 
-      MethodMapping maping = pointer.NavigationMapping as MethodMapping;
+      MethodMapping methodMapping = pointer.NavigationMapping as MethodMapping;
       Dictionary<string, object> dictionary = new Dictionary<string, object>();
 
       foreach (Change change in this.Values)
       {
-        NavigatableItem mapping = maping.NavigateTo(change.Path);
+        NavigatableItem mapping = methodMapping.NavigateTo(change.Path);
         if (mapping is DynamicEnumeratorParameterMapping)
         {
           if (change.Value != null)
@@ -50,13 +50,13 @@ namespace CALRIBEX.LANVARO.Service.SOAP
       {
         object input = EntityStore.Load(pointer.Identifier);
         input = pointer.Mapping.GetValue(input, pointer.EntityPath);
-        maping.Invoke(input, dictionary);
+        methodMapping.Invoke(input, dictionary);
       } else
       {
-        maping.Invoke(null, dictionary);
+        methodMapping.Invoke(null, dictionary);
       }
 
-      result.Message = maping.InvokedMessage;
+      result.Message = methodMapping.InvokedMessage;
     }
 
     [DataMember]

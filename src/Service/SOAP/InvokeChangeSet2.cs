@@ -24,12 +24,12 @@ namespace CALRIBEX.LANVARO.Service.SOAP
       ContentPointer targetPointer = ContentPointer.Parse(transaction.BindingPath);
 
 
-      MethodMapping maping = pointer.NavigationMapping as MethodMapping;
-      Dictionary<string, object> dictionary = GetDictionary(maping);
+      MethodMapping methodMapping = pointer.NavigationMapping as MethodMapping;
+      Dictionary<string, object> dictionary = GetDictionary(methodMapping);
 
       IQueryable targets = QueryStore.GetQuery(targetPointer);
 
-      return maping.Invoke(targets, dictionary);
+      return methodMapping.Invoke(targets, dictionary);
     }
 
     private Dictionary<string, object> GetDictionary(MethodMapping method)
@@ -108,16 +108,16 @@ namespace CALRIBEX.LANVARO.Service.SOAP
       ContentPointer targetPointer = ContentPointer.Parse(transaction.BindingPath);
 
 
-      MethodMapping maping = pointer.NavigationMapping as MethodMapping;
-      Dictionary<string, object> dictionary = GetDictionary(maping);
+      MethodMapping methodMapping = pointer.NavigationMapping as MethodMapping;
+      Dictionary<string, object> dictionary = GetDictionary(methodMapping);
 
-      return maping.Invoke(null, dictionary);
+      return methodMapping.Invoke(null, dictionary);
     }
 
     private object InvokeCollectionSingle(ContentPointer pointer, Transaction transaction, TransactionResult result)
     {
-      MethodMapping maping = pointer.NavigationMapping as MethodMapping;
-      Dictionary<string, object> dictionary = GetDictionary(maping);
+      MethodMapping methodMapping = pointer.NavigationMapping as MethodMapping;
+      Dictionary<string, object> dictionary = GetDictionary(methodMapping);
 
       object input = null;
 
@@ -126,13 +126,13 @@ namespace CALRIBEX.LANVARO.Service.SOAP
         input = EntityStore.Load(pointer.Identifier);
       }
 
-      return maping.Invoke(input, dictionary);
+      return methodMapping.Invoke(input, dictionary);
     }
 
     private object InvokeSingle(ContentPointer pointer, Transaction transaction, TransactionResult result)
     {
-      MethodMapping maping = pointer.NavigationMapping as MethodMapping;
-      Dictionary<string, object> dictionary = GetDictionary(maping);
+      MethodMapping methodMapping = pointer.NavigationMapping as MethodMapping;
+      Dictionary<string, object> dictionary = GetDictionary(methodMapping);
 
       object input = null;
 
@@ -143,7 +143,7 @@ namespace CALRIBEX.LANVARO.Service.SOAP
 
       input = pointer.Mapping.GetValue(input, pointer.EntityPath, true);
 
-      return maping.Invoke(input, dictionary);
+      return methodMapping.Invoke(input, dictionary);
     }
 
     public override void Apply(Transaction transaction, TransactionResult result)
@@ -151,17 +151,17 @@ namespace CALRIBEX.LANVARO.Service.SOAP
       ContentPointer pointer = ContentPointer.Parse(transaction.BindingPath, AuthorizationLevel.Invocate).GetPointer(MethodName);
       pointer.CheckAuthorization(true);
 
-      MethodMapping maping = pointer.NavigationMapping as MethodMapping;
+      MethodMapping methodMapping = pointer.NavigationMapping as MethodMapping;
       object response = null;
-      if (maping.IsGlobalMethod)
+      if (methodMapping.IsGlobalMethod)
       {
         response = this.InvokeGlobal(pointer, transaction, result);
       }
-      else if (maping.IsCollectionInstanceMethod)
+      else if (methodMapping.IsCollectionInstanceMethod)
       {
         response = this.InvokeCollectionSingle(pointer, transaction, result);
       }
-      else if (!maping.IsInstance)
+      else if (!methodMapping.IsInstance)
       {
         response = InvokeMulti(pointer, transaction, result);
       }
@@ -170,7 +170,7 @@ namespace CALRIBEX.LANVARO.Service.SOAP
         response = InvokeSingle(pointer, transaction, result);
       }
 
-      result.Message = maping.InvokedMessage;
+      result.Message = methodMapping.InvokedMessage;
 
       if (response is Uri)
       {
@@ -181,7 +181,7 @@ namespace CALRIBEX.LANVARO.Service.SOAP
 
       if (response is byte[])
       {
-        var responseAtt = maping.MethodInfo.GetCustomAttribute<CALRIBEX.ASF.Model.Attribute.ModelMethodBinaryResponseAttribute>(false);
+        var responseAtt = methodMapping.MethodInfo.GetCustomAttribute<CALRIBEX.ASF.Model.Attribute.ModelMethodBinaryResponseAttribute>(false);
         if (responseAtt == null)
         {
           throw new ModelException("Filename is not set for byte[] response. Please add the attribute [ModelMethodBinaryResponse] to the method.");

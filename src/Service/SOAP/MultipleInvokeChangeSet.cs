@@ -29,7 +29,7 @@ namespace CALRIBEX.LANVARO.Service.SOAP
       ContentPointer pointer = ContentPointer.Parse(this.BindingPath, AuthorizationLevel.Invocate);
       pointer.CheckAuthorization(true);
 
-      MethodMapping maping = pointer.NavigationMapping as MethodMapping;
+      MethodMapping methodMapping = pointer.NavigationMapping as MethodMapping;
 
       ContentPointer targetPointer = ContentPointer.Parse(this.TargetPath);
 
@@ -37,7 +37,7 @@ namespace CALRIBEX.LANVARO.Service.SOAP
 
       foreach (Change change in this.Values)
       {
-        NavigatableItem mapping = maping.NavigateTo(change.Path);
+        NavigatableItem mapping = methodMapping.NavigateTo(change.Path);
         if (mapping is DynamicEnumeratorParameterMapping)
         {
           if (change.Value != null)
@@ -71,10 +71,10 @@ namespace CALRIBEX.LANVARO.Service.SOAP
 
       foreach (object target in targets)
       {
-        maping.Invoke(target, dictionary);
+        methodMapping.Invoke(target, dictionary);
       }
 
-      result.Message = maping.InvokedMessage;
+      result.Message = methodMapping.InvokedMessage;
     }
 
     [DataMember]

@@ -143,36 +143,36 @@ namespace CALRIBEX.LANVARO.Service
         /// <summary>
         /// Zoek een context object aan de hand van een gegeven pointer
         /// </summary>
-        public static EnvironmentContext GetContext(CALRIBEX.ASF.ContentPointer mapping)
+        public static EnvironmentContext GetContext(CALRIBEX.ASF.ContentPointer pointer)
         {
             // Navigation and View start non-null from field initializers. BreadCrumb and
             // NavigationStructure are created here.
-            EnvironmentContext cntxt = new EnvironmentContext();
+            EnvironmentContext context = new EnvironmentContext();
 
-            cntxt.BreadCrumb = new List<BreadCrumbPart>();
-            cntxt.NavigationStructure = new List<ASF.NavigationStructureItem>();
-            cntxt.NavigationStructure.AddRange(SecurityContext.GetNavigationStructure(mapping));
+            context.BreadCrumb = new List<BreadCrumbPart>();
+            context.NavigationStructure = new List<ASF.NavigationStructureItem>();
+            context.NavigationStructure.AddRange(SecurityContext.GetNavigationStructure(pointer));
 
             IEntity entity = null;
 
             // Only stored pointers load an entity. Later steps that read entity run only under
             // IsStored.
-            if (mapping.IsStored)
+            if (pointer.IsStored)
             {
-                entity = EntityStore.Load(mapping.Identifier);
+                entity = EntityStore.Load(pointer.Identifier);
             }
             string label;
             ASF.Path path;
-            if (mapping.IsVirtualEnvironment)
+            if (pointer.IsVirtualEnvironment)
             {
-                var ve = MappingStore.GetVirtualEnvironment(mapping.EnvironmentPath);
+                var ve = MappingStore.GetVirtualEnvironment(pointer.EnvironmentPath);
                 label = ve.Label;
                 path = ve.Path;
             }
             else
             {
                 //deze property omdat we soms op een item staan zonder identifier
-                var classmapping = mapping.Mapping;
+                var classmapping = pointer.Mapping;
                 // Walks up the base mappings to the nearest one with an insert path. If none has
                 // one, the pointer's own mapping is used.
                 while (classmapping != null && classmapping.HasInsertPath == false)
@@ -181,7 +181,7 @@ namespace CALRIBEX.LANVARO.Service
                 }
                 if (classmapping == null)
                 {
-                    classmapping = mapping.Mapping;
+                    classmapping = pointer.Mapping;
                 }
 
                 //bij geen geassocceerd entity is die breadcrumb onzin zo af en toe, maar dan toch iets pakken zodat het al enigzins klopt
@@ -192,60 +192,60 @@ namespace CALRIBEX.LANVARO.Service
             // going back keeps the filter.
             var pp = path.ToString();
 
-            if (string.IsNullOrEmpty(mapping.QueryString) == false)
+            if (string.IsNullOrEmpty(pointer.QueryString) == false)
             {
-                cntxt.BreadCrumb.Add(new BreadCrumbPart(label, pp + "?" + mapping.QueryString));
+                context.BreadCrumb.Add(new BreadCrumbPart(label, pp + "?" + pointer.QueryString));
             }
             else
             {
-                cntxt.BreadCrumb.Add(new BreadCrumbPart(label, pp));
+                context.BreadCrumb.Add(new BreadCrumbPart(label, pp));
             }
 
             // A second crumb and the previous/next navigation are added only for a stored pointer
             // with a non-empty identifier. Its path is the first crumb's path plus "." and the
             // identifier.
-            if (mapping.IsStored && mapping.HasIdentifier && mapping.IsEmptyIdentifier==false)
+            if (pointer.IsStored && pointer.HasIdentifier && pointer.IsEmptyIdentifier==false)
             {
-                cntxt.BreadCrumb.Add(new BreadCrumbPart(entity.ToString(), pp + "." + mapping.Identifier));
+                context.BreadCrumb.Add(new BreadCrumbPart(entity.ToString(), pp + "." + pointer.Identifier));
 
                 var next = CALRIBEX.ASF.Model.EntityStore.Next(entity,false);
                 var previous = CALRIBEX.ASF.Model.EntityStore.Previous(entity,false);
 
                 if (next != null)
                 {
-                    cntxt.Navigation.NextID = next.ID;
+                    context.Navigation.NextID = next.ID;
                 }
                 if (previous != null)
                 {
-                    cntxt.Navigation.PreviousID = previous.ID;
+                    context.Navigation.PreviousID = previous.ID;
                 }
             }
 
             var ro = MappingStore.GetModel();
 
-            cntxt.Permissions = CALRIBEX.ASF.Security.PermissionContext.Current.AuthorizationContext;
+            context.Permissions = CALRIBEX.ASF.Security.PermissionContext.Current.AuthorizationContext;
 
             //en nog de views
-            cntxt.View = new ViewContext();
+            context.View = new ViewContext();
 
             // ActiveIndex stays 0 unless a profile preference below matches one of the views.
-            cntxt.View.IsCollectionView = mapping.IsCollectionPointer;
+            context.View.IsCollectionView = pointer.IsCollectionPointer;
 
-            cntxt.View.Types = ApplicationContext.Current.Controls.GetViews(mapping);
+            context.View.Types = ApplicationContext.Current.Controls.GetViews(pointer);
 
             //klaarmaken
-            cntxt.Path = mapping.ToString();
+            context.Path = pointer.ToString();
 
-            if (mapping.IsStored == true)
+            if (pointer.IsStored == true)
             {
-                cntxt.EntityPath = entity.GetType().GetMapping().Path.ToString();
+                context.EntityPath = entity.GetType().GetMapping().Path.ToString();
             }
 
             // A QR link is offered only for single stored items whose class implements
             // IQRGenerator. The tick count makes each URL unique, so cached images are not reused.
-            if (mapping.IsStored && mapping.IsCollectionPointer==false && mapping.NavigationClass.Type.Inherits<IQRGenerator>())
+            if (pointer.IsStored && pointer.IsCollectionPointer==false && pointer.NavigationClass.Type.Inherits<IQRGenerator>())
             {
-                cntxt.QRCodeUrl = string.Format("QR/{0}?t={1}", mapping.Identifier, DateTime.Now.Ticks);
+                context.QRCodeUrl = string.Format("QR/{0}?t={1}", pointer.Identifier, DateTime.Now.Ticks);
             }
 
             string viewType = null;
@@ -253,13 +253,13 @@ namespace CALRIBEX.LANVARO.Service
             // and detail views.
             if (ASF.Application.HasProfile)
             {
-                if (mapping.IsCollectionPointer)
+                if (pointer.IsCollectionPointer)
                 {
-                    viewType = CALRIBEX.ASF.Application.Profile.GetValueInHierargy(mapping, "ViewManager.PreferredCollectionView");
+                    viewType = CALRIBEX.ASF.Application.Profile.GetValueInHierargy(pointer, "ViewManager.PreferredCollectionView");
                 }
                 else
                 {
-                    viewType = CALRIBEX.ASF.Application.Profile.GetValueInHierargy(mapping, "ViewManager.PreferredDetailView");
+                    viewType = CALRIBEX.ASF.Application.Profile.GetValueInHierargy(pointer, "ViewManager.PreferredDetailView");
                 }
             }
 
@@ -267,28 +267,28 @@ namespace CALRIBEX.LANVARO.Service
             {
                 // A preference naming a view that is not available is ignored, and the default
                 // index is kept.
-                var vc = cntxt.View.Types.Where(i => i.Type == viewType).FirstOrDefault();
+                var vc = context.View.Types.Where(i => i.Type == viewType).FirstOrDefault();
                 if (vc != null)
                 {
-                    cntxt.View.ActiveIndex = cntxt.View.Types.IndexOf(vc);
+                    context.View.ActiveIndex = context.View.Types.IndexOf(vc);
                 }
             }
 
             // For stored pointers RelatedPaths always starts with the basic information entry.
             // Otherwise it is set only when the mapping has root relations, and stays null when it
             // has none.
-            if (mapping.IsStored)
+            if (pointer.IsStored)
             {
-                cntxt.RelatedPaths = new List<RelatedEnvironment>();
+                context.RelatedPaths = new List<RelatedEnvironment>();
                 string thispath;
 
-                if (mapping.HasIdentifier)
+                if (pointer.HasIdentifier)
                 {
-                    thispath = string.Format("{0}.{1}", mapping.EnvironmentPath, mapping.Identifier);
+                    thispath = string.Format("{0}.{1}", pointer.EnvironmentPath, pointer.Identifier);
                 }
                 else
                 {
-                    thispath = mapping.EnvironmentPath.ToString();
+                    thispath = pointer.EnvironmentPath.ToString();
                 }
 
                 var st = EntityStore.GetStoreType(entity.ID);
@@ -300,18 +300,18 @@ namespace CALRIBEX.LANVARO.Service
                 var a = new RelatedEnvironment()
                 {
                     Label = "BasisInformatie",
-                    Description = ResourceTranslator.GetDescription(mapping.Mapping),
+                    Description = ResourceTranslator.GetDescription(pointer.Mapping),
                 };
-                if (mapping.HasIdentifier)
+                if (pointer.HasIdentifier)
                 {
-                    a.Path = string.Format("{0}.{1}", mapping.EnvironmentPath, mapping.Identifier);
+                    a.Path = string.Format("{0}.{1}", pointer.EnvironmentPath, pointer.Identifier);
                 }
                 else
                 {
-                    a.Path = mapping.EnvironmentPath.ToString();
+                    a.Path = pointer.EnvironmentPath.ToString();
                 }
-                a.Artwork = mapping.Mapping.Artwork;
-                cntxt.RelatedPaths.Add(a);
+                a.Artwork = pointer.Mapping.Artwork;
+                context.RelatedPaths.Add(a);
 
 
                 //composities
@@ -339,7 +339,7 @@ namespace CALRIBEX.LANVARO.Service
                             // Category groups entries by the relation's insert path.
                             b.Category = r.InsertPath;
 
-                            cntxt.RelatedPaths.Add(b);
+                            context.RelatedPaths.Add(b);
                         }
                     }
                 }
@@ -354,35 +354,35 @@ namespace CALRIBEX.LANVARO.Service
                     r.Label = item.Label;
                     r.ViewType = item.Type;
                     r.Artwork = item.Artwork;
-                    r.Description = ResourceTranslator.GetDescription(mapping.Mapping);
+                    r.Description = ResourceTranslator.GetDescription(pointer.Mapping);
 
                     // Context views point at the same item path, so different entries are told
                     // apart by ViewType.
-                    if (mapping.HasIdentifier)
+                    if (pointer.HasIdentifier)
                     {
-                        r.Path = string.Format("{0}.{1}", mapping.EnvironmentPath, mapping.Identifier);
+                        r.Path = string.Format("{0}.{1}", pointer.EnvironmentPath, pointer.Identifier);
                     }
                     else
                     {
-                        r.Path = mapping.EnvironmentPath.ToString();
+                        r.Path = pointer.EnvironmentPath.ToString();
                     }
-                    cntxt.RelatedPaths.Add(r);
+                    context.RelatedPaths.Add(r);
                 }
             }
             else
             {
-                if (mapping.Mapping.RootRelations.Count > 0)
+                if (pointer.Mapping.RootRelations.Count > 0)
                 {
-                    cntxt.RelatedPaths = new List<RelatedEnvironment>();
+                    context.RelatedPaths = new List<RelatedEnvironment>();
 
                     var root = new RelatedEnvironment();
-                    root.Label = mapping.Mapping.Label;
-                    root.Description = ResourceTranslator.GetDescription(mapping.Mapping);
-                    root.Artwork = mapping.Mapping.Artwork;
-                    root.Path = mapping.EnvironmentPath.ToString();
-                    cntxt.RelatedPaths.Add(root);
+                    root.Label = pointer.Mapping.Label;
+                    root.Description = ResourceTranslator.GetDescription(pointer.Mapping);
+                    root.Artwork = pointer.Mapping.Artwork;
+                    root.Path = pointer.EnvironmentPath.ToString();
+                    context.RelatedPaths.Add(root);
 
-                    foreach (var r in mapping.Mapping.RootRelations)
+                    foreach (var r in pointer.Mapping.RootRelations)
                     {
                         var re = new RelatedEnvironment();
                         re.Label = r.Label;
@@ -390,13 +390,13 @@ namespace CALRIBEX.LANVARO.Service
                         re.Artwork = r.Artwork;
                         // Each root relation path is the root path plus "." and the relation name.
                         re.Path = root.Path + "." + (r as  Relation).Name;
-                        cntxt.RelatedPaths.Add(re);
+                        context.RelatedPaths.Add(re);
                     }
                 }
             }
 
 
-            return cntxt;
+            return context;
         }
 
         public ViewContext View
