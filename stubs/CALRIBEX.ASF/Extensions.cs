@@ -46,7 +46,7 @@ namespace System.Reflection
         }
 
         /// <summary>Reads "{simple name}.{dotted name}" from the assembly; null when absent.</summary>
-        public static Stream GetEmbeddedResource(Assembly assembly, string name)
+        public static Stream GetEmbeddedResource(this Assembly assembly, string name)
         {
             return assembly.GetManifestResourceStream(assembly.GetName().Name + "." + name);
         }

@@ -1,3 +1,7 @@
+using System;
+using System.IO.Compression;
+using System.Web;
+
 namespace CALRIBEX.LANVARO.Application.Compressor
 {
     public class GZipCompressor
@@ -7,7 +11,7 @@ namespace CALRIBEX.LANVARO.Application.Compressor
         /// Accept-Encoding header and sets Content-Encoding to match. A null context or a missing
         /// header leaves the response uncompressed.
         /// </summary>
-        public static void Compress(System.Web.HttpContext context)
+        public static void Compress(HttpContext context)
         {
             if (context == null)
             {
@@ -19,17 +23,17 @@ namespace CALRIBEX.LANVARO.Application.Compressor
                 return;
             }
             // gzip is checked first, so it wins when the client accepts both encodings.
-            if (acceptEncoding.IndexOf("gzip", System.StringComparison.OrdinalIgnoreCase) > -1)
+            if (acceptEncoding.IndexOf("gzip", StringComparison.OrdinalIgnoreCase) > -1)
             {
-                context.Response.Filter = new System.IO.Compression.GZipStream(context.Response.Filter, System.IO.Compression.CompressionMode.Compress);
+                context.Response.Filter = new GZipStream(context.Response.Filter, CompressionMode.Compress);
                 context.Response.AppendHeader("Content-Encoding", "gzip");
                 return;
             }
             // Reached only when gzip is not accepted; with neither encoding the response goes out
             // as it is.
-            if (acceptEncoding.IndexOf("deflate", System.StringComparison.OrdinalIgnoreCase) > -1)
+            if (acceptEncoding.IndexOf("deflate", StringComparison.OrdinalIgnoreCase) > -1)
             {
-                context.Response.Filter = new System.IO.Compression.DeflateStream(context.Response.Filter, System.IO.Compression.CompressionMode.Compress);
+                context.Response.Filter = new DeflateStream(context.Response.Filter, CompressionMode.Compress);
                 context.Response.AppendHeader("Content-Encoding", "deflate");
             }
         }

@@ -67,15 +67,15 @@ namespace CALRIBEX.LANVARO.Application.Handler
             // The first path segment, if any, names the assembly whose stylesheets are served.
             int index = path.IndexOf('/', 0);
 
-            Assembly mssAssembly = null;
+            Assembly assembly = null;
             if (index > -1)
             {
                 string assemblyName = path.Substring(0, index);
-                mssAssembly = ApplicationContext.Current.Controls.GetAssembly(assemblyName);
+                assembly = ApplicationContext.Current.Controls.GetAssembly(assemblyName);
             }
 
             // A null assembly is passed on when the path has no slash.
-            IEnumerable<CssConfigurationItem> items = ApplicationContext.Current.GetResources().GetCss(mssAssembly);
+            IEnumerable<CssConfigurationItem> items = ApplicationContext.Current.GetResources().GetCss(assembly);
 
             byte[] newLine = Encoding.UTF8.GetBytes("\r\n");
 

@@ -1,10 +1,13 @@
+using System.IO;
+using System.Web;
+
 namespace CALRIBEX.LANVARO.Application.Handler
 {
     public partial class EmbeddedResourceHandler
     {
-        public void ProcessRequest(System.Web.HttpContext context)
+        public void ProcessRequest(HttpContext context)
         {
-            context.Response.ContentType = GetContentType(System.IO.Path.GetExtension(context.Request.Url.AbsolutePath));
+            context.Response.ContentType = GetContentType(Path.GetExtension(context.Request.Url.AbsolutePath));
             Write(context);
         }
     }

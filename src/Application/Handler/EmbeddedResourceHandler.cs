@@ -1,33 +1,44 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Web;
+using System.Web.Compilation;
+using CALRIBEX.ASF.Diagnostics;
+using CALRIBEX.LANVARO.Application.Compressor;
+using CALRIBEX.LANVARO.Config;
+
 namespace CALRIBEX.LANVARO.Application.Handler
 {
-    public partial class EmbeddedResourceHandler : System.Web.IHttpHandler
+    public partial class EmbeddedResourceHandler : IHttpHandler
     {
-        private static System.Collections.Generic.Dictionary<string, System.Reflection.Assembly> _assemblies = new System.Collections.Generic.Dictionary<string, System.Reflection.Assembly>();
+        private static Dictionary<string, Assembly> _assemblies = new Dictionary<string, Assembly>();
         private static object _cacheSyncLock = new object();
         private static object _assembliesSyncLock = new object();
         private static object _modifiedDateSyncLock = new object();
-        private static System.Collections.Generic.Dictionary<System.Reflection.Assembly, System.DateTime?> _modifiedDateCache = new System.Collections.Generic.Dictionary<System.Reflection.Assembly, System.DateTime?>();
+        private static Dictionary<Assembly, DateTime?> _modifiedDateCache = new Dictionary<Assembly, DateTime?>();
 
         /// <summary>
         /// Per-application dictionary of resource bytes keyed by the request's absolute path, kept
         /// in the ASP.NET cache under "EmbeddedResourceCache". If the entry is missing, a new empty
         /// dictionary is stored and returned, so every resource is loaded again after that.
         /// </summary>
-        internal static System.Collections.Generic.Dictionary<string, byte[]> Cache
+        internal static Dictionary<string, byte[]> Cache
         {
             get
             {
-                System.Collections.Generic.Dictionary<string, byte[]> cache = System.Web.HttpContext.Current.Cache["EmbeddedResourceCache"] as System.Collections.Generic.Dictionary<string, byte[]>;
+                Dictionary<string, byte[]> cache = HttpContext.Current.Cache["EmbeddedResourceCache"] as Dictionary<string, byte[]>;
                 if (cache == null)
                 {
-                    cache = new System.Collections.Generic.Dictionary<string, byte[]>();
+                    cache = new Dictionary<string, byte[]>();
                     Cache = cache;
                 }
                 return cache;
             }
             set
             {
-                System.Web.HttpContext.Current.Cache["EmbeddedResourceCache"] = value;
+                HttpContext.Current.Cache["EmbeddedResourceCache"] = value;
             }
         }
 
@@ -37,7 +48,7 @@ namespace CALRIBEX.LANVARO.Application.Handler
         /// "/app/Resources/My.Lib/images/a.png" gives assembly "My.Lib" and resource
         /// "images.a.png".
         /// </summary>
-        private System.IO.Stream GetResourceStream(System.Web.HttpContext context)
+        private Stream GetResourceStream(HttpContext context)
         {
             string resourcesUrl = CALRIBEX.ASF.Application.GetUrlPath("Resources/");
             string relativePath = context.Request.Url.AbsolutePath.Substring(resourcesUrl.Length);
@@ -47,11 +58,11 @@ namespace CALRIBEX.LANVARO.Application.Handler
             {
                 return null;
             }
-            System.Reflection.Assembly assembly = GetAssembly(context);
+            Assembly assembly = GetAssembly(context);
             string resourceName = relativePath.Substring(separatorIndex + 1).Replace('/', '.');
             if (assembly != null)
             {
-                return System.Reflection.MemberInfoExtensionHelper.GetEmbeddedResource(assembly, resourceName);
+                return assembly.GetEmbeddedResource(resourceName);
             }
             return null;
         }
@@ -60,7 +71,7 @@ namespace CALRIBEX.LANVARO.Application.Handler
         /// Looks up referenced assemblies by their full name as it appears in the first path
         /// segment. The result is cached per name for the life of the process.
         /// </summary>
-        private System.Reflection.Assembly GetAssembly(System.Web.HttpContext context)
+        private Assembly GetAssembly(HttpContext context)
         {
             string resourcesUrl = CALRIBEX.ASF.Application.GetUrlPath("Resources/");
             string relativePath = context.Request.Url.AbsolutePath.Substring(resourcesUrl.Length);
@@ -78,8 +89,8 @@ namespace CALRIBEX.LANVARO.Application.Handler
                     // name while this one waited.
                     if (!_assemblies.ContainsKey(assemblyName))
                     {
-                        System.Collections.Generic.IEnumerable<System.Reflection.Assembly> referencedAssemblies = System.Linq.Enumerable.Cast<System.Reflection.Assembly>(System.Web.Compilation.BuildManager.GetReferencedAssemblies());
-                        System.Reflection.Assembly assembly = System.Linq.Enumerable.FirstOrDefault(referencedAssemblies, a => System.Reflection.MemberInfoExtensionHelper.GetFullName(a) == assemblyName);
+                        IEnumerable<Assembly> referencedAssemblies = BuildManager.GetReferencedAssemblies().Cast<Assembly>();
+                        Assembly assembly = referencedAssemblies.FirstOrDefault(a => a.GetFullName() == assemblyName);
                         // A null result is stored too, so an unknown name never triggers another
                         // scan of the referenced assemblies.
                         _assemblies.Add(assemblyName, assembly);
@@ -98,7 +109,7 @@ namespace CALRIBEX.LANVARO.Application.Handler
         /// path has no assembly segment or the assembly is not found. The date is computed once per
         /// assembly.
         /// </summary>
-        private System.DateTime? GetModifiedDate(System.Web.HttpContext context)
+        private DateTime? GetModifiedDate(HttpContext context)
         {
             string resourcesUrl = CALRIBEX.ASF.Application.GetUrlPath("Resources/");
             string relativePath = context.Request.Url.AbsolutePath.Substring(resourcesUrl.Length);
@@ -107,7 +118,7 @@ namespace CALRIBEX.LANVARO.Application.Handler
             {
                 return null;
             }
-            System.Reflection.Assembly assembly = GetAssembly(context);
+            Assembly assembly = GetAssembly(context);
             if (assembly == null)
             {
                 return null;
@@ -118,7 +129,7 @@ namespace CALRIBEX.LANVARO.Application.Handler
                 {
                     if (!_modifiedDateCache.ContainsKey(assembly))
                     {
-                        System.DateTime buildDate = System.Reflection.MemberInfoExtensionHelper.GetBuildDate(assembly);
+                        DateTime buildDate = assembly.GetBuildDate();
                         _modifiedDateCache.Add(assembly, buildDate);
                     }
                 }
@@ -131,7 +142,7 @@ namespace CALRIBEX.LANVARO.Application.Handler
         /// with the assembly's build date as the last-modified time. Response.End stops the request
         /// here, so nothing runs after this method.
         /// </summary>
-        private void Write(System.Web.HttpContext context)
+        private void Write(HttpContext context)
         {
             // Checked again inside the lock so that two requests for the same path don't both load
             // the resource and collide on Cache.Add.
@@ -145,7 +156,7 @@ namespace CALRIBEX.LANVARO.Application.Handler
                     }
                 }
             }
-            System.DateTime? modifiedDate = GetModifiedDate(context);
+            DateTime? modifiedDate = GetModifiedDate(context);
             byte[] content = Cache[context.Request.Url.AbsolutePath];
             if (modifiedDate.HasValue)
             {
@@ -154,9 +165,9 @@ namespace CALRIBEX.LANVARO.Application.Handler
             context.Response.OutputStream.Write(content, 0, content.Length);
             // Compression is set up only after the content is written and only when the
             // configuration enables it.
-            if (CALRIBEX.LANVARO.Config.LANVAROConfiguration.Current.UseCompression)
+            if (LANVAROConfiguration.Current.UseCompression)
             {
-                CALRIBEX.LANVARO.Application.Compressor.GZipCompressor.Compress(context);
+                GZipCompressor.Compress(context);
             }
             context.Response.End();
         }
@@ -166,9 +177,9 @@ namespace CALRIBEX.LANVARO.Application.Handler
         /// assembly or resource is logged and ends the request with 404, and nothing is cached for
         /// that path.
         /// </summary>
-        private void LoadEmbeddedStream(System.Web.HttpContext context)
+        private void LoadEmbeddedStream(HttpContext context)
         {
-            using (System.IO.Stream stream = GetResourceStream(context))
+            using (Stream stream = GetResourceStream(context))
             {
                 if (stream != null)
                 {
@@ -178,10 +189,10 @@ namespace CALRIBEX.LANVARO.Application.Handler
                 }
                 else
                 {
-                    CALRIBEX.ASF.Diagnostics.LoggingExtension.TraceWarning<EmbeddedResourceHandler>(this, "The url '{0}' was requested, but no stream was found to the resource.", new object[] { context.Request.Url });
+                    this.TraceWarning("The url '{0}' was requested, but no stream was found to the resource.", context.Request.Url);
                     // Thrown inside the cache lock, so the lock is released as the exception
                     // leaves; the next request for this path will try again.
-                    throw new System.Web.HttpException(404, string.Empty);
+                    throw new HttpException(404, string.Empty);
                 }
             }
         }
