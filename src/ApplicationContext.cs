@@ -251,9 +251,8 @@ namespace CALRIBEX.LANVARO
             }
 
             var name = type.Assembly.GetQuickName();
-            var resource = url;
 
-            var runurl = $"{RUN_URL}/{name}/{resource}";
+            var runurl = $"{RUN_URL}/{name}/{url}";
 
             if (_embeddedScripts.ContainsKey(runurl))
                 return;

@@ -108,7 +108,7 @@ namespace CALRIBEX.LANVARO
             foreach (Assembly i in AppDomain.CurrentDomain.GetAssemblies().Where(i => i.IsDefined(typeof(ViewAssemblyAttribute), false)))
             {
                 Add(i);
-}
+            }
         }
 
         private void Add(Assembly assembly)
@@ -218,7 +218,7 @@ namespace CALRIBEX.LANVARO
             if (!DoAdd(t))
             {
                 return;
-}
+            }
 
             // Assemblies are keyed by full name and the first one registered under a name is kept.
             string name = t.Assembly.GetFullName();
@@ -279,7 +279,7 @@ namespace CALRIBEX.LANVARO
                 return false;
             }
             return item.ViewType == CALRIBEX.LANVARO.UI.View.ViewType.Collection;
-}
+        }
 
         public bool IsDetailView(string type)
         {
@@ -376,27 +376,27 @@ namespace CALRIBEX.LANVARO
             _miniViewTypes.Add(t);
             if (t.IsDefined(typeof(DetailMiniViewAttribute), false))
             {
-                DetailMiniViewAttribute minivieww = t.GetCustomAttribute<DetailMiniViewAttribute>(false);
+                DetailMiniViewAttribute attribute = t.GetCustomAttribute<DetailMiniViewAttribute>(false);
                 ScriptDescriptorAttribute sda = t.GetCustomAttribute<ScriptDescriptorAttribute>(false);
-                MiniViewConfigurationItem item = new MiniViewConfigurationItem(minivieww.Label, t, minivieww.Type,
-                                    sda.ClientTypeName, CALRIBEX.LANVARO.UI.View.ViewType.Detail, minivieww.Priority);
+                MiniViewConfigurationItem item = new MiniViewConfigurationItem(attribute.Label, t, attribute.Type,
+                                    sda.ClientTypeName, CALRIBEX.LANVARO.UI.View.ViewType.Detail, attribute.Priority);
                 _miniViews.Add(item);
                 // Response types are collected without duplicates for use as mini-view data types.
-                if (minivieww.ResponseType != null && !_miniviewDataTypes.Contains(minivieww.ResponseType))
+                if (attribute.ResponseType != null && !_miniviewDataTypes.Contains(attribute.ResponseType))
                 {
-                    _miniviewDataTypes.Add(minivieww.ResponseType);
+                    _miniviewDataTypes.Add(attribute.ResponseType);
                 }
             }
             else if (t.IsDefined(typeof(CollectionMiniViewAttribute), false))
             {
-                CollectionMiniViewAttribute minivieww = t.GetCustomAttribute<CollectionMiniViewAttribute>(false);
+                CollectionMiniViewAttribute attribute = t.GetCustomAttribute<CollectionMiniViewAttribute>(false);
                 ScriptDescriptorAttribute sda = t.GetCustomAttribute<ScriptDescriptorAttribute>(false);
-                MiniViewConfigurationItem item = new MiniViewConfigurationItem(minivieww.Label, t, minivieww.Type,
-                                    sda.ClientTypeName, CALRIBEX.LANVARO.UI.View.ViewType.Collection, minivieww.Priority);
+                MiniViewConfigurationItem item = new MiniViewConfigurationItem(attribute.Label, t, attribute.Type,
+                                    sda.ClientTypeName, CALRIBEX.LANVARO.UI.View.ViewType.Collection, attribute.Priority);
                 _miniViews.Add(item);
-                if (minivieww.ResponseType != null && !_miniviewDataTypes.Contains(minivieww.ResponseType))
+                if (attribute.ResponseType != null && !_miniviewDataTypes.Contains(attribute.ResponseType))
                 {
-                    _miniviewDataTypes.Add(minivieww.ResponseType);
+                    _miniviewDataTypes.Add(attribute.ResponseType);
                 }
             }
         }

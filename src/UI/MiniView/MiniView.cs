@@ -13,12 +13,12 @@ namespace CALRIBEX.LANVARO.UI.MiniView {
   [EmbeddedCssFile("MiniView/MiniView.ToolBar.css")]
   [ScriptReference("~/Scripts/MiniView/MiniView.js", Order = 6)]
   public abstract class MiniView: JavascriptControl, IMiniView {
-    #region Static contructor
+    #region Static constructor
     ///<summary>This dictionary contains instances of all miniviews.</summary>
-    private static Dictionary<Type, MiniView> _widgets = new Dictionary<Type, MiniView>();
+    private static Dictionary<Type, MiniView> _miniViews = new Dictionary<Type, MiniView>();
 
     /// <summary>
-    /// Gets all subclasses widgets and store them in the dictionary.
+    /// Gets all subclasses mini-views and store them in the dictionary.
     /// </summary>    
     static MiniView() {
       Initialize();
@@ -37,8 +37,8 @@ namespace CALRIBEX.LANVARO.UI.MiniView {
     }
 
     public static bool Validate(IView view, Type miniviewType, ContentPointer pointer) {
-      if (_widgets.ContainsKey(miniviewType)) {
-        var miniview = _widgets[miniviewType];
+      if (_miniViews.ContainsKey(miniviewType)) {
+        var miniview = _miniViews[miniviewType];
         bool isValid=miniview.Validate(pointer);
         if(isValid) 
           return view.Validate(pointer, miniview);
@@ -50,7 +50,7 @@ namespace CALRIBEX.LANVARO.UI.MiniView {
       var miniviewTypes = ApplicationContext.Current.Controls.GetMiniViews();
       foreach (var type in miniviewTypes) {
         var instance=(MiniView)Activator.CreateInstance(type);
-        _widgets.Add(type, instance);
+        _miniViews.Add(type, instance);
       }
     }
     /// <summary>
@@ -61,7 +61,7 @@ namespace CALRIBEX.LANVARO.UI.MiniView {
       var instance=pointer.GetWorkingInstance();
       var configurations=ApplicationContext.Current.Controls.GetMiniViews(pointer, view);
       foreach (var configuration in configurations) {
-        var miniview=_widgets[configuration.ControlType];
+        var miniview=_miniViews[configuration.ControlType];
         var miniviewData=miniview.GetData(pointer, instance);
         if(miniviewData!=null) {
           miniviewData.JavascriptType=configuration.Type;

@@ -57,10 +57,10 @@ namespace CALRIBEX.LANVARO.UI.MiniView
             // Calendar items pass their start date so tasks are tied to that day.
             if (instance is IReadOnlyCalendarItem)
             {
-                var ogbject = instance as IReadOnlyCalendarItem;
-                if (ogbject != null)
+                var calendarItem = instance as IReadOnlyCalendarItem;
+                if (calendarItem != null)
                 {
-                    minidata.TaskDate = ogbject.StartDate;
+                    minidata.TaskDate = calendarItem.StartDate;
                 }
 
                 

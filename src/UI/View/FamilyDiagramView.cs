@@ -44,9 +44,9 @@ namespace CALRIBEX.LANVARO.UI.View
         }
         else
         {
-          var sumProm = item as ISummaryProvider;
-          if (sumProm != null)
-            dItem.Description = sumProm.GetSummary();
+          var summaryProvider = item as ISummaryProvider;
+          if (summaryProvider != null)
+            dItem.Description = summaryProvider.GetSummary();
         }
         var urls = CALRIBEX.ASF.Model.EntityHelper.GetDefaultArtworkUrlInfo(item);
         dItem.OptimizedImage = urls.Optimized;

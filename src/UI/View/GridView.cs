@@ -35,7 +35,6 @@ namespace CALRIBEX.LANVARO.UI.View
         {
             var settings = new GridViewSettings();
             settings.ActivePaths = new List<GridColumn>();
-            var path = pointer.NavigationClass.GetFullPath();
             // When the collection is reached through a related value item, the back-reference
             // property is left out of the columns, because every row would show the same owner.
             var mappingItem = pointer.NavigationMapping as ValueItem;

@@ -33,9 +33,7 @@ namespace CALRIBEX.LANVARO.UI.View
         public override object GetContext(ContentPointer pointer)
         {
             // The pointer is not read, and every call returns new default settings.
-            var context = new ImageViewSettings();
-
-            return context;
+            return new ImageViewSettings();
         }
 
         public override ImageViewResponseData GetData(ImageViewRequestData request)

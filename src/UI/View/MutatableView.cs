@@ -22,8 +22,7 @@ namespace CALRIBEX.LANVARO.UI.View
     /// </summary>
     void IMutatableView.Commit(ContentPointer pointer, ViewCommitData data)
     {
-      TCommit tData = (TCommit)(object)data;
-      this.Commit(pointer, tData);
+      this.Commit(pointer, (TCommit)data);
     }
   }
 }

@@ -53,9 +53,9 @@ namespace CALRIBEX.LANVARO.UI.View
         }
         else
         {
-          var sumProm = item as ISummaryProvider;
-          if(sumProm!=null)
-          dItem.Description = sumProm.GetSummary();
+          var summaryProvider = item as ISummaryProvider;
+          if(summaryProvider!=null)
+          dItem.Description = summaryProvider.GetSummary();
         }
         var urls = CALRIBEX.ASF.Model.EntityHelper.GetDefaultArtworkUrlInfo(item);
         dItem.Image = urls.GetAlternateSize(100, 100);

@@ -73,13 +73,13 @@ namespace CALRIBEX.LANVARO.UI.View
           // all.
           data.Path = new GISPath();
 
-          var upPpProvider = workingValue as IGISUpdatablePathProvider;
-          if (upPpProvider != null)
+          var updatablePathProvider = workingValue as IGISUpdatablePathProvider;
+          if (updatablePathProvider != null)
           {
-            // Always true inside this branch, because upPpProvider is non-null only when the
-            // working object is an IGISUpdatablePathProvider.
+            // Always true inside this branch, because updatablePathProvider is non-null only when
+            // the working object is an IGISUpdatablePathProvider.
             data.Path.IsEditable = workingValue is IGISUpdatablePathProvider;
-            data.Path.RouteType = upPpProvider.GetPathType();
+            data.Path.RouteType = updatablePathProvider.GetPathType();
           }
 
           data.Path.ID = pathProvider.ID;
@@ -112,9 +112,9 @@ namespace CALRIBEX.LANVARO.UI.View
     /// </summary>
     public override void Commit(ContentPointer pointer, RouteViewCommitData data)
     {
-      var updateWorkingPointer = pointer.GetWorkingObject() as IGISUpdatablePathProvider;
-      updateWorkingPointer.SetPath(data.Waypoints);
-      updateWorkingPointer.Save();
+      var pathProvider = pointer.GetWorkingObject() as IGISUpdatablePathProvider;
+      pathProvider.SetPath(data.Waypoints);
+      pathProvider.Save();
     }
   }
   /// <summary>

@@ -30,10 +30,8 @@ namespace CALRIBEX.LANVARO.UI.View
         public override object GetContext(ContentPointer pointer)
         {
             var settings = new DetailViewSettings();
-            var path = pointer.NavigationClass.GetFullPath();
 
             settings.ActivePaths = ApplicationContext.Current.Controls.GetWidgets(pointer);
-            WidgetSetting setting = new WidgetSetting();
 
             return settings;
         }
@@ -43,9 +41,7 @@ namespace CALRIBEX.LANVARO.UI.View
         /// empty list rejects it.
         /// </summary>
         public override bool Validate(ContentPointer pointer)
-        {                       
-            var path = pointer.NavigationClass.GetFullPath();
-
+        {
             return ApplicationContext.Current.Controls.GetWidgets(pointer).Count > 0;
         }
     }

@@ -46,8 +46,7 @@ namespace CALRIBEX.LANVARO.UI.View
         ViewResponseData IView.GetData(ViewRequestData request)
         {
             // The cast throws InvalidCastException when the request is not a TRequest.
-            TRequest effectiveRequest = (TRequest)request;
-            return (ViewResponseData)GetData(effectiveRequest);
+            return GetData((TRequest)request);
         }
         public static void Initialize()
         {
