@@ -80,13 +80,22 @@ http {{
             return port;
         }
 
-        private static Process Start(string file, string arguments)
+        private Process Start(string file, string arguments)
         {
-            var info = new ProcessStartInfo(file, arguments) { UseShellExecute = false };
+            var info = new ProcessStartInfo(file, arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
             info.EnvironmentVariables["MONO_URI_DOTNETRELATIVEORABSOLUTE"] = "true";
-            return Process.Start(info);
+            var process = Process.Start(info);
+            DataReceivedEventHandler keep = (sender, e) => { if (e.Data != null) lock (_output) _output.AppendLine(file + ": " + e.Data); };
+            process.OutputDataReceived += keep;
+            process.ErrorDataReceived += keep;
+            process.BeginOutputReadLine();
+            process.BeginErrorReadLine();
+            return process;
         }
+
+        /// <summary>What the servers printed, shown when the site does not start.</summary>
+        private readonly System.Text.StringBuilder _output = new System.Text.StringBuilder();
 
         private void StartFastCgi()
         {
@@ -95,20 +104,30 @@ http {{
 
         private void WaitUntilServing()
         {
+            string last = "no answer";
             for (int i = 0; i < 120; i++)
             {
+                // An application server that died or hangs at its start (seen once on a new machine) is started again.
+                if (_fastcgi.HasExited || i == 60)
+                {
+                    if (!_fastcgi.HasExited) _fastcgi.Kill();
+                    _fastcgi.WaitForExit();
+                    StartFastCgi();
+                }
                 try
                 {
                     using (var client = NewClient())
                     {
                         var status = client.Get("resources/CALRIBEX.LANVARO/favicon.ico").StatusCode;
                         if (status == HttpStatusCode.OK) return;
+                        last = status.ToString();
                     }
                 }
-                catch (AggregateException) { }
+                catch (AggregateException e) { last = e.InnerException.Message; }
                 Thread.Sleep(500);
             }
-            throw new InvalidOperationException("The site did not start.");
+            var log = Path.Combine(Root, "logs", "nginx-error.log");
+            lock (_output) throw new InvalidOperationException($"The site did not start ({last}).\n{_output}{(File.Exists(log) ? File.ReadAllText(log) : "")}");
         }
 
         /// <summary>Stops the application server and starts it again on the same folder.</summary>
