@@ -22,6 +22,9 @@ namespace CALRIBEX.LANVARO.Tests
         private Process _nginx;
         private readonly int _fastcgiPort;
 
+        /// <summary>What the servers printed, shown when the site does not start.</summary>
+        private readonly System.Text.StringBuilder _output = new System.Text.StringBuilder();
+
         public Site()
         {
             Root = Path.Combine(Path.GetTempPath(), "lanvaro-site-" + Guid.NewGuid().ToString("N"));
@@ -94,9 +97,6 @@ http {{
             return process;
         }
 
-        /// <summary>What the servers printed, shown when the site does not start.</summary>
-        private readonly System.Text.StringBuilder _output = new System.Text.StringBuilder();
-
         private void StartFastCgi()
         {
             _fastcgi = Start("fastcgi-mono-server4", $"/applications=/:{Root} /socket=tcp:127.0.0.1:{_fastcgiPort} /loglevels=Error");
@@ -107,7 +107,8 @@ http {{
             string last = "no answer";
             for (int i = 0; i < 120; i++)
             {
-                // An application server that died or hangs at its start (seen once on a new machine) is started again.
+                // An application server that died or hangs at its start (seen once on a new
+                // machine) is started again.
                 if (_fastcgi.HasExited || i == 60)
                 {
                     if (!_fastcgi.HasExited) _fastcgi.Kill();
